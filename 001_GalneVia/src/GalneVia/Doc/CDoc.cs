@@ -1,0 +1,372 @@
+using System;
+using System.Windows.Forms;
+
+using Generic.Util;
+using SelvaNex.GraphIO;
+
+using SelvaNex.AceView;
+using GalneVia.OM;
+using GalneVia.Draw;
+using GalneVia.FigIO;
+using GalneVia.Message;
+
+namespace GalneVia.Doc
+{
+	/// <summary>
+	/// Summary description for CDoc.
+	/// </summary>
+	internal class CDoc {
+		private SelvaNex.AceView.Document m_document = null;
+		private CDraw m_clsDraw = null;
+		private CMessage m_clsMessage = null;
+		private CDocIO m_clsIO = null;
+		private CPages m_pages = null;
+		private CPage m_bufferPage = null;
+
+		public CDoc() {
+		}
+
+
+		public CDoc(
+			SelvaNex.AceView.Document document
+			) {
+
+			m_document = document;
+
+			m_pages = new CPages();
+			m_bufferPage = new CPage();
+			m_clsDraw = new CDraw(document, this);
+			m_clsMessage = new CMessage();
+			m_clsIO = new CDocIO(document, this);
+		}
+
+		public CDoc Clone() {
+			CDoc copy = new CDoc();
+			copy.m_pages = m_pages.Clone();
+			return copy;
+		}
+
+		public void CloneDocumentProperties(
+			SelvaNex.AceView.Document document2
+			) {
+			document2.MarginBottom = m_document.MarginBottom;
+			return;
+		}
+
+		public CDraw clsDraw {
+			get { return m_clsDraw; }
+		}
+
+		public CMessage clsMessage {
+			get { return m_clsMessage; }
+		}
+
+		public CPage BufferPage {
+			get { return m_bufferPage; }
+		}
+
+		public CPages Pages {
+			get { return m_pages; }
+		}
+
+		public bool SaveScript(
+			string file
+			) {
+
+			bool bSuccess;
+			bSuccess = m_clsIO.SaveScript(file);
+			return bSuccess;
+		}
+
+		public bool LoadScript(
+			string file
+			) {
+
+			bool bSuccess;
+			bSuccess = m_clsIO.LoadScript(file);
+			return bSuccess;
+		}
+
+		// public member for document IO.
+		public bool SaveDocument(
+			string file
+			) {
+
+			bool bSuccess;
+			bSuccess = m_clsIO.SaveDocument(file);
+			return bSuccess;
+		}
+
+		// public member for document IO.
+		public bool LoadDocument(
+			string file
+			) {
+
+			bool bSuccess;
+			bSuccess = m_clsIO.LoadDocument(file);
+			return bSuccess;
+		}
+
+		// public member for document IO.
+
+		public string ExportDocument() {
+			string strDoc;
+
+			m_clsIO.ExportDocument(out strDoc);
+
+			return strDoc;
+		}
+
+		// public member for document IO.
+		public bool ImportDocument(
+			string doc
+			) {
+
+			bool bSuccess;
+
+			bSuccess = m_clsIO.ImportDocument(doc);
+
+			return bSuccess;
+		}
+
+		// public member for document IO.
+		public void SetPageIndex(int newV) {
+			// newV must be 0-based index
+			if (newV > m_pages.GetPageCount()) {
+				newV = m_pages.GetPageCount();
+			}
+			if (newV < 0) {
+				newV = 0;
+			}
+
+			m_document.SetPageIndex(newV);
+			ClearBufferPage();
+			LoadPage();
+		}
+
+		// sync from CDocument to BufferPage.
+		public void LoadPage() {
+			int index = m_document.PageIndex;
+			CPage page = GetPage(index);
+			if (page == null) {
+				return;
+			}
+
+			m_bufferPage.Clear();
+
+			m_bufferPage.omObjectList = page.omObjectList.Clone();
+
+			// attribs
+			m_bufferPage.PageAttrib = page.PageAttrib;
+		}
+
+		// public member
+		// sync from BufferPage to m_document
+		public void StorePage() {
+			int index = m_document.PageIndex;
+
+			CPage page;
+			if (index >= 0 && index < m_pages.GetPageCount()) {
+				page = new CPage(
+					m_bufferPage.PageAttrib, 
+					m_bufferPage.omObjectList.Clone());
+				m_pages.SetPage(index, page);
+			}
+			else {
+				// index out of range: add a new page
+				CPage newPage = new CPage(
+					m_bufferPage.PageAttrib, 
+					m_bufferPage.omObjectList.Clone());
+
+				string newName = DocUtil.OMGetUniqueName(
+					m_pages.omPageList);
+				m_pages.AddPage(newName, newPage);
+			}
+		}
+
+		public void Clear() {
+			m_pages.Clear();
+			ClearBufferPage();
+
+			// reset scale
+			m_clsDraw.clsDrawText.Clear();
+			m_clsDraw.clsDrawTable.Clear();
+		}
+
+		public CPage GetPage(int pageIndex) {
+			return m_pages.GetPage(pageIndex);
+		}
+
+		public void ClearBufferPage() {
+			m_bufferPage.Clear();
+		}
+
+		public void GetEffectivePageSize(
+			out double width,
+			out double height
+			) {
+
+			m_clsDraw.clsDrawPageProp.GetEffectivePageSize(
+				m_bufferPage.PageAttrib, out width, out height);
+			return;
+		}
+
+		// for consistency, designated in doc
+		// sync from professional objects to basic objects
+		internal void UpdateObject(
+			CObject obj,
+			bool bUpdateAttrib
+			) {
+
+			if (bUpdateAttrib) {
+				obj.UpdateAttrib();
+			}
+			switch (obj.Type) {
+				case CCO.LINE:
+				case CCO.EDITORPLUGIN:
+				case CCO.PLUGIN:
+
+					CDrawProperty.UpdateObjPropertyPen(
+						obj, 
+						m_document.PenColor, 
+						m_document.PenWidth, 
+						m_document.PenStyle);
+					break;
+				case CCO.ELLIPSE_ARC:
+					CDrawProperty.GetObjPropertyDouble(
+						obj, 
+						CProp.START_ANGLE, 0d);
+					CDrawProperty.GetObjPropertyDouble(
+						obj, 
+						CProp.SWEEP_ANGLE, 0d);
+					CDrawProperty.UpdateObjPropertyPen(
+						obj, 
+						m_document.PenColor, 
+						m_document.PenWidth, 
+						m_document.PenStyle);
+					break;
+				case CCO.RECTANGLE:
+				case CCO.ELLIPSE:
+				case CCO.ELLIPSE_SECTOR:
+					CDrawProperty.GetObjPropertyDouble(
+						obj, 
+						CProp.START_ANGLE, 
+						0d);
+					CDrawProperty.GetObjPropertyDouble(
+						obj, 
+						CProp.SWEEP_ANGLE, 
+						0d);
+
+					CDrawProperty.GetObjPropertyBoolean(
+						obj, 
+						CProp.FILL_ON, 
+						m_document.FillOn);
+					CDrawProperty.GetObjPropertyBoolean(
+						obj, 
+						CProp.PEN_ON, 
+						m_document.PenOn);
+
+					CDrawProperty.UpdateObjPropertyBrush(
+						obj, 
+						m_document.FillColor);
+					CDrawProperty.UpdateObjPropertyPen(
+						obj, 
+						m_document.PenColor, 
+						m_document.PenWidth, 
+						m_document.PenStyle);
+					break;
+				case CCO.POLYLINES:
+					m_clsDraw.clsCad.UpdateObjectPointArray(obj);
+					CDrawProperty.UpdateObjPropertyPen(
+						obj, 
+						m_document.PenColor, 
+						m_document.PenWidth, 
+						m_document.PenStyle);
+					break;
+				case CCO.POLYGON:
+					m_clsDraw.clsCad.UpdateObjPropertyPolygonPointArray(obj);
+					CDrawProperty.UpdateObjPropertyPen(
+						obj, 
+						m_document.PenColor, 
+						m_document.PenWidth, 
+						m_document.PenStyle);
+					CDrawProperty.UpdateObjPropertyBrush(
+						obj, 
+						m_document.FillColor);
+					break;
+				case CCO.POLYBEZIER:
+					m_clsDraw.clsCad.UpdateObjPropertyPolygonPointArray(obj);
+					CDrawProperty.UpdateObjPropertyPen(
+						obj, 
+						m_document.PenColor, 
+						m_document.PenWidth, 
+						m_document.PenStyle);
+					break;
+				case CCO.ARROW:
+					m_clsDraw.clsCad.clsArrow.UpdateObjPropertyArrowPointArrays(obj);
+					CDrawProperty.UpdateObjPropertyPen(
+						obj, 
+						m_document.PenColor, 
+						m_document.PenWidth, 
+						m_document.PenStyle);
+					CDrawProperty.UpdateObjPropertyBrush(
+						obj, 
+						m_document.FillColor);
+					break;
+				case CCO.BITMAP:
+					CDrawProperty.UpdateObjPropertyPen(
+						obj, 
+						m_document.PenColor, 
+						m_document.PenWidth, 
+						m_document.PenStyle);
+					CDrawProperty.GetObjPropertyInt(
+						obj, 
+						CProp.HORZ_CELL_COUNT, 
+						1);
+					CDrawProperty.GetObjPropertyInt(
+						obj, 
+						CProp.VERT_CELL_COUNT, 
+						1);
+					obj.SetProperty(
+						CProp.LAYER, 
+						CCDoc.BACKLAYER);
+					break;
+				case CCO.GROUP:
+					m_clsDraw.clsCad.UpdateSubObjectsForPolyObject(obj);
+					break;
+				case CCO.SYMBOL:
+				case CCO.GRID:
+				case CCO.TEXTFORM:
+				case CCO.TEXTBOX:
+				case CCO.IMAGE:
+				case CCO.SOUNDMARK:
+				case CCO.STREAMFILE:
+				case CCO.WEBFILE:
+					break;
+				case CCO.STRING:
+					m_clsDraw.clsDrawString.UpdateObjectProperties(obj);
+					m_clsDraw.clsDrawString.UpdateObject(obj);
+					break;
+				case CCO.TEXT:
+					m_clsDraw.clsDrawText.UpdateObjectProperties(obj);
+					m_clsDraw.clsDrawText.UpdateObject(obj);
+					break;
+				case CCO.TABLEROW:
+					m_clsDraw.clsDrawTableRow.UpdateObjectProperties(obj);
+					m_clsDraw.clsDrawTableRow.UpdateObject(obj);
+					break;
+				case CCO.TABLE:
+					m_clsDraw.clsDrawTable.UpdateObjectProperties(obj);
+					m_clsDraw.clsDrawTable.UpdateObject(obj);
+					break;
+				// native bitmap support
+				case CCO.MEMBITMAP:
+					m_clsDraw.clsImage.UpdateObjectProperties(obj);
+					m_clsDraw.clsImage.UpdateObject(obj);
+					break;
+				default:
+					break;
+			}
+		}
+	}
+}

@@ -1,0 +1,194 @@
+using System;
+using System.Windows.Forms;
+using System.Collections.Specialized;
+
+using SelvaNex.AceView;
+
+using GalneVia.OM;
+using GalneVia.FigIO;
+
+using Generic.Util;
+
+namespace GalneVia.Doc {
+	internal class CDocMemExport2 {
+		public CDocMemExport2() {
+		}
+
+		public bool ExportDocument(
+			SelvaNex.AceView.Document document,
+			CDoc clsDoc, 
+			CDocExport clsDocExport, 
+			out string outDoc) {
+
+			string t;
+			t = "<Product>AceView</Product>\r\n" +
+				"<Version>1.2</Version>\r\n";
+			
+			StringCollection items = clsDocExport.GetMemDocument("");
+			string script = "\r\n";
+			for (int i=0; i < items.Count; i++) {
+				script = script + items[i] + "\r\n";
+			}
+			clsDocExport.Clear();
+
+			t = t + CString.XmlMakeTag("av_script", script) + "\r\n";
+
+
+			// mem file info
+			CCollection memFiles = GetMemFilesForDocument(
+				document,
+				clsDoc
+				);
+
+			t = t + CString.XmlMakeTag(
+				"av_file_count",
+				memFiles.Count.ToString()) + "\r\n";
+
+			string str;
+
+			str = StringifyMemFiles(
+				memFiles
+				);
+
+			t = t + CString.XmlMakeTag(
+				"av_files",
+				str) + "\r\n";
+
+
+			// final output
+			outDoc = "<av_doc>\r\n" + t + "</av_doc>";
+
+			return true;
+		}
+
+		private string StringifyMemFiles(CCollection items) {
+			int count = items.Count;
+			CCollection mf;
+			string str0 = "\r\n";
+			string key;
+			string str2;
+			string key2 = "file_";
+			for (int i=0; i < count; i++) {
+				key = key2 + i;
+				mf = (CCollection)items.Item(i);
+				str2 = StringifyMemFile(mf);
+				str0 = str0 +
+					CString.XmlMakeTag(
+						key,
+						str2
+					) + "\r\n";
+			}
+			return str0;
+		}
+
+		private CCollection GetMemFilesForDocument(
+			SelvaNex.AceView.Document document,
+			CDoc clsDoc
+			) {
+			CCollection c = new CCollection();
+			int count = document.PageCount;
+			CPage p;
+			for (int i=0; i < count; i++) {
+				p = clsDoc.GetPage(i);
+				AddMemFilesForPage(
+					c,
+					p,
+					i
+					);
+			}
+			return c;
+		}
+
+		private bool AddMemFilesForPage(
+			CCollection items,
+			CPage page,
+			int nPage
+			) {
+			CObjectMaster o = page.omObjectList;
+			int count = o.Count();
+			if (count <= 0) {
+				return false;
+			}
+			string key;
+			CObject obj;
+			CCollection subItem;
+			string key2;
+			for (int i=0; i < count; i++) {
+				key = o.GetObjectName(i);
+				obj = (CObject)o.GetObjectKeywordValue(key, DataSec.TAG_data, DataSec.KEYWORD_object);
+				if (obj != null) {
+					if (obj.Type == 51 || obj.Type == CCO.MEMBITMAP || obj.Type == 52) {
+						subItem = GetMemFileForObject(obj, nPage);
+						key2 = "_" + nPage + "_" + i;
+
+						if (subItem != null) {
+							items.Add(key2, subItem);
+						}
+					}
+				}
+			}
+			return true;
+		}
+
+		private CCollection GetMemFileForObject(CObject obj, int nPage) {
+			byte[] pBuffer = null;
+
+			string path = CString.GetKeyValue(obj.Data, CProp.FILENAME);
+			if (CIO.FileExists(path)) {
+				if (!CIO.LoadDataBuffer(path, out pBuffer)) {
+					return null;
+				}
+			}
+			else { // load from memory
+				if (obj.MemPropertyExists(CProp.MEM_BUFFER)) {
+					pBuffer = (byte[])obj.GetMemProperty(CProp.MEM_BUFFER);
+				}
+			}
+			if (pBuffer == null) {
+				return null;
+			}
+
+			return GetMemFile(obj.Name, obj.Type, path, pBuffer, nPage);
+		}
+
+		private string StringifyMemFile(CCollection item) {
+			string str = "";
+
+			string bufferText = CBuffer.BytesToBase64String((byte[])item.Item("Buffer"));
+			str = str +
+				CString.XmlMakeTag("Name", string.Concat(item.Item("Name"))) +
+				CString.XmlMakeTag("Type", string.Concat(item.Item("Type"))) +
+				CString.XmlMakeTag("FileName", string.Concat(item.Item("FileName"))) +
+				CString.XmlMakeTag("FileSize", string.Concat(item.Item("FileSize"))) +
+				CString.XmlMakeTag("Page", string.Concat(item.Item("Page"))) +
+				CString.XmlMakeTag("Buffer", bufferText)
+				;
+
+			return str;
+		}
+
+		// buffer contains file.
+		private CCollection GetMemFile(
+			string name,
+			int type,
+			string filename,
+			byte[] pBuffer,
+			int page) {
+
+			long filesize;
+
+			filesize = pBuffer.Length;
+			CCollection item = new CCollection();
+			item.Add("Name", name);
+			item.Add("Type", type);
+			item.Add("FileName", filename);
+			item.Add("FileSize", filesize);
+			item.Add("Page", page);
+			item.Add("Buffer", pBuffer);
+
+			return item;
+		}
+
+
+	}
+}

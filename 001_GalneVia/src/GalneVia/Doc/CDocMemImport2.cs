@@ -1,0 +1,144 @@
+using System;
+using System.Windows.Forms;
+using System.Collections.Specialized;
+
+using SelvaNex.AceView;
+
+using GalneVia.OM;
+using GalneVia.Doc;
+using GalneVia.Util;
+using GalneVia.FigIO;
+
+using Generic.Util;
+
+namespace GalneVia.Doc {
+	internal class CDocMemImport2 {
+		public CDocMemImport2() {
+		}
+
+		public bool ImportDocument(
+			string doc,
+			SelvaNex.AceView.Document document,
+			CDoc clsDoc,
+			CDocImport clsDocImport
+			) {
+
+			string script = CString.XmlGet(
+				doc, 
+				"av_script");
+			StringCollection items = new StringCollection();
+			string[] strs = CString.StringToStringArray(
+				script,
+				CCD.newline);
+			int count = strs.Length;
+			for (int i=0; i < count; i++) {
+				items.Add(strs[i]);
+			}
+			if (!clsDocImport.LoadScript(items)) {
+				return false;
+			}
+
+			// load embedded files
+			// and then set buffers to buffers.
+
+			// file count
+			int fileCount = CString.ToInteger(
+				CString.XmlGet(
+					doc,
+					"av_file_count")
+				);
+			// element key and string
+			CCollection memFiles = ParseMemFiles(
+				doc,
+				fileCount);
+
+			SetBuffersToObjects(
+				memFiles,
+				document,
+				clsDoc
+				);
+
+			return true;
+		}
+
+		private CCollection ParseMemFiles(
+			string doc,
+			int fileCount
+			) {
+			CCollection c = new CCollection();
+
+			int count = fileCount;
+			string key2 = "file_";
+			string key;
+			string str;
+			CCollection item;
+			for (int i = 0; i < count; i++) {
+				key = key2 + i;
+				str = CString.XmlGet(doc, key);
+				item = ParseMemFile(str);
+				c.Add(key, item);
+			}
+			return c;
+		}
+
+		private CCollection ParseMemFile(string data) {
+			string name = CString.XmlGet(data, "Name");
+			string type = CString.XmlGet(data, "Type");
+			string filename = CString.XmlGet(data, "FileName");
+			string filesize = CString.XmlGet(data, "FileSize");
+			string page = CString.XmlGet(data, "Page");
+			byte[] pBuffer = CBuffer.Base64StringToBytes(
+				CString.XmlGet(data, "Buffer"));
+
+			CCollection item = new CCollection();
+			item.Add("Name", name);
+			item.Add("Type", type);
+			item.Add("FileName", filename);
+			item.Add("FileSize", filesize);
+			item.Add("Page", page);
+			item.Add("Buffer", pBuffer);
+
+			return item;
+		}
+
+		private void SetBuffersToObjects(
+			CCollection colBuffers,
+			SelvaNex.AceView.Document document,
+			CDoc clsDoc
+			) {
+			int count = colBuffers.Count;
+			for (int i=0; i < count; i++) {
+				CCollection item = (CCollection)colBuffers.Item(i);
+				SetBufferToObject(item, document, clsDoc);
+			}
+			return;
+		}
+
+		private void SetBufferToObject(
+			CCollection mf,
+			SelvaNex.AceView.Document document, 
+			CDoc clsDoc
+			) {
+
+			CCollection item;
+			item = mf;
+			int type = CString.ToInteger((string)item.Item("Type"));
+			int page = CString.ToInteger((string)item.Item("Page"));
+			string name = (string)item.Item("Name");
+			CPage p = clsDoc.GetPage(page);
+			if (p == null) {
+				return;
+			}
+			CObject obj = (CObject)p.omObjectList.GetObjectKeywordValue(
+				name,
+				DataSec.TAG_data,
+				DataSec.KEYWORD_object);
+			if (obj != null) {
+				byte[] pBuffer = (byte[])mf.Item("Buffer");
+				obj.SetMemProperty(
+					CProp.MEM_BUFFER,
+					pBuffer);
+			}
+		}
+	}
+}

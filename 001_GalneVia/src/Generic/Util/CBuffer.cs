@@ -1,0 +1,119 @@
+using System;
+using System.Text;
+using System.IO;
+
+namespace Generic.Util
+{
+	// Buffer util for compatibility between vb6 and c++ etc..
+	internal class CBuffer
+	{
+		// Convert base64 string data to byte array data.
+		public static byte[] Base64StringToBytes(string data)
+		{
+			byte[] buffer = Convert.FromBase64String(data);
+			return buffer;
+		}
+		
+		// Convert to base64 string data.
+		public static string BytesToBase64String(byte[] buffer)
+		{
+			string data = Convert.ToBase64String(buffer);
+			return data;
+		}
+
+		// Convert stream to byte array	
+		public static bool StreamToBuffer(Stream stream, out byte[] outBuffer)
+		{
+			outBuffer = null;
+			if( stream == null ){
+				return false;
+			}
+			try{
+				int size = (int)stream.Length;
+				byte[] buffer = new byte[size];
+				stream.Read(buffer, 0, size);
+				outBuffer = buffer;
+				return true;
+			}
+			catch( Exception e ){
+				string msg = e.Message;
+				return false;
+			}
+		}
+		
+		// Get encoding: language support
+		public static Encoding GetEncoding()
+		{
+			return Encoding.Unicode;
+		}
+
+		// Buffer to string
+		public static string BufferToString(byte[] buffer)
+		{
+			if( buffer == null ){
+				return "";
+			}
+			return GetEncoding().GetString(buffer);
+		}
+		
+		// String to buffer
+		public static byte[] StringToBuffer(string data)
+		{
+			return GetEncoding().GetBytes(data);
+		}
+		
+		// Convert unicode string to ascii buffer	
+		public static byte[] UnicodeStringToAsciiBytes(string unicodeString)
+		{
+			byte[] unicodeBytes = GetEncoding().GetBytes(unicodeString);
+			int numUnicodeChars = unicodeBytes.Length/2;
+			byte[] asciiBytes = new byte[numUnicodeChars];
+			for( int i = 0; i < numUnicodeChars; ++i ){
+				asciiBytes[i] = unicodeBytes[i*2];
+			}
+			return asciiBytes;
+		}
+		
+		// Convert ascii buffer to unicode buffer	
+		public static byte[] AsciiBytesToUnicodeBytes(byte[] asciiBytes)
+		{
+			int numBytes = asciiBytes.Length;
+			byte[] unicodeBytes = new byte[2*numBytes];
+			for( int i = 0; i < numBytes; ++i ){
+				unicodeBytes[i*2] = asciiBytes[i];
+				unicodeBytes[i*2+1] = 0;
+			}
+			return unicodeBytes;
+		}
+		
+		// Convert unicode bytes to unicode string
+		public static string UnicodeBytesToUnicodeString(byte[] bytes)
+		{
+			if( bytes == null ){
+				return "";
+			}
+			return GetEncoding().GetString(bytes);
+		}
+		
+		// Convert ascii bytes to unicode string
+		public static string AsciiBytesToUnicodeString(byte[] bytes)
+		{
+			return UnicodeBytesToUnicodeString(AsciiBytesToUnicodeBytes(bytes));
+		}
+		
+		// Copy buffer
+		public static byte[] CopyBuffer(byte[] buffer, long position, long bytecount)
+		{
+			byte[] clipBytes = new byte[bytecount];
+			
+			MemoryStream ms = new MemoryStream(buffer);
+			ms.Position = position;
+			
+			ms.Read(clipBytes, 0, (int)bytecount);
+			
+			ms.Close();
+			
+			return clipBytes;
+		}
+	}
+}
