@@ -11,6 +11,7 @@ using App.Message;
 using App.UI;
 using App.Action;
 using App.Doc;
+using CObject = SelvaNex.AceView.CObject;
 
 namespace Peony
 {

@@ -2,11 +2,9 @@ using System;
 using System.Windows.Forms;
 
 using Generic.Util;
-using SelvaNex.GraphIO;
 
 using GalneVia.OM;
 using GalneVia.Draw;
-using GalneVia.FigIO;
 
 namespace GalneVia.Doc
 {

@@ -2,12 +2,10 @@ using System;
 using System.Windows.Forms;
 
 using Generic.Util;
-using SelvaNex.GraphIO;
 
 using SelvaNex.AceView;
 using GalneVia.OM;
 using GalneVia.Draw;
-using GalneVia.FigIO;
 using GalneVia.Message;
 
 namespace GalneVia.Doc
@@ -222,9 +220,9 @@ namespace GalneVia.Doc
 				obj.UpdateAttrib();
 			}
 			switch (obj.Type) {
-				case CCO.LINE:
-				case CCO.EDITORPLUGIN:
-				case CCO.PLUGIN:
+				case CObject.LINE:
+				case CObject.HORZLINE:
+				case CObject.VERTLINE:
 
 					CDrawProperty.UpdateObjPropertyPen(
 						obj, 
@@ -232,38 +230,38 @@ namespace GalneVia.Doc
 						m_document.PenWidth, 
 						m_document.PenStyle);
 					break;
-				case CCO.ELLIPSE_ARC:
+				case CObject.ARC:
 					CDrawProperty.GetObjPropertyDouble(
 						obj, 
-						CProp.START_ANGLE, 0d);
+						CC.StartAngle, 0d);
 					CDrawProperty.GetObjPropertyDouble(
 						obj, 
-						CProp.SWEEP_ANGLE, 0d);
+						CC.SweepAngle, 0d);
 					CDrawProperty.UpdateObjPropertyPen(
 						obj, 
 						m_document.PenColor, 
 						m_document.PenWidth, 
 						m_document.PenStyle);
 					break;
-				case CCO.RECTANGLE:
-				case CCO.ELLIPSE:
-				case CCO.ELLIPSE_SECTOR:
+				case CObject.RECTANGLE:
+				case CObject.ELLIPSE:
+				case CObject.PIE:
 					CDrawProperty.GetObjPropertyDouble(
 						obj, 
-						CProp.START_ANGLE, 
+						CC.StartAngle, 
 						0d);
 					CDrawProperty.GetObjPropertyDouble(
 						obj, 
-						CProp.SWEEP_ANGLE, 
+						CC.SweepAngle, 
 						0d);
 
 					CDrawProperty.GetObjPropertyBoolean(
 						obj, 
-						CProp.FILL_ON, 
+						CC.FillOn, 
 						m_document.FillOn);
 					CDrawProperty.GetObjPropertyBoolean(
 						obj, 
-						CProp.PEN_ON, 
+						CC.PenOn, 
 						m_document.PenOn);
 
 					CDrawProperty.UpdateObjPropertyBrush(
@@ -275,7 +273,7 @@ namespace GalneVia.Doc
 						m_document.PenWidth, 
 						m_document.PenStyle);
 					break;
-				case CCO.POLYLINES:
+				case CObject.LINES:
 					m_clsDraw.clsCad.UpdateObjectPointArray(obj);
 					CDrawProperty.UpdateObjPropertyPen(
 						obj, 
@@ -283,7 +281,7 @@ namespace GalneVia.Doc
 						m_document.PenWidth, 
 						m_document.PenStyle);
 					break;
-				case CCO.POLYGON:
+				case CObject.POLYGON:
 					m_clsDraw.clsCad.UpdateObjPropertyPolygonPointArray(obj);
 					CDrawProperty.UpdateObjPropertyPen(
 						obj, 
@@ -294,7 +292,7 @@ namespace GalneVia.Doc
 						obj, 
 						m_document.FillColor);
 					break;
-				case CCO.POLYBEZIER:
+				case CObject.POLYLINE:
 					m_clsDraw.clsCad.UpdateObjPropertyPolygonPointArray(obj);
 					CDrawProperty.UpdateObjPropertyPen(
 						obj, 
@@ -302,7 +300,7 @@ namespace GalneVia.Doc
 						m_document.PenWidth, 
 						m_document.PenStyle);
 					break;
-				case CCO.ARROW:
+				case CObject.ARROW:
 					m_clsDraw.clsCad.clsArrow.UpdateObjPropertyArrowPointArrays(obj);
 					CDrawProperty.UpdateObjPropertyPen(
 						obj, 
@@ -313,7 +311,7 @@ namespace GalneVia.Doc
 						obj, 
 						m_document.FillColor);
 					break;
-				case CCO.BITMAP:
+				case CObject.GRID:
 					CDrawProperty.UpdateObjPropertyPen(
 						obj, 
 						m_document.PenColor, 
@@ -321,46 +319,37 @@ namespace GalneVia.Doc
 						m_document.PenStyle);
 					CDrawProperty.GetObjPropertyInt(
 						obj, 
-						CProp.HORZ_CELL_COUNT, 
+						CC.HorzCells, 
 						1);
 					CDrawProperty.GetObjPropertyInt(
 						obj, 
-						CProp.VERT_CELL_COUNT, 
+						CC.VertCells, 
 						1);
 					obj.SetProperty(
-						CProp.LAYER, 
+						CC.Layer, 
 						CCDoc.BACKLAYER);
 					break;
-				case CCO.GROUP:
+				case CObject.POLYOBJECT:
 					m_clsDraw.clsCad.UpdateSubObjectsForPolyObject(obj);
 					break;
-				case CCO.SYMBOL:
-				case CCO.GRID:
-				case CCO.TEXTFORM:
-				case CCO.TEXTBOX:
-				case CCO.IMAGE:
-				case CCO.SOUNDMARK:
-				case CCO.STREAMFILE:
-				case CCO.WEBFILE:
-					break;
-				case CCO.STRING:
+				case CObject.STRING:
 					m_clsDraw.clsDrawString.UpdateObjectProperties(obj);
 					m_clsDraw.clsDrawString.UpdateObject(obj);
 					break;
-				case CCO.TEXT:
+				case CObject.TEXT:
 					m_clsDraw.clsDrawText.UpdateObjectProperties(obj);
 					m_clsDraw.clsDrawText.UpdateObject(obj);
 					break;
-				case CCO.TABLEROW:
+				case CObject.TABLEROW:
 					m_clsDraw.clsDrawTableRow.UpdateObjectProperties(obj);
 					m_clsDraw.clsDrawTableRow.UpdateObject(obj);
 					break;
-				case CCO.TABLE:
+				case CObject.TABLE:
 					m_clsDraw.clsDrawTable.UpdateObjectProperties(obj);
 					m_clsDraw.clsDrawTable.UpdateObject(obj);
 					break;
 				// native bitmap support
-				case CCO.MEMBITMAP:
+				case CObject.IMAGE:
 					m_clsDraw.clsImage.UpdateObjectProperties(obj);
 					m_clsDraw.clsImage.UpdateObject(obj);
 					break;

@@ -10,7 +10,6 @@ using GalneVia.OM;
 using SelvaNex.AceView;
 
 using Generic.Util;
-using Generic.Windows.Forms;
 
 
 namespace GalneVia.Doc

@@ -5,7 +5,6 @@ using System.Collections.Specialized;
 using SelvaNex.AceView;
 
 using GalneVia.OM;
-using GalneVia.FigIO;
 
 using Generic.Util;
 
@@ -115,9 +114,9 @@ namespace GalneVia.Doc {
 			string key2;
 			for (int i=0; i < count; i++) {
 				key = o.GetObjectName(i);
-				obj = (CObject)o.GetObjectKeywordValue(key, DataSec.TAG_data, DataSec.KEYWORD_object);
+				obj = (CObject)o.GetObjectKeywordValue(key, CC.SEC_DATA, CC.KEY_OBJECT);
 				if (obj != null) {
-					if (obj.Type == 51 || obj.Type == CCO.MEMBITMAP || obj.Type == 52) {
+					if (obj.Type == 51 || obj.Type == CObject.IMAGE || obj.Type == 52) {
 						subItem = GetMemFileForObject(obj, nPage);
 						key2 = "_" + nPage + "_" + i;
 
@@ -133,15 +132,15 @@ namespace GalneVia.Doc {
 		private CCollection GetMemFileForObject(CObject obj, int nPage) {
 			byte[] pBuffer = null;
 
-			string path = CString.GetKeyValue(obj.Data, CProp.FILENAME);
+			string path = CString.GetKeyValue(obj.Data, CC.FileName);
 			if (CIO.FileExists(path)) {
 				if (!CIO.LoadDataBuffer(path, out pBuffer)) {
 					return null;
 				}
 			}
 			else { // load from memory
-				if (obj.MemPropertyExists(CProp.MEM_BUFFER)) {
-					pBuffer = (byte[])obj.GetMemProperty(CProp.MEM_BUFFER);
+				if (obj.MemPropertyExists(CC.Buffer)) {
+					pBuffer = (byte[])obj.GetMemProperty(CC.Buffer);
 				}
 			}
 			if (pBuffer == null) {

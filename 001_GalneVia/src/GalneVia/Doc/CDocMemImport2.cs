@@ -7,7 +7,6 @@ using SelvaNex.AceView;
 using GalneVia.OM;
 using GalneVia.Doc;
 using GalneVia.Util;
-using GalneVia.FigIO;
 
 using Generic.Util;
 
@@ -131,12 +130,12 @@ namespace GalneVia.Doc {
 			}
 			CObject obj = (CObject)p.omObjectList.GetObjectKeywordValue(
 				name,
-				DataSec.TAG_data,
-				DataSec.KEYWORD_object);
+				CC.SEC_DATA,
+				CC.KEY_OBJECT);
 			if (obj != null) {
 				byte[] pBuffer = (byte[])mf.Item("Buffer");
 				obj.SetMemProperty(
-					CProp.MEM_BUFFER,
+					CC.Buffer,
 					pBuffer);
 			}
 		}

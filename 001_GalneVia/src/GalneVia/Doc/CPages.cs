@@ -42,8 +42,8 @@ namespace GalneVia.Doc {
 
 			m_omPageList.SetKeywordValue(
 				pageName,
-				DataSec.TAG_data,
-				DataSec.KEYWORD_object,
+				CC.SEC_DATA,
+				CC.KEY_OBJECT,
 				page
 				);
 			return;
@@ -64,8 +64,8 @@ namespace GalneVia.Doc {
 			m_omPageList.AddObject(name, "");
 			m_omPageList.AddKeyword(
 				name,
-				DataSec.TAG_data,
-				DataSec.KEYWORD_object,
+				CC.SEC_DATA,
+				CC.KEY_OBJECT,
 				page
 				);
 			return;
@@ -107,8 +107,8 @@ namespace GalneVia.Doc {
 
 			return (CPage)m_omPageList.GetKeywordValue(
 				pageName,
-				DataSec.TAG_data,
-				DataSec.KEYWORD_object
+				CC.SEC_DATA,
+				CC.KEY_OBJECT
 				);
 		}
 
@@ -120,7 +120,7 @@ namespace GalneVia.Doc {
 
 			int i;
 			for (i =0; i < count; i++ ) {
-				string pageName = (string)GetPageProperty(i, CProp.PAGE_NAME);
+				string pageName = (string)GetPageProperty(i, CC.PageName);
 				if (pageName.CompareTo(name) == 0) {
 					return i;
 				}

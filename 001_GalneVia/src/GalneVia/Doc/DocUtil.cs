@@ -3,7 +3,7 @@ using System.Collections.Specialized;
 
 namespace GalneVia.Doc
 {
-	internal class DocUtil
+	internal class DocUtil : CC
 	{
 		public static void OMAddKeywords(GalneVia.OM.CObjectMaster om,string name,string section,string attrib,string propToken,string valueToken)
 		{

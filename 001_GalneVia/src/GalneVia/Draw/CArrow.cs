@@ -71,7 +71,7 @@ namespace GalneVia.Draw
 				6.25);
 
 			int arrowType=CDrawProperty.GetObjPropertyInt(obj,"ArrowType",
-				(int)ArrowType.None);
+				GalneVia.Doc.CC.ARROWTYPE_END);
 
 			px[0]=0;
 			py[0]=0;
@@ -87,7 +87,7 @@ namespace GalneVia.Draw
 			double angle=GalneVia.Util.CStringUtil.GetLineAngle(x1,y1,x2,y2);
 
 			// start arrow
-			if(arrowType==(int)ArrowType.Start || arrowType==(int)ArrowType.Both)
+			if(arrowType==GalneVia.Doc.CC.ARROWTYPE_START || arrowType==GalneVia.Doc.CC.ARROWTYPE_BOTH)
 			{
 				oper[0]=px[1];
 				oper[1]=py[1];
@@ -106,7 +106,7 @@ namespace GalneVia.Draw
 			}
 
 			// end arrow
-			if(arrowType==(int)ArrowType.None || arrowType==(int)ArrowType.Both)
+			if(arrowType==GalneVia.Doc.CC.ARROWTYPE_END || arrowType==GalneVia.Doc.CC.ARROWTYPE_BOTH)
 			{
 				oper[0]=px[1];
 				oper[1]=py[1];

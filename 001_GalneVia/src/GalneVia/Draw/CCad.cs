@@ -74,11 +74,11 @@ namespace GalneVia.Draw
 
 			string mergedattribs=attrib;
 
-			if(GalneVia.Doc.DocUtil.GetAttribInt2(attrib,"TransformType",(int)TransformType.Scale)==(int)TransformType.Scale)
+			if(GalneVia.Doc.DocUtil.GetAttribInt2(attrib,"TransformType",GalneVia.Doc.CC.TRANSFORM_TARGETRECT)==GalneVia.Doc.CC.TRANSFORM_TARGETRECT)
 			{
 				// set transformtype to transform
 				mergedattribs=GalneVia.Util.CStringUtil.MergeAttrib(mergedattribs,
-					 	"TransformType"+"="+((int)TransformType.Transform).ToString());
+					 	"TransformType"+"="+(GalneVia.Doc.CC.TRANSFORM_ROTATION).ToString());
 
 				// calculate and append transform parameters
 
@@ -101,11 +101,11 @@ namespace GalneVia.Draw
 
 				string transform="";
 				transform+=("ObjectScaleX"+"="+scalex.ToString());
-				transform+=("secProp"+"ObjectScaleY"+"="+scaley.ToString());
-				transform+=("secProp"+"RefX1"+"="+b[0].ToString());
-				transform+=("secProp"+"RefY1"+"="+b[1].ToString());
-				transform+=("secProp"+"ObjX1"+"="+x.ToString());
-				transform+=("secProp"+"ObjY1"+"="+y.ToString());
+				transform+=(";"+"ObjectScaleY"+"="+scaley.ToString());
+				transform+=(";"+"RefX1"+"="+b[0].ToString());
+				transform+=(";"+"RefY1"+"="+b[1].ToString());
+				transform+=(";"+"ObjX1"+"="+x.ToString());
+				transform+=(";"+"ObjY1"+"="+y.ToString());
 
 				mergedattribs=GalneVia.Util.CStringUtil.MergeAttrib(mergedattribs,transform);
 			}
@@ -207,7 +207,7 @@ namespace GalneVia.Draw
 			// if transform type =1, move, translate
 			// if transform type =2, transform transform scale rotate
 			int transformType=CDrawProperty.GetObjPropertyInt(obj,"TransformType",
-				(int)TransformType.Scale);
+				GalneVia.Doc.CC.TRANSFORM_TARGETRECT);
 
 			bool keepRatio=CDrawProperty.GetObjPropertyBoolean(obj,"KeepAspectRatio",
 				m_document.OP.KeepAspectRatio);
@@ -219,17 +219,17 @@ namespace GalneVia.Draw
 
 			string pointDatas=obj.Data;
 			
-			if(transformType==(int)TransformType.Scale)
+			if(transformType==GalneVia.Doc.CC.TRANSFORM_TARGETRECT)
 			{
 				// 1. simple translate and scale
 				newpoints=GalneVia.Util.CStringUtil.Transform(pointDatas,x,y,w,h,keepRatio);
 			}
-			else if(transformType==(int)TransformType.Move)
+			else if(transformType==GalneVia.Doc.CC.TRANSFORM_ORIGINAL)
 			{
 				// 2. translate only
 				newpoints=GalneVia.Util.CStringUtil.Transform(pointDatas,x,y,0,0,keepRatio);
 			}
-			else if(transformType==(int)TransformType.Transform)
+			else if(transformType==GalneVia.Doc.CC.TRANSFORM_ROTATION)
 			{
 				// 3. rotate, scale, and translate
 				string delimiter=",";

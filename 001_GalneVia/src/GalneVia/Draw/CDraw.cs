@@ -78,7 +78,7 @@ namespace GalneVia.Draw
                 return CBitmap.CreateBlankBitmap(100, 100, Color.White);
 
             Graphics g = Graphics.FromImage(bmp);
-            TransformGraphics(g, pageAttrib, zoom, (int)DEVICE.SCREEN);
+            TransformGraphics(g, pageAttrib, zoom, CCA.DEVICE_SCREEN);
             RenderBitmapPage(g);
             return bmp;
         }
@@ -123,7 +123,7 @@ namespace GalneVia.Draw
                 return; // no need to transform for onscreen pixel display
 
             double scaleToDevice = 1;
-            if ((device == (int)DEVICE.SCREEN))
+            if ((device == CCA.DEVICE_SCREEN))
             {
                 scaleToDevice = m_clsDrawPageProp.GetLogicToScreenScaleFactor(pageAttrib, zoom);
             }
@@ -146,8 +146,8 @@ namespace GalneVia.Draw
             int pageIndex = m_document.PageIndex;
             m_clsDoc.clsMessage.FireDrawPageBegin(g, pageIndex, false);
             m_clsDrawText.DrawMultiPageObject(g, pageIndex);
-            m_clsDrawTable.DrawMultiPageObject(g, pageIndex, (int)DEVICE.SCREEN);
-            RenderPageObjects(g, omObjectList, (int)DEVICE.SCREEN);
+            m_clsDrawTable.DrawMultiPageObject(g, pageIndex, CCA.DEVICE_SCREEN);
+            RenderPageObjects(g, omObjectList, CCA.DEVICE_SCREEN);
             m_clsDoc.clsMessage.FireDrawPageEnd(g, pageIndex, false);
 
             // for trial license only
@@ -169,8 +169,8 @@ namespace GalneVia.Draw
             CObjectMaster omObjectList = m_clsDoc.GetPage(pageIndex).omObjectList;
             m_clsDoc.clsMessage.FireDrawPageBegin(g, pageIndex, true);
             m_clsDrawText.DrawMultiPageObject(g, pageIndex);
-            m_clsDrawTable.DrawMultiPageObject(g, pageIndex, (int)DEVICE.PRINTER);
-            RenderPageObjects(g, omObjectList, (int)DEVICE.PRINTER);
+            m_clsDrawTable.DrawMultiPageObject(g, pageIndex, CCA.DEVICE_PRINTER);
+            RenderPageObjects(g, omObjectList, CCA.DEVICE_PRINTER);
             m_clsDoc.clsMessage.FireDrawPageEnd(g, pageIndex, true);
 
             // for trial version only
@@ -184,7 +184,7 @@ namespace GalneVia.Draw
             CObject obj;
 
             int cnt = omObjectList.Count();
-            bool printing = (device == (int)DEVICE.PRINTER);
+            bool printing = (device == CCA.DEVICE_PRINTER);
             for (int i = 0; i < cnt; i++)
             {
                 key = omObjectList.GetObjectName(i);
@@ -202,58 +202,58 @@ namespace GalneVia.Draw
         {
             switch (obj.Type)
             {
-                case (int)OBJTYPE.StringObject:
+                case CObject.STRING:
                     m_clsDrawString.DrawString(g, obj, device);
                     break;
-                case (int)OBJTYPE.TextObject:
+                case CObject.TEXT:
                     m_clsDrawText.DrawText(g, obj, device);
                     break;
-                case (int)OBJTYPE.TableRowObject:
+                case CObject.TABLEROW:
                     m_clsDrawTableRow.DrawTableRow(g, obj, device);
                     break;
-                case (int)OBJTYPE.TableObject:
+                case CObject.TABLE:
                     m_clsDrawTable.DrawTable(g, obj, device);
                     break;
-                case (int)OBJTYPE.ImageObject:
+                case CObject.IMAGE:
                     m_clsImage.DrawImage(g, obj, device);
                     break;
-                case (int)OBJTYPE.ArcObject:
+                case CObject.ARC:
                     m_clsDrawPrimitive.DrawArc(g, obj, device);
                     break;
-                case (int)OBJTYPE.PieObject:
+                case CObject.PIE:
                     m_clsDrawPrimitive.DrawPie(g, obj, device);
                     break;
-                case (int)OBJTYPE.LineObject:
+                case CObject.LINE:
                     m_clsDrawPrimitive.DrawLine(g, obj, device);
                     break;
-                case (int)OBJTYPE.FreeLineObject:
+                case CObject.HORZLINE:
                     m_clsDrawPrimitive.DrawLine(g, obj, device);
                     break;
-                case (int)OBJTYPE.ArrowLineObject:
+                case CObject.VERTLINE:
                     m_clsDrawPrimitive.DrawLine(g, obj, device);
                     break;
-                case (int)OBJTYPE.EllipseObject:
+                case CObject.ELLIPSE:
                     m_clsDrawPrimitive.DrawEllipse(g, obj, device);
                     break;
-                case (int)OBJTYPE.RectObject:
+                case CObject.RECTANGLE:
                     m_clsDrawPrimitive.DrawRect(g, obj, device);
                     break;
-                case (int)OBJTYPE.TriangleObject:
+                case CObject.POLYGON:
                     m_clsCad.DrawPolygon(g, obj, device);
                     break;
-                case (int)OBJTYPE.RegPolygonObject:
+                case CObject.POLYLINE:
                     m_clsCad.DrawPolygon(g, obj, device);
                     break;
-                case (int)OBJTYPE.CurveObject:
+                case CObject.LINES:
                     m_clsCad.DrawLines(g, obj, device);
                     break;
-                case (int)OBJTYPE.ArrowObject:
+                case CObject.ARROW:
                     m_clsCad.clsArrow.DrawArrow(g, obj, device);
                     break;
-                case (int)OBJTYPE.SingularObject:
+                case CObject.POLYOBJECT:
                     m_clsCad.DrawPolyObject(g, obj, device);
                     break;
-                case (int)OBJTYPE.GridObject:
+                case CObject.GRID:
                     m_clsDrawPage.DrawGrid(g, obj, device);
                     break;
                 default:

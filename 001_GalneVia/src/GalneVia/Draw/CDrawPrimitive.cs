@@ -23,12 +23,12 @@ namespace GalneVia.Draw
             float y1 = (float)obj.Y;
 			float x2 = w;
 			float y2 = h;
-			if (obj.Type ==(int)DrawType.isCalloutVert)
+			if (obj.Type ==CObject.HORZLINE)
 			{
 				y2 = y1;
 				x2 = x1+w;
 			}
-			else if (obj.Type == (int)DrawType.isCalloutHorz)
+			else if (obj.Type == CObject.VERTLINE)
 			{
 				x2 = x1;
 				y2 = y1+h;

@@ -233,7 +233,7 @@ namespace GalneVia.Form
 		private void HandleMouseEvent(object sender, int mouseEventType, MouseEventArgs e)
 		{
 			// Ignore double click
-			if( mouseEventType == CMouseEventType.MouseDbClick ){
+			if( mouseEventType == GalneVia.View.VC.MOUSE_DOUBLECLICK ){
 				return;
 			}
 
@@ -242,7 +242,7 @@ namespace GalneVia.Form
 			}
 			
 			// Handle for wheeling
-			if( mouseEventType == CMouseEventType.MouseWheel ){
+			if( mouseEventType == GalneVia.View.VC.MOUSE_WHEEL ){
 				int pos = vscBar.Value;
 				if( e.Delta > 0 ){ // When mouse wheeling up, Delta > 0, down Delta < 0
 					pos = pos + (-vscBar.LargeChange);
@@ -267,13 +267,13 @@ namespace GalneVia.Form
 					return;
 				}
 				// Down 시, 마우스 커서를 Scroll 하기 위한 시작 위치로 지정
-				if( mouseEventType == CMouseEventType.MouseDown ){
+				if( mouseEventType == GalneVia.View.VC.MOUSE_DOWN ){
 					Point screenPoint = Control.MousePosition;
 					m_cursorPosX = screenPoint.X;
 					m_cursorPosY = screenPoint.Y;
 				}
 				// Move 시, Drag 이면, 커서 모양 바꾸고, 배경 스크롤
-				else if( mouseEventType == CMouseEventType.MouseMove && e.Button == MouseButtons.Left ){
+				else if( mouseEventType == GalneVia.View.VC.MOUSE_MOVE && e.Button == MouseButtons.Left ){
 					Point screenPoint = Control.MousePosition;
 					if( this.Cursor != Cursors.SizeAll ){ // Down 에서 바꾸기는 좀 그렇고, Move 에 조건으로 해서 이전과 같으면 안바꾼다.
 						this.Cursor = Cursors.SizeAll;
@@ -283,7 +283,7 @@ namespace GalneVia.Form
 					UpdateMouseScroll(screenPoint.X, screenPoint.Y);
 				}
 				// Up 시, 커서 원복
-				else if( mouseEventType == CMouseEventType.MouseUp && this.Cursor != Cursors.Default ){
+				else if( mouseEventType == GalneVia.View.VC.MOUSE_UP && this.Cursor != Cursors.Default ){
 					this.Cursor = Cursors.Default;
 				}
 			}

@@ -12,7 +12,7 @@ namespace GalneVia.OM
     {
         const string CObjectMaster_Namespace = "GalneVia.OM.CObjectMaster";
         const string CObject_Namespace = "SelvaNex.AceView.CObject";
-        const string CPage_Namespace = "GalneVia.Doc.CPage";
+        const string CPage_Namespace = "SelvaNex.AceView.CPage";
 
         // use named objects to create a map for canvas objects
         // can easily add, delete, and retrieve canvas objects

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Generic.Util;
 
 using SelvaNex.AceView;
-using SelvaNex.AceView.FigDlg;
 
 using GalneVia.Doc;
 

@@ -7,7 +7,7 @@ using SelvaNex.AceView;
 
 namespace GalneVia.View
 {
-	internal class CCanvas
+	internal partial class CCanvas
 	{
 		AceViewer					m_viewer				= null;
 		Document					m_document				= null;
@@ -255,7 +255,7 @@ namespace GalneVia.View
 				//  Memory properties    //
 				///////////////////////////
 				m_ccCopyBuffer.Add( name, clone );
-				if( obj.Type == (int)CObject.Type.otImage && 
+				if( obj.Type == (int)CObject.Types.Image && 
 						obj.MemPropertyExists( "Buffer" ) )
 				{
 					clone.SetMemProperty( "Buffer", obj.GetMemProperty( "Buffer" ) );
@@ -366,8 +366,8 @@ namespace GalneVia.View
 				CObject obj		= GetObjectByTracker();
 				if( obj != null )
 				{
-					if( obj.Type == (int)CObject.Type.otLine ) rect.Height = 0;
-					if( obj.Type == (int)CObject.Type.otVLine) rect.Width = 0;
+					if( obj.Type == (int)CObject.Types.HorzLine ) rect.Height = 0;
+					if( obj.Type == (int)CObject.Types.VertLine) rect.Width = 0;
 				}
 
 				m_tracker.SetTracker( rect, arrTagList[0] );
@@ -682,22 +682,16 @@ namespace GalneVia.View
 			int handle = m_tracker.MakeHandleMask(	1, 1, 1, 1, 1, 1, 1, 1, 1 );
 			if( CString.ToBoolean( obj.GetProperty( "KeepAspectRatio", false ) ) )
 			{
-				if( obj.Type == (int)CObject.Type.otImage )
+				if( obj.Type == (int)CObject.Types.Image )
 					handle = m_tracker.MakeHandleMask(	1, 1, 1, 1, 1, 1, 1, 1, 1 );
 				else
 					handle = m_tracker.MakeHandleMask(	0, 0, 0, 0, 0, 1, 0, 1, 1 );
 			}
-			else if( obj.Type == (int)CObject.Type.otEPSContent ||
-				obj.Type == (int)CObject.Type.otPDFContent ||
-				obj.Type == (int)CObject.Type.otFTPDFContent )
-			{
-				handle = 271;
-			}
-			else if( obj.Type == (int)CObject.Type.otLine )
+			else if( obj.Type == (int)CObject.Types.HorzLine )
 			{
 				handle = m_tracker.MakeHandleMask(	0, 0, 0, 0, 0, 1, 0, 1, 1 );
 			}
-			else if( obj.Type == (int)CObject.Type.otVLine )
+			else if( obj.Type == (int)CObject.Types.VertLine )
 			{
 				handle = m_tracker.MakeHandleMask(	0, 0, 0, 0, 1, 0, 1, 0, 1 );
 			}
@@ -738,8 +732,8 @@ namespace GalneVia.View
 			{
 				if( obj != null )
 				{
-					if( obj.Type == (int)CObject.Type.otLine ) rect.Height = 0;
-					if( obj.Type == (int)CObject.Type.otVLine ) rect.Width = 0;
+					if( obj.Type == (int)CObject.Types.HorzLine ) rect.Height = 0;
+					if( obj.Type == (int)CObject.Types.VertLine ) rect.Width = 0;
 					ToPageRect( rect, out obj.X, out obj.Y, out obj.W, out obj.H );
 					m_document.UpdateObject( obj );
 
@@ -752,8 +746,8 @@ namespace GalneVia.View
 				{
 					if( obj != null )
 					{
-						if( obj.Type == (int)CObject.Type.otLine ) rect.Height = 0;
-						if( obj.Type == (int)CObject.Type.otVLine ) rect.Width = 0;
+						if( obj.Type == (int)CObject.Types.HorzLine ) rect.Height = 0;
+						if( obj.Type == (int)CObject.Types.VertLine ) rect.Width = 0;
 						ToPageRect( rect, out obj.X, out obj.Y );
 					}
 				}

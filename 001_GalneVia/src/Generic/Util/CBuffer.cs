@@ -5,7 +5,7 @@ using System.IO;
 namespace Generic.Util
 {
 	// Buffer util for compatibility between vb6 and c++ etc..
-	internal class CBuffer
+	public class CBuffer
 	{
 		// Convert base64 string data to byte array data.
 		public static byte[] Base64StringToBytes(string data)
@@ -19,6 +19,33 @@ namespace Generic.Util
 		{
 			string data = Convert.ToBase64String(buffer);
 			return data;
+		}
+
+		// Convert base64 string data to UTF-8 string.
+		public static string Base64StringToUTF8String(string data)
+		{
+			return BytesToUTF8String(Base64StringToBytes(data));
+		}
+
+		// Convert UTF-8 string to base64 string data.
+		public static string UTF8ToBase64(string data)
+		{
+			return BytesToBase64String(Encoding.UTF8.GetBytes(data));
+		}
+
+		// Convert UTF-8 byte array to string.
+		public static string BytesToUTF8String(byte[] buffer)
+		{
+			if( buffer == null ){
+				return "";
+			}
+			return Encoding.UTF8.GetString(buffer);
+		}
+
+		// Convert base64 string data to memory stream.
+		public static MemoryStream Base64StringToSteram(string data)
+		{
+			return new MemoryStream(Base64StringToBytes(data));
 		}
 
 		// Convert stream to byte array	

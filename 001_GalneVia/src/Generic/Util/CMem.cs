@@ -3,7 +3,7 @@ using System;
 namespace Generic.Util
 {
 	// Memory Manager class for DataClass
-	internal class CMem
+	public class CMem
 	{
 		public CMem()
 		{

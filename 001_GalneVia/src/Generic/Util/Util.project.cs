@@ -235,7 +235,7 @@ namespace Generic.Util
 
     }
 
-    class CCollection
+    public class CCollection
     {
         private Hashtable m_vector;
         private System.Collections.Specialized.StringCollection m_map;
@@ -284,6 +284,12 @@ namespace Generic.Util
             this.m_map.Add(key);
             
             m_vector.Add(key, objValue);
+        }
+        public void Push(object objValue)
+        {
+            int i = this.m_map.Count;
+            while(this.Exists("" + i)) i++;
+            this.Add("" + i, objValue);
         }
         public void Insert(string key, object objValue, int index)
         {
@@ -688,7 +694,7 @@ namespace Generic.Util
         internal static bool IsFilePath(string path)
         {
             if(path.IndexOf("\\") >= 0) return true;
-            if(path.IndexOf("//") >= 0) return true;
+            if(path.IndexOf("/") >= 0) return true;
             return false;
         }
     }

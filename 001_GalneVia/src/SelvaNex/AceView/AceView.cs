@@ -8,6 +8,7 @@ using GalneVia.Doc;
 using GalneVia.Form;
 using GalneVia.View;
 using GalneVia.OM;
+using GalneVia.Util;
 
 
 namespace SelvaNex.AceView
@@ -21,7 +22,9 @@ namespace SelvaNex.AceView
 			Up = 3, 
 			Wheel = 4, 
 			Click = 5, 
-			DoubleClick = 6
+			DoubleClick = 6,
+			e_click = Click,
+			e_doubleClick = DoubleClick
 		}
 
 		private const double ZOOM = 100.0;
@@ -568,7 +571,13 @@ namespace SelvaNex.AceView
 			File = 51,
 			Meta = 52,
 			Script = 53,
-			Custom = 100
+			Custom = 100,
+			// form field kinds: a text field is a one-line string, a note a wrapped text
+			r_text = String,
+			r_note = Text,
+			IDS_LABELSTRINGA = String,
+			IDS_LABELTEXTA = Text,
+			Note = Text
 		}
 
 		internal const int LINE = 1;

@@ -548,79 +548,79 @@ namespace SelvaNex.AceView
 		}
 		public CObject DrawLine(double x1,double y1,double x2,double y2,string attrib)
 		{
-			return AddDrawObject("",(int)CObject.ObjectTypes.Line,x1,y1,x2,y2,"","",attrib);
+			return AddDrawObject("",(int)CObject.Types.Line,x1,y1,x2,y2,"","",attrib);
 		}
 		public CObject DrawLine(double x1,double y1,double x2,double y2)
 		{
-			return AddDrawObject("",(int)CObject.ObjectTypes.Line,x1,y1,x2,y2,"","","");
+			return AddDrawObject("",(int)CObject.Types.Line,x1,y1,x2,y2,"","","");
 		}
 		public CObject DrawLine(Graphics g,double x1,double y1,double x2,double y2,string attrib)
 		{
-			return AddGraphicsDrawObject(g,"",(int)CObject.ObjectTypes.Line,x1,y1,x2,y2,"","",attrib);
+			return AddGraphicsDrawObject(g,"",(int)CObject.Types.Line,x1,y1,x2,y2,"","",attrib);
 		}
 		public CObject DrawArc(double x,double y,double w,double h,string attrib)
 		{
-			return AddDrawObject("",(int)CObject.ObjectTypes.Arc,x,y,w,h,"","",attrib);
+			return AddDrawObject("",(int)CObject.Types.Arc,x,y,w,h,"","",attrib);
 		}
 		public CObject DrawArc(Graphics g,double x,double y,double w,double h,string attrib)
 		{
-			return AddGraphicsDrawObject(g,"",(int)CObject.ObjectTypes.Arc,x,y,w,h,"","",attrib);
+			return AddGraphicsDrawObject(g,"",(int)CObject.Types.Arc,x,y,w,h,"","",attrib);
 		}
 		public CObject DrawPie(double x,double y,double w,double h,string attrib)
 		{
-			return AddDrawObject("",(int)CObject.ObjectTypes.Pie,x,y,w,h,"","",attrib);
+			return AddDrawObject("",(int)CObject.Types.Pie,x,y,w,h,"","",attrib);
 		}
 		public CObject DrawPie(Graphics g,double x,double y,double w,double h,string attrib)
 		{
-			return AddGraphicsDrawObject(g,"",(int)CObject.ObjectTypes.Pie,x,y,w,h,"","",attrib);
+			return AddGraphicsDrawObject(g,"",(int)CObject.Types.Pie,x,y,w,h,"","",attrib);
 		}
 		public CObject DrawRectangle(double x,double y,double w,double h,string attrib)
 		{
-			return AddDrawObject("",(int)CObject.ObjectTypes.Rectangle,x,y,w,h,"","",attrib);
+			return AddDrawObject("",(int)CObject.Types.Rectangle,x,y,w,h,"","",attrib);
 		}
 		public CObject DrawRectangle(Graphics g,double x,double y,double w,double h,string attrib)
 		{
-			return AddGraphicsDrawObject(g,"",(int)CObject.ObjectTypes.Rectangle,x,y,w,h,"","",attrib);
+			return AddGraphicsDrawObject(g,"",(int)CObject.Types.Rectangle,x,y,w,h,"","",attrib);
 		}
 		public CObject DrawEllipse(double x,double y,double w,double h,string attrib)
 		{
-			return AddDrawObject("",(int)CObject.ObjectTypes.Ellipse,x,y,w,h,"","",attrib);
+			return AddDrawObject("",(int)CObject.Types.Ellipse,x,y,w,h,"","",attrib);
 		}
 		public CObject DrawEllipse(Graphics g,double x,double y,double w,double h,string attrib)
 		{
-			return AddGraphicsDrawObject(g,"",(int)CObject.ObjectTypes.Ellipse,x,y,w,h,"","",attrib);
+			return AddGraphicsDrawObject(g,"",(int)CObject.Types.Ellipse,x,y,w,h,"","",attrib);
 		}
 		public CObject DrawArrow(double x1,double y1,double x2,double y2,string attrib)
 		{
-			return AddDrawObject("",(int)CObject.ObjectTypes.Arrow,x1,y1,x2,y2,"","",attrib);
+			return AddDrawObject("",(int)CObject.Types.Arrow,x1,y1,x2,y2,"","",attrib);
 		}
 		public CObject DrawArrow(Graphics g,double x1,double y1,double x2,double y2,string attrib)
 		{
-			return AddGraphicsDrawObject(g,"",(int)CObject.ObjectTypes.Arrow,x1,y1,x2,y2,"","",attrib);
+			return AddGraphicsDrawObject(g,"",(int)CObject.Types.Arrow,x1,y1,x2,y2,"","",attrib);
 		}
 		public CObject DrawLines(string data,string attrib)
 		{
-			return AddDrawObject("",(int)CObject.ObjectTypes.Lines,0,0,0,0,data,"",attrib);
+			return AddDrawObject("",(int)CObject.Types.Lines,0,0,0,0,data,"",attrib);
 		}
 		public CObject DrawPolygon(double x,double y,double w,double h,string data,string attrib)
 		{
-			return AddDrawObject("",(int)CObject.ObjectTypes.Polygon,x,y,w,h,data,"",attrib);
+			return AddDrawObject("",(int)CObject.Types.Polygon,x,y,w,h,data,"",attrib);
 		}
 		public CObject DrawPolyline(double x,double y,double w,double h,string data,string attrib)
 		{
-			return AddDrawObject("",(int)CObject.ObjectTypes.Polygon,x,y,w,h,data,"",attrib);
+			return AddDrawObject("",(int)CObject.Types.Polyline,x,y,w,h,data,"",attrib);
 		}
 		public CObject DrawPolyObject(double x,double y,double w,double h,string data,string sub_attrib,string attrib)
 		{
-			return AddDrawObject("",(int)CObject.ObjectTypes.PolyObject,x,y,w,h,data,sub_attrib,attrib);
+			return AddDrawObject("",(int)CObject.Types.PolyObject,x,y,w,h,data,sub_attrib,attrib);
 		}
 		public CObject DrawGrid(double x,double y,double w,double h,string attrib)
 		{
-			return AddDrawObject("",(int)CObject.ObjectTypes.Grid,x,y,w,h,"","",attrib);
+			return AddDrawObject("",(int)CObject.Types.Grid,x,y,w,h,"","",attrib);
 		}
 		public CObject DrawString(double x,double y,string data,string attrib)
 		{
-			return AddDrawObject("",(int)CObject.ObjectTypes.String,x,y,0,0,data,"",attrib);
+			return AddDrawObject("",(int)CObject.Types.String,x,y,0,0,data,"",attrib);
 		}
 		public CObject DrawString(double x,double y,string data)
 		{
@@ -628,31 +628,31 @@ namespace SelvaNex.AceView
 		}
 		public CObject DrawString(Graphics g,double x,double y,string data,string attrib)
 		{
-			return AddGraphicsDrawObject(g,"",(int)CObject.ObjectTypes.String,x,y,0,0,data,"",attrib);
+			return AddGraphicsDrawObject(g,"",(int)CObject.Types.String,x,y,0,0,data,"",attrib);
 		}
 		public CObject DrawText(double x,double y,double w,string data,string attrib)
 		{
-			return AddDrawObject("",(int)CObject.ObjectTypes.Text,x,y,w,0,data,"",attrib);
+			return AddDrawObject("",(int)CObject.Types.Text,x,y,w,0,data,"",attrib);
 		}
 		public CObject DrawText(Graphics g,double x,double y,double w,string data,string attrib)
 		{
-			return AddGraphicsDrawObject(g,"",(int)CObject.ObjectTypes.Text,x,y,w,0,data,"",attrib);
+			return AddGraphicsDrawObject(g,"",(int)CObject.Types.Text,x,y,w,0,data,"",attrib);
 		}
 		public CObject DrawTableRow(double x,double y,string data,string format,string attrib)
 		{
-			return AddDrawObject("",(int)CObject.ObjectTypes.StringTableRow,x,y,0,0,data,format,attrib);
+			return AddDrawObject("",(int)CObject.Types.TableRow,x,y,0,0,data,format,attrib);
 		}
 		public CObject DrawTable(double x,double y,string data,string format,string attrib)
 		{
-			return AddDrawObject("",(int)CObject.ObjectTypes.Table,x,y,0,0,data,format,attrib);
+			return AddDrawObject("",(int)CObject.Types.Table,x,y,0,0,data,format,attrib);
 		}
 		public CObject DrawImage(double x,double y,double w,double h,string data,string attrib)
 		{
-			return AddDrawObject("",(int)CObject.ObjectTypes.Image,x,y,w,h,data,"",attrib);
+			return AddDrawObject("",(int)CObject.Types.Image,x,y,w,h,data,"",attrib);
 		}
 		public SizeF CalcString(string str,string attrib)
 		{
-			CObject obj = CalcObject((int)CObject.ObjectTypes.String,0,str,"",attrib);
+			CObject obj = CalcObject((int)CObject.Types.String,0,str,"",attrib);
 			double w = obj.W;
 			double h = obj.H;
 			return new SizeF((float)w,(float)h);

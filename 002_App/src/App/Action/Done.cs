@@ -133,7 +133,7 @@ namespace App.Action
 
 			fillerDesignDoc += CString.XmlMakeTag("pdf", args);
 
-			CCollection result = db.fillerbook_add(wbookId, name, fillerDesignDoc);
+			CCollection result = App.Storage.db.fillerbook_add(wbookId, name, fillerDesignDoc);
 			
 			return result;
 		}

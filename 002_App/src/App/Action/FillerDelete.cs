@@ -15,7 +15,7 @@ namespace App.Action
 			
 			string workbookId = Workbook.getWorkbookId();
 
-			db.fillerbook_remove(workbookId, fillerId);
+			App.Storage.db.fillerbook_remove(workbookId, fillerId);
 		}
 	}
 }

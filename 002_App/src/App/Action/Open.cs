@@ -64,7 +64,7 @@ namespace App.Action
 			
 			string wbookId = Workbook.getWorkbookId();
 			
-			result = db.fillerbook_getFillerbook(wbookId);
+			result = App.Storage.db.fillerbook_getFillerbook(wbookId);
 			
 			bool ok = (bool)result.Item("ok");
 			string value = (string)result.Item("data");

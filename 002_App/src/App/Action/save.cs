@@ -46,7 +46,7 @@ namespace App.Action
 			records.Push(record);
 						
 			// save csv to db
-			CCollection result = db.datatable_save(wbookId, fillerId, records);
+			CCollection result = App.Storage.db.datatable_save(wbookId, fillerId, records);
 			bool ok = (bool)result.Item("ok");
 
 			return ok;

@@ -2,6 +2,7 @@ using System;
 using Generic.Util;
 using SelvaNex.AceView;
 using Def;
+using CObject = SelvaNex.AceView.CObject;
 
 namespace App.Doc
 {

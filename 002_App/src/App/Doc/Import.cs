@@ -4,6 +4,7 @@ using Def;
 using api.util;
 using App.Util;
 using App.Storage;
+using CObject = SelvaNex.AceView.CObject;
 
 namespace App.Doc {
 	public class Import {

@@ -58,8 +58,8 @@ namespace App.Util
 
         public static string GetName(string path)
         {
-            var name = path;
-            if (CString.Contains(path, "\\"))
+            var name = path.Replace("/", "\\");
+            if (CString.Contains(name, "\\"))
             {
                 name = CString.RevGetPartAfter(name, "\\");
             }

@@ -5,6 +5,7 @@ using System.Security.Cryptography;
 
 using Generic.Util;
 using Generic.Util.Text;
+using App.Util;
 
 namespace App.common
 {

@@ -10,6 +10,7 @@ namespace Zentafen.AceReport
 		private CCollection m_fonts;
 	
 		public FontManager() { 
+			FontResolver.setup();
 			m_fonts = new CCollection();	
 		}
 
