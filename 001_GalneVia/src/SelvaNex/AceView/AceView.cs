@@ -67,7 +67,7 @@ namespace SelvaNex.AceView
 			AutoScrollMinSize = new Size(0, 0);
 
 			Bitmap bmp = new Bitmap(100, 100);
-			m_screenResolution = CString.RoundToInteger(bmp.HorizontalResolution);
+			if (bmp.HorizontalResolution > 0) m_screenResolution = CString.RoundToInteger(bmp.HorizontalResolution); // libgdiplus gives 0
 
 			m_clsApp = new CAppView();
 			m_clsMessage = m_clsApp.GetMessageClass();

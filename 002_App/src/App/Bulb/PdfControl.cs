@@ -22,7 +22,7 @@ namespace App.Bulb
 			try
 			{
 				CCollection pages = new CCollection();
-				using (IDocReader reader = DocLib.Instance.GetDocReader(fileName, new PageDimensions(SCALING)))
+				using (IDocReader reader = DocLib.Instance.GetDocReader(System.IO.File.ReadAllBytes(fileName), new PageDimensions(SCALING)))
 				{
 					int n = reader.GetPageCount();
 					for (int i = 0; i < n; i++)

@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Generic.Util;
+using Peony;
+
+namespace Tests
+{
+	// Test helper: starts Peony's MainForm on fresh storage and answers its modal dialogs in turn.
+	public class AppHarness : IDisposable
+	{
+		public MainForm Form;
+		public List<string> Messages = new List<string>();
+		readonly Queue<Action<System.Windows.Forms.Form>> answers = new Queue<Action<System.Windows.Forms.Form>>();
+		readonly Timer timer = new Timer();
+
+		public static string Home { get { return Environment.GetFolderPath(Environment.SpecialFolder.UserProfile); } }
+		public static string DataFolder { get { return Path.Combine(Home, "Documents", "SelvaNex", "FarFast", "Base"); } }
+
+		public AppHarness(params Action<System.Windows.Forms.Form>[] startAnswers)
+		{
+			string docs = Path.Combine(Home, "Documents", "SelvaNex");
+			if (Directory.Exists(docs)) Directory.Delete(docs, true);
+			string config = Path.Combine(Home, "config");
+			if (Directory.Exists(config)) Directory.Delete(config, true);
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
+			Answer(startAnswers);
+			timer.Interval = 50;
+			timer.Tick += delegate { _AnswerTop(); };
+			timer.Start();
+			Form = new MainForm();
+			Form.Show();
+			Application.DoEvents();
+		}
+
+		// Queues what to do with the next dialogs (message boxes are always answered OK and recorded).
+		public void Answer(params Action<System.Windows.Forms.Form>[] actions)
+		{
+			foreach (var a in actions) answers.Enqueue(a);
+		}
+
+		// Sets a dialog's Data from key, value pairs and closes it with OK.
+		public static Action<System.Windows.Forms.Form> Reply(params object[] pairs)
+		{
+			return f =>
+			{
+				CCollection c = new CCollection();
+				for (int i = 0; i < pairs.Length; i += 2) c.Add((string)pairs[i], pairs[i + 1]);
+				f.GetType().GetField("Data").SetValue(f, c);
+				f.DialogResult = DialogResult.OK;
+			};
+		}
+
+		public static Action<System.Windows.Forms.Form> Cancel = f => f.DialogResult = DialogResult.Cancel;
+
+		void _AnswerTop()
+		{
+			System.Windows.Forms.Form top = null;
+			foreach (System.Windows.Forms.Form f in _OpenForms())
+				if (f != Form && f.Visible && f.Modal) top = f;
+			if (top == null) return;
+			FieldInfo text = top.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+			if (text != null)
+			{
+				Messages.Add((string)text.GetValue(top));
+				top.DialogResult = DialogResult.OK;
+				return;
+			}
+			Messages.Add("dialog: " + top.GetType().Name);
+			if (answers.Count > 0) answers.Dequeue()(top);
+			else top.DialogResult = DialogResult.Cancel;
+		}
+
+		static IEnumerable<System.Windows.Forms.Form> _OpenForms()
+		{
+			List<System.Windows.Forms.Form> forms = new List<System.Windows.Forms.Form>();
+			foreach (System.Windows.Forms.Form f in Application.OpenForms) forms.Add(f);
+			return forms;
+		}
+
+		// Calls one of MainForm's own methods, as its buttons and keys do.
+		public object Call(string method, params object[] args)
+		{
+			try
+			{
+				return typeof(MainForm).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form, args);
+			}
+			catch (TargetInvocationException e)
+			{
+				throw e.InnerException;
+			}
+		}
+
+		public T Get<T>(string field)
+		{
+			return (T)typeof(MainForm).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
+		}
+
+		// A PDF of the given page count, each page a labelled box.
+		public static string MakePdf(string name, int pages = 1)
+		{
+			PdfSharp.Pdf.PdfDocument pdf = new PdfSharp.Pdf.PdfDocument();
+			for (int i = 0; i < pages; i++)
+			{
+				PdfSharp.Drawing.XGraphics g = PdfSharp.Drawing.XGraphics.FromPdfPage(pdf.AddPage());
+				g.DrawRectangle(PdfSharp.Drawing.XPens.Black, 72, 72, 300, 40);
+			}
+			string path = Path.Combine(Home, name + ".pdf");
+			pdf.Save(path);
+			return path;
+		}
+
+		public void Dispose()
+		{
+			timer.Stop();
+			Form.Close();
+			Form.Dispose();
+		}
+	}
+}
