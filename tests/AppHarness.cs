@@ -26,6 +26,13 @@ namespace Tests
 			string config = Path.Combine(Home, "config");
 			if (Directory.Exists(config)) Directory.Delete(config, true);
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
+			// The program makes one main window per process; each test makes its own.
+			_SetStatic(typeof(App.Storage.Mem), "_mem", null);
+			_SetStatic(typeof(App.Storage.Fillerbook), "_fillers", null);
+			_SetStatic(typeof(App.UI.Grid), "m_initialized", false);
+			_SetStatic(typeof(App.UI.Grid), "m_fieldItems", null);
+			_SetStatic(typeof(App.UI.Grid), "m_fieldItems2", null);
+			foreach (string e in new[] { "CellEnter", "CellLeave", "CellClick", "CellTextChanged" }) _SetStatic(typeof(App.UI.Grid), e, null);
 			Answer(startAnswers);
 			timer.Interval = 50;
 			timer.Tick += delegate { _AnswerTop(); };
@@ -33,6 +40,11 @@ namespace Tests
 			Form = new MainForm();
 			Form.Show();
 			Application.DoEvents();
+		}
+
+		static void _SetStatic(Type type, string field, object value)
+		{
+			type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
 		}
 
 		// Queues what to do with the next dialogs (message boxes are always answered OK and recorded).

@@ -32,11 +32,11 @@ namespace LibraryExample
             doc.DrawEllipse(400, 50, 150, 80, "PenColor=RGB(0,128,0);PenWidth=2");
             doc.DrawArc(600, 50, 150, 80, "StartAngle=0;SweepAngle=180;PenWidth=2");
             doc.DrawPie(0, 170, 150, 100, "StartAngle=30;SweepAngle=270;FillOn=1;FillColor=RGB(255,200,0)");
-            doc.DrawPolygon(200, 170, 150, 100, "0,100,50,0,100,100", "FillOn=1;FillColor=RGB(255,150,150)");
+            doc.DrawPolygon(200, 170, 150, 100, "0,100,75,0,150,100", "FillOn=1;FillColor=RGB(255,150,150)");
             doc.DrawPolyline(400, 170, 150, 100, "0,0,30,100,60,0,90,100,120,0", "PenColor=RGB(0,0,255);PenWidth=2");
             doc.DrawLines("600,170,650,270,700,170,750,270", "PenColor=RGB(128,0,128);PenWidth=2");
             doc.DrawArrow(0, 330, 150, 380, "ArrowType=2;PenWidth=2");
-            doc.DrawPolyObject(200, 310, 150, 100, "0,0,100,0,50,80|0,80,100,80",
+            doc.DrawPolyObject(200, 310, 150, 100, "0,0,150,0,75,90|0,100,150,100",
                 "SubType=0;FillOn=1;FillColor=RGB(150,255,150)|SubType=1", "PenWidth=2");
             doc.DrawGrid(400, 310, 150, 100, "HorzCells=3;VertCells=2");
             doc.DrawImage(600, 310, 150, 100, "FileName=" + picture, "KeepAspectRatio=0");

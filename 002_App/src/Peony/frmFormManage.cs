@@ -54,13 +54,6 @@ namespace Peony
 		}
 		private void btnDelete_Click(object sender, EventArgs e)
 		{
-			if (lstForms.SelectedIndex < 0)
-			{
-				MessageBox.Show("Please select a form.");
-				return;
-			}
-			DialogResult z = MessageBox.Show("This will delete the selected form and its data.", "", MessageBoxButtons.OKCancel);
-			if (z != DialogResult.OK) return;
 			_Done("action_deleteFiller");
 		}
 		private void _Done(string action)

@@ -56,7 +56,7 @@ namespace GalneVia.Draw
 
         public void UpdateObjectProperties(CObject obj)
         {
-            string sep = CDrawProperty.GetObjPropertyString(obj, DocUtil.TableSepRow, m_document.OP.TableSepRow);
+            string sep = (string)obj.GetProperty(DocUtil.TableSepRow, m_document.OP.TableSepRow);
             string[] datas = CStringUtil.StringToStringArray(obj.Data, sep);
             string attrib = CStringUtil.MergeAttrib(obj.Attrib, DocUtil.PageAdvance + "=False");
 

@@ -41,7 +41,7 @@ namespace GalneVia.Draw
 
         public void UpdateObjectProperties(CObject obj)
         {
-            string sep = CDrawProperty.GetObjPropertyString(obj, DocUtil.TableSepCol, m_document.OP.TableSepCol);
+            string sep = (string)obj.GetProperty(DocUtil.TableSepCol, m_document.OP.TableSepCol);
             string[] datas = CStringUtil.StringToStringArray(obj.Data, sep);
             string[] widths = CStringUtil.StringToStringArray(obj.Format, sep);
 

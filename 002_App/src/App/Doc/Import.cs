@@ -80,7 +80,7 @@ namespace App.Doc {
 
 		static private CObject.Types fromFieldType(string fieldType) {
 			switch (fieldType) {
-				case "text": return CObject.Types.Text;
+				case "text": return CObject.Types.r_text;
 				case "note": return CObject.Types.Note;
 				default: return CObject.Types.Text;
 			}
