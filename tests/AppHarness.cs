@@ -110,6 +110,25 @@ namespace Tests
 			return (T)typeof(MainForm).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
 		}
 
+		// Puts the stand-ins of stubs/ first on PATH, as the start command does; returns their emptied log file.
+		public static string StubLog()
+		{
+			string dir = AppDomain.CurrentDomain.BaseDirectory;
+			while (!Directory.Exists(Path.Combine(dir, "stubs"))) dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+			Environment.SetEnvironmentVariable("PATH", Path.Combine(dir, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
+			string log = Path.Combine(Home, "stubs.log");
+			File.WriteAllText(log, "");
+			Environment.SetEnvironmentVariable("STUB_LOG", log);
+			return log;
+		}
+
+		// The stand-ins' log once a line has come (they run apart from the program).
+		public static string ReadLog(string log)
+		{
+			for (int i = 0; i < 100 && new FileInfo(log).Length == 0; i++) System.Threading.Thread.Sleep(100);
+			return File.ReadAllText(log);
+		}
+
 		// A PDF of the given page count, each page a labelled box.
 		public static string MakePdf(string name, int pages = 1)
 		{
