@@ -19,12 +19,15 @@ namespace Tests
 		public static string Home { get { return Environment.GetFolderPath(Environment.SpecialFolder.UserProfile); } }
 		public static string DataFolder { get { return Path.Combine(Home, "Documents", "SelvaNex", "FarFast", "Base"); } }
 
-		public AppHarness(params Action<System.Windows.Forms.Form>[] startAnswers)
+		public AppHarness(params Action<System.Windows.Forms.Form>[] startAnswers) : this(true, startAnswers) { }
+
+		// fresh = false starts again on the storage the last harness left (a restart).
+		public AppHarness(bool fresh, params Action<System.Windows.Forms.Form>[] startAnswers)
 		{
 			string docs = Path.Combine(Home, "Documents", "SelvaNex");
-			if (Directory.Exists(docs)) Directory.Delete(docs, true);
+			if (fresh && Directory.Exists(docs)) Directory.Delete(docs, true);
 			string config = Path.Combine(Home, "config");
-			if (Directory.Exists(config)) Directory.Delete(config, true);
+			if (fresh && Directory.Exists(config)) Directory.Delete(config, true);
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
 			// The program makes one main window per process; each test makes its own.
 			_SetStatic(typeof(App.Storage.Mem), "_mem", null);

@@ -820,6 +820,7 @@ namespace Peony
 				MessageBox.Show("Cannot import: field count in import data does not match field count in form.");
 				return;
 			}
+			_GotoPage(0);	// the pages box follows to the first page
 			Data.ImportAllPages(a);
 			int index = 0;
 			Control_GotoPage(index);
