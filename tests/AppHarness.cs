@@ -67,6 +67,35 @@ namespace Tests
 
 		public static Action<System.Windows.Forms.Form> Cancel = f => f.DialogResult = DialogResult.Cancel;
 
+		// Fills a dialog's own controls (field name, value: text, list index, or texts of a TextBox[]) and presses its OK.
+		public static Action<System.Windows.Forms.Form> Fill(params object[] pairs)
+		{
+			return f =>
+			{
+				Func<string, object> get = n => f.GetType().GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+				for (int i = 0; i < pairs.Length; i += 2)
+				{
+					object c = get((string)pairs[i]);
+					if (c is ComboBox) ((ComboBox)c).SelectedIndex = (int)pairs[i + 1];
+					else if (c is TextBox[]) for (int j = 0; j < ((TextBox[])c).Length; j++) ((TextBox[])c)[j].Text = ((string[])pairs[i + 1])[j];
+					else ((Control)c).Text = (string)pairs[i + 1];
+				}
+				((Button)get("btnOK")).PerformClick();
+			};
+		}
+
+		// Types a path into Mono's file dialog and presses its Open button.
+		public static Action<System.Windows.Forms.Form> ChooseFile(string path)
+		{
+			return f =>
+			{
+				object dialog = f.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+				Func<string, Control> get = n => (Control)typeof(FileDialog).GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+				get("fileNameComboBox").Text = path;
+				((Button)get("openSaveButton")).PerformClick();
+			};
+		}
+
 		void _AnswerTop()
 		{
 			System.Windows.Forms.Form top = null;

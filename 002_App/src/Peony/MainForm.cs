@@ -444,6 +444,7 @@ namespace Peony
 				o = (CObject)(document1.GetObject(backupName));
 				string fHint = (string)c.Item("FieldHint");
 				o.SetProperty("FieldHint", fHint);
+				document1.StorePage();
 			}
 			// field name
 			if (f0)
@@ -960,7 +961,9 @@ namespace Peony
 					break;
 			}
 			o.Attrib = attrib;
+			object hint = o.GetProperty("FieldHint", "");
 			document1.UpdateObject(o);
+			o.SetProperty("FieldHint", hint);
 			viewer1.SelectObject("");
 			document1.StorePage();
 			WaitStart(false, 1000);
@@ -1065,6 +1068,7 @@ namespace Peony
 			if (z != DialogResult.OK) return;
 			// remove from left and bottom
 			viewer1.RemoveSelectedObjects();
+			document1.StorePage();
 			viewer1.Preview();
 			// grid
 			Grid.DeleteLastField();
