@@ -16,7 +16,8 @@ namespace App.Bulb
 		private static Control _owner = null;
 		private static List<List<CObject>> _pages = null;	// field objects per page
 		private static CArray _dataPages = null;
-		private static double _factor = 1;	// document units -> 1/100 inch
+		private static double _factor = 1;	// document units -> points
+		private static double _height = 0;	// page height in points (Mono gives the printer an empty VisibleClipBounds)
 		private static int _pageIndex = 0;
 
 		public static void Init(Panel container)
@@ -28,13 +29,14 @@ namespace App.Bulb
 		{
 			_pages = _GetPages(doc, dataPages.Length);
 			_dataPages = dataPages;
-			_factor = 100 / doc.Unit;
+			_factor = 72 / doc.Unit;
+			_height = doc.PageHeight * _factor;
 			_pageIndex = 0;
 			try
 			{
 				PrintDocument pd = new PrintDocument();
 				pd.DocumentName = "Form";
-				pd.DefaultPageSettings.PaperSize = new PaperSize("Form", (int)(doc.PageWidth * _factor), (int)(doc.PageHeight * _factor));
+				pd.DefaultPageSettings.PaperSize = new PaperSize("Form", (int)(doc.PageWidth * 100 / doc.Unit), (int)(doc.PageHeight * 100 / doc.Unit));
 				pd.DefaultPageSettings.Margins = new Margins(0, 0, 0, 0);
 				pd.PrintPage += new PrintPageEventHandler(pd_PrintPage);
 				pd.Print();
@@ -66,7 +68,8 @@ namespace App.Bulb
 		private static void pd_PrintPage(object sender, PrintPageEventArgs e)
 		{
 			Graphics g = e.Graphics;
-			g.PageUnit = GraphicsUnit.Display;
+			// points, fonts in page units: libgdiplus places and sizes printed text in points whatever the units
+			g.PageUnit = GraphicsUnit.Point;
 			if (_pageIndex < _pages.Count)
 			{
 				List<CObject> objs = _pages[_pageIndex];
@@ -92,12 +95,12 @@ namespace App.Bulb
 			if (fontSize <= 0) fontSize = 10;
 			float x = (float)(o.X * _factor);
 			float y = (float)(o.Y * _factor);
-			using (Font font = new Font(fontName, (float)fontSize, style, GraphicsUnit.Point))
+			using (Font font = new Font(fontName, (float)fontSize, style, GraphicsUnit.World))
 			{
 				if (o.Type == (int)CObject.Types.r_note)
 				{
 					// a note wraps within its field's width
-					RectangleF r = new RectangleF(x, y, (float)(o.W * _factor), g.VisibleClipBounds.Bottom - y);
+					RectangleF r = new RectangleF(x, y, (float)(o.W * _factor), (float)_height - y);
 					g.DrawString(v, font, Brushes.Black, r);
 				}
 				else
