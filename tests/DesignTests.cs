@@ -200,5 +200,43 @@ namespace Tests
 				Assert.Equal("2-Remarks", Label(app, 1));
 			}
 		}
+
+		// drags with the left button on the viewer's canvas, from one page point (and grip pixels right and down) to another
+		static void Drag(AppHarness app, double x0, double y0, double x1, double y1, int grip = 0)
+		{
+			AceViewer v = app.Get<AceViewer>("viewer1");
+			Control canvas = (Control)typeof(AceViewer).GetField("m_canvas", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(v);
+			double[] c = new double[4];
+			v.PageToClient(x0, y0, out c[0], out c[1]);
+			c[0] += grip;
+			c[1] += grip;
+			v.PageToClient(x1, y1, out c[2], out c[3]);
+			foreach (object[] e in new[] { new object[] { "OnMouseDown", c[0], c[1] }, new object[] { "OnMouseMove", c[2], c[3] }, new object[] { "OnMouseUp", c[2], c[3] } })
+				typeof(Control).GetMethod((string)e[0], System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+					.Invoke(canvas, new object[] { new MouseEventArgs(MouseButtons.Left, 1, (int)(double)e[1], (int)(double)e[2], 0) });
+			Application.DoEvents();
+		}
+
+		[Fact]
+		public void AFieldMovedOrResizedWithTheMouseIsWhatDoneSaves()
+		{
+			using (AppHarness app = NewPdf("Moved", 2))
+			{
+				Add(app, "Remarks", "note", 200, 300);
+				CObject o = Obj(app, "Remarks");
+				double w = o.W, h = o.H;
+				Drag(app, 200 + w / 2, 300 + h / 2, 300 + w / 2, 400 + h / 2);
+				app.Call("_nextPage");
+				app.Call("_prevPage");
+				o = Obj(app, "Remarks");
+				Assert.Equal(new[] { 300.0, 400.0 }, new[] { Math.Round(o.X / 10) * 10, Math.Round(o.Y / 10) * 10 });
+				Select(app, "Remarks");
+				Drag(app, 300 + w, 400 + h, 400 + w, 400 + h, 2);
+				app.Call("_done");
+				Assert.False((bool)Mem.Get("DesigMode"));
+				o = Obj(app, "Remarks");
+				Assert.Equal(new[] { 300.0, 400.0, 100.0 }, new[] { Math.Round(o.X / 10) * 10, Math.Round(o.Y / 10) * 10, Math.Round((o.W - w) / 10) * 10 });
+			}
+		}
 	}
 }

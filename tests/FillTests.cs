@@ -54,6 +54,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void GridAgentNamesTheFocusedCellsFieldAfterAPageChange()
+		{
+			using (AppHarness app = Made(2))
+			{
+				Cell(app, 0).Focus();
+				Cell(app, 0).Text = "one";
+				app.Call("ProcessCmdKey", new Message(), Keys.Control | Keys.Right);
+				Application.DoEvents();
+				Assert.True(app.Get<Panel>("gridAgentPanel").Visible);
+				Assert.Equal("1-A1", app.Get<Panel>("gridAgentPanel").Controls[1].Text);
+			}
+		}
+
+		[Fact]
 		public void GridAgentFollowsTheCellAndPagesKeepTheirValues()
 		{
 			using (AppHarness app = Made(2))

@@ -95,5 +95,23 @@ namespace Tests
 			Assert.Equal(4, loaded.GetObjectCount());
 			Assert.Equal((int)CObject.Types.PolyObject, ((CObject)loaded.GetObject(2)).Type);
 		}
+
+		[Fact]
+		public void ACloneHoldsTheSameObjectsAndStaysApart()
+		{
+			Document doc = new Document();
+			doc.DrawRectangle(100, 100, 200, 100, "FillOn=1;FillColor=RGB(0,0,255)");
+			doc.StorePage();
+			doc.PageIndex = 1;
+			doc.DrawString(100, 300, "Hello", "FontSize=20");
+			Document copy = doc.Clone();
+			Assert.Equal(new object[] { 1, 1, "Hello" }, new object[] { copy.PageIndex, copy.GetObjectCount(), ((CObject)copy.GetObject(0)).Data });
+			copy.PageIndex = 0;
+			Assert.Equal(Color.Blue.ToArgb(), copy.GetPageBitmap(850).GetPixel(250, 200).ToArgb());
+			copy.DrawString(100, 500, "Only in the copy", "");
+			copy.StorePage();
+			doc.PageIndex = 0;
+			Assert.Equal(new[] { 1, 2 }, new[] { doc.GetObjectCount(), copy.GetObjectCount() });
+		}
 	}
 }

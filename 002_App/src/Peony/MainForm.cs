@@ -305,7 +305,8 @@ namespace Peony
 			CCollection imagecoll = (CCollection)App.Storage.Mem.Get("PageImages");
 			Viewer.UpdatePage(viewer1, pageIndex, gridContainer.Width, imagecoll);
 			statusLabel.Text = "";
-			// grid
+			// grid: the focused cell gives up the focus before it is hidden, so the first cell's Enter names it again
+			viewer1.Focus();
 			Grid.Clear();
 			CCollection fieldsdef = _GetPageItems();
 			Grid.LoadFields(fieldsdef);
@@ -403,6 +404,10 @@ namespace Peony
 				case SelvaNex.AceView.AceViewer.MouseEvents.e_click:
 				case SelvaNex.AceView.AceViewer.MouseEvents.e_doubleClick:
 					if (!DesigMode) GridAgent.SetVisible(false, null);
+					break;
+				case SelvaNex.AceView.AceViewer.MouseEvents.Up:
+					// the tracker moves or resizes the field after this event: store the page once it has
+					if (DesigMode) BeginInvoke(new MethodInvoker(document1.StorePage));
 					break;
 			}
 		}

@@ -38,9 +38,12 @@ namespace GalneVia.Doc
 			m_clsIO = new CDocIO(document, this);
 		}
 
-		public CDoc Clone() {
-			CDoc copy = new CDoc();
+		// the copy is the new document's own CDoc, holding this one's pages, page index and buffer page
+		public CDoc Clone(SelvaNex.AceView.Document document) {
+			CDoc copy = (CDoc)document.GetDoc();
 			copy.m_pages = m_pages.Clone();
+			document.SetPageIndex(m_document.PageIndex);
+			copy.m_bufferPage = new CPage(m_bufferPage.PageAttrib, m_bufferPage.omObjectList.Clone());
 			return copy;
 		}
 

@@ -482,7 +482,7 @@ namespace SelvaNex.AceView
 		{
 			Document doc = new Document();
 			m_clsDoc.CloneDocumentProperties(doc);
-			doc.m_clsDoc = m_clsDoc.Clone();
+			doc.m_clsDoc = m_clsDoc.Clone(doc);
 			return doc;
 		}
 		internal object GetDoc()
