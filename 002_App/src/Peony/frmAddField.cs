@@ -66,19 +66,25 @@ namespace Peony
 			txtName.Text = $"Field{i}";
 			txtName.SelectAll();
 		}
-		private void btnOK_Click(object sender, EventArgs e)
+		// refuses, with a message, an empty name or one that another field on the page has; own is the field's present name
+		internal static bool NameRefused(AceViewer viewer, string name, string own)
 		{
-			string name = txtName.Text.Trim();
 			if (name == "")
 			{
 				MessageBox.Show("Please enter the field name.");
-				return;
+				return true;
 			}
-			if (viewer != null && viewer.GetDocument().ObjectExists(name))
+			if (name != own && viewer != null && viewer.GetDocument().ObjectExists(name))
 			{
 				MessageBox.Show("A field with this name already exists on the page.");
-				return;
+				return true;
 			}
+			return false;
+		}
+		private void btnOK_Click(object sender, EventArgs e)
+		{
+			string name = txtName.Text.Trim();
+			if (NameRefused(viewer, name, null)) return;
 			CCollection c = new CCollection();
 			c.Add("FieldName", name);
 			c.Add("FieldType", (cboType.SelectedIndex == 1) ? "note" : "text");

@@ -83,16 +83,7 @@ namespace Peony
 		private void btnOK_Click(object sender, EventArgs e)
 		{
 			string name = txtName.Text.Trim();
-			if (name == "")
-			{
-				MessageBox.Show("Please enter the field name.");
-				return;
-			}
-			if (name != fieldName && viewer != null && viewer.GetDocument().ObjectExists(name))
-			{
-				MessageBox.Show("A field with this name already exists on the page.");
-				return;
-			}
+			if (frmAddField.NameRefused(viewer, name, fieldName)) return;
 			int index = (cboIndex.SelectedIndex >= 0) ? cboIndex.SelectedIndex : fieldIndex;
 			FieldNameDirty = (name != fieldName);
 			FieldIndexDirty = (index != fieldIndex);

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Generic.Util;
-using App.Storage;
 
 namespace Peony
 {
@@ -39,14 +38,7 @@ namespace Peony
 			btnCancel.DialogResult = DialogResult.Cancel;
 			this.Controls.AddRange(new Control[] { lstForms, btnEdit, btnDelete, btnCancel });
 			this.CancelButton = btnCancel;
-			fillers = Fillerbook.getFillers();
-			int n = (fillers != null) ? fillers.Count : 0;
-			for (int i = 0; i < n; i++)
-			{
-				CCollection rec = (CCollection)fillers.Item(i);
-				lstForms.Items.Add($"{rec.Item("name")}");
-			}
-			if (n > 0) lstForms.SelectedIndex = 0;
+			fillers = frmFormOpen.ListFillers(lstForms);
 		}
 		private void btnEdit_Click(object sender, EventArgs e)
 		{
@@ -58,14 +50,8 @@ namespace Peony
 		}
 		private void _Done(string action)
 		{
-			int i = lstForms.SelectedIndex;
-			if (i < 0)
-			{
-				MessageBox.Show("Please select a form.");
-				return;
-			}
-			CCollection c = new CCollection();
-			c.Add("Filler", fillers.Item(i));
+			CCollection c = frmFormOpen.ChosenFiller(lstForms, fillers);
+			if (c == null) return;
 			c.Add("action", action);
 			Data = c;
 			this.DialogResult = DialogResult.OK;

@@ -36,27 +36,38 @@ namespace Peony
 			this.Controls.AddRange(new Control[] { lstForms, btnOK, btnCancel });
 			this.AcceptButton = btnOK;
 			this.CancelButton = btnCancel;
-			fillers = Fillerbook.getFillers();
+			fillers = ListFillers(lstForms);
+		}
+		// lists the saved forms in the box, the first one chosen; returns their records
+		internal static CCollection ListFillers(ListBox list)
+		{
+			CCollection fillers = Fillerbook.getFillers();
 			int n = (fillers != null) ? fillers.Count : 0;
 			for (int i = 0; i < n; i++)
 			{
 				CCollection rec = (CCollection)fillers.Item(i);
-				lstForms.Items.Add($"{rec.Item("name")}");
+				list.Items.Add($"{rec.Item("name")}");
 			}
-			if (n > 0) lstForms.SelectedIndex = 0;
+			if (n > 0) list.SelectedIndex = 0;
+			return fillers;
 		}
-		private void btnOK_Click(object sender, EventArgs e)
+		// Data["Filler"] for the chosen form; null, with a message, when none is chosen
+		internal static CCollection ChosenFiller(ListBox list, CCollection fillers)
 		{
-			int i = lstForms.SelectedIndex;
+			int i = list.SelectedIndex;
 			if (i < 0)
 			{
 				MessageBox.Show("Please select a form.");
-				return;
+				return null;
 			}
 			CCollection c = new CCollection();
 			c.Add("Filler", fillers.Item(i));
-			Data = c;
-			this.DialogResult = DialogResult.OK;
+			return c;
+		}
+		private void btnOK_Click(object sender, EventArgs e)
+		{
+			Data = ChosenFiller(lstForms, fillers);
+			if (Data != null) this.DialogResult = DialogResult.OK;
 		}
 	}
 }
