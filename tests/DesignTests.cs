@@ -222,7 +222,7 @@ namespace Tests
 		{
 			using (AppHarness app = NewPdf("Moved", 2))
 			{
-				Add(app, "Remarks", "note", 200, 300);
+				Add(app, "Remarks", "note", 200, 300, "Anything else");
 				CObject o = Obj(app, "Remarks");
 				double w = o.W, h = o.H;
 				Drag(app, 200 + w / 2, 300 + h / 2, 300 + w / 2, 400 + h / 2);
@@ -236,6 +236,7 @@ namespace Tests
 				Assert.False((bool)Mem.Get("DesigMode"));
 				o = Obj(app, "Remarks");
 				Assert.Equal(new[] { 300.0, 400.0, 100.0 }, new[] { Math.Round(o.X / 10) * 10, Math.Round(o.Y / 10) * 10, Math.Round((o.W - w) / 10) * 10 });
+				Assert.Equal("Anything else", o.GetProperty("FieldHint"));
 			}
 		}
 	}

@@ -406,8 +406,15 @@ namespace Peony
 					if (!DesigMode) GridAgent.SetVisible(false, null);
 					break;
 				case SelvaNex.AceView.AceViewer.MouseEvents.Up:
-					// the tracker moves or resizes the field after this event: store the page once it has
-					if (DesigMode) BeginInvoke(new MethodInvoker(document1.StorePage));
+					// the tracker moves or resizes the field after this event: store the page once it has, with the hints a resize drops
+					if (!DesigMode) break;
+					string[] sel = viewer1.GetSelectedObjects() ?? new string[0];
+					object[] hints = Array.ConvertAll(sel, n => ((CObject)document1.GetObject(n)).GetProperty("FieldHint", ""));
+					BeginInvoke(new MethodInvoker(() =>
+					{
+						for (int i = 0; i < sel.Length; i++) ((CObject)document1.GetObject(sel[i])).SetProperty("FieldHint", hints[i]);
+						document1.StorePage();
+					}));
 					break;
 			}
 		}
