@@ -24,6 +24,7 @@ namespace Tests
 			string dir = AppHarness.Home + "\\cmd\\sub", file = dir + "\\a.txt";
 			Assert.Equal("<ok>1</ok><data></data>", Post("dirCreate", "path", dir));
 			Assert.Equal("<ok>1</ok><data></data>", Post("save", "path", file, "data", CBuffer.UTF8ToBase64("hello")));
+			Assert.Equal("<ok>0</ok><data></data>", Post("save", "path", file, "data", "hello"));
 			Assert.Equal("hello", File.ReadAllText(Path.Combine(root, "sub", "a.txt")));
 			Assert.Equal("<ok>1</ok><data></data>", Post("exists", "path", file));
 			Assert.Equal("<ok>1</ok><data></data>", Post("remove", "path", file));
@@ -44,6 +45,31 @@ namespace Tests
 			Assert.Equal("<ok>1</ok><data></data>", Post("setIni", "data", "<key>GridHeightRatio</key><value>0.5</value>"));
 			Assert.Equal("<ok>1</ok><data><value>abc</value></data>", Post("getIni", "data", "<key>Recent0</key>"));
 			Assert.Equal("<ok>1</ok><data><value>0.5</value></data>", Post("getIni", "data", "<key>GridHeightRatio</key>"));
+			Assert.Contains("<GridHeightRatio>0.5</GridHeightRatio>", Post("init"));
+		}
+
+		[Fact]
+		public void FormStoreReportsAFileItCannotWriteOrRemove()
+		{
+			// a folder named as the form's file stands for a file that cannot be written or removed
+			string pdf = Path.Combine(AppHarness.DataFolder, "Blocked.pdf"), fff = Path.Combine(AppHarness.DataFolder, "Blocked.fff");
+			Directory.CreateDirectory(pdf);
+			string form = "<workbookId>1</workbookId><name>Blocked</name><design><Design>d</Design></design><pdf>" + CBuffer.UTF8ToBase64("%PDF") + "</pdf>";
+			Assert.StartsWith("<ok>0</ok>", Post("addFiller", "data", form));
+			Directory.Delete(pdf);
+			File.Delete(fff);
+			Directory.CreateDirectory(fff);
+			File.WriteAllText(pdf, "%PDF");
+			Assert.StartsWith("<ok>0</ok>", Post("removeFiller", "data", "<fillerId>" + CBuffer.UTF8ToBase64("Blocked") + "</fillerId>"));
+			Directory.Delete(fff);
+		}
+
+		[Fact]
+		public void StoreTakesAnEmptyDocument()
+		{
+			object[] args = { new byte[0], null, null };
+			Assert.True((bool)typeof(localnative).Assembly.GetType("App.CommandStore").GetMethod("GetDoc").Invoke(null, args));
+			Assert.Equal(0, args[2]);
 		}
 	}
 }

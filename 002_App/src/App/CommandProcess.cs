@@ -157,6 +157,7 @@ namespace App
                     catch (Exception e0)
                     {
                         string message0 = e0.Message;
+                        result = GetResult(false);
                     }
                     break;
 
@@ -169,6 +170,7 @@ namespace App
                     catch (Exception e1)
                     {
                         string message2 = e1.Message;
+                        result = GetResult(false);
                     }
                     break;
 
@@ -181,6 +183,7 @@ namespace App
                     catch (Exception e2)
                     {
                         string message2 = e2.Message;
+                        result = GetResult(false);
                     }
                     break;
 
@@ -193,6 +196,7 @@ namespace App
                     catch (Exception e)
                     {
                         string message = e.Message;
+                        result = GetResult(false);
                     }
                     break;
 
@@ -205,6 +209,7 @@ namespace App
                     catch (Exception e)
                     {
                         string message = e.Message;
+                        result = GetResult(false);
                     }
                     break;
 
@@ -218,6 +223,7 @@ namespace App
                     catch (Exception e)
                     {
                         string message = e.Message;
+                        result = GetResult(false);
                     }
                     break;
 

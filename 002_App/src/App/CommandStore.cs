@@ -18,7 +18,7 @@ namespace App
             string base64 = CBuffer.BytesToBase64String(buffer);
 
             m_docStore = _Split(base64, MAX_CHUNK);
-            outData = m_docStore[0];
+            outData = m_docStore.Count > 0 ? m_docStore[0] : "";
             outChunkCount = m_docStore.Count;
 
             return true;

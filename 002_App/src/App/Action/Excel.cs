@@ -55,7 +55,7 @@ namespace App.Action
 			string cmdName = "downloadCsv";
 			CCollection result = Service.cmdCall(cmdName, sdata);
 			bool ok = (bool)result.Item("ok");
-			return true;
+			return ok;
 		}
 	}
 }

@@ -67,6 +67,7 @@ namespace App.Action
 			result = App.Storage.db.fillerbook_getFillerbook(wbookId);
 			
 			bool ok = (bool)result.Item("ok");
+			if (!ok) { return null; }
 			string value = (string)result.Item("data");
 			
 			string content = CString.XmlGet(value, "content");

@@ -127,7 +127,7 @@ namespace App.db
             string resType = ok ? "1" : "0";
             string strXmlData =
                 CString.XmlMakeTag("cred", resType) +
-                CString.XmlMakeTag("ini", content);
+                CString.XmlMakeTag("ini", CIO.LoadData(sIniPath));
 
             return common.Control.GetResult(true, strXmlData);
         }
@@ -489,6 +489,10 @@ namespace App.db
             }
 
             ok = CIO.WriteDataBuffer(designPath, buffer);
+            if (!ok)
+            {
+                return common.Control.GetResult(false, CString.XmlMakeTag("error", "saveError"));
+            }
 
             string resultData = CString.XmlMakeTag("fillerId", fillerId);
             return common.Control.GetResult(true, resultData);

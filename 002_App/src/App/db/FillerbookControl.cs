@@ -244,7 +244,7 @@ namespace App.db
             ok = CIO.DeleteFile(path);
 
             path = common.Control.GetTablePath(common.Control.DbType.Form, end);
-            ok = CIO.DeleteFile(path);
+            ok = CIO.DeleteFile(path) && ok;
 
             if (!ok)
             {
