@@ -50,7 +50,32 @@ namespace GalneVia.Doc
 		public void CloneDocumentProperties(
 			SelvaNex.AceView.Document document2
 			) {
+			// pixel mode first: it resets the unit, margins and orientation
+			document2.PixelMode = m_document.PixelMode;
+			document2.Unit = m_document.Unit;
+			document2.Tag = m_document.Tag;
+			document2.Orientation = m_document.Orientation;
+			document2.PageHeight = m_document.PageHeight;
+			document2.PageWidth = m_document.PageWidth;
+			document2.MarginLeft = m_document.MarginLeft;
+			document2.MarginRight = m_document.MarginRight;
+			document2.MarginTop = m_document.MarginTop;
 			document2.MarginBottom = m_document.MarginBottom;
+			document2.PenColor = m_document.PenColor;
+			document2.PenWidth = m_document.PenWidth;
+			document2.PenStyle = m_document.PenStyle;
+			document2.PenOn = m_document.PenOn;
+			document2.FillColor = m_document.FillColor;
+			document2.FillStyle = m_document.FillStyle;
+			document2.FillOn = m_document.FillOn;
+			document2.TextColor = m_document.TextColor;
+			document2.LineSpace = m_document.LineSpace;
+			document2.FontName = m_document.FontName;
+			document2.FontSize = m_document.FontSize;
+			document2.FontBold = m_document.FontBold;
+			document2.FontItalic = m_document.FontItalic;
+			document2.FontStrikeout = m_document.FontStrikeout;
+			document2.FontUnderline = m_document.FontUnderline;
 			return;
 		}
 

@@ -286,6 +286,7 @@ namespace GalneVia.Doc
 
             str = file;
             str = CString.ReplaceString(str, "//", "\\");
+            str = CString.ReplaceString(str, "/", "\\");
 
             before = CString.SingleRevSplit(str, "\\", out after);
 

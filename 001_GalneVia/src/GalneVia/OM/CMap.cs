@@ -181,7 +181,7 @@ namespace GalneVia.OM
 
         public void Insert(string key, object t, int index)
         {
-            if (index < 0 || index > m_keyList.Count) return;
+            if (index < 0 || index > m_keyList.Count || IsItemPresent(key)) return;
             m_map.Add(key, t);
             m_vector.Insert(index, t);
             m_keyList.Insert(index, key);
@@ -207,7 +207,7 @@ namespace GalneVia.OM
             int index;
 
             index = GetItemIndex(key);
-            if (index < 0) return;
+            if (index < 0 || IsItemPresent(key2)) return;
 
             m_map.Remove(key);
             m_map.Add(key2, m_vector[index]);

@@ -50,7 +50,6 @@ namespace GalneVia.OM
         }
         public int Count
         {
-            set { m_type = value; }
             get { return GetCount(); }
         }
 

@@ -87,14 +87,15 @@ namespace GalneVia.Util
 			s5 = "" ;
 			if (attrib.Length == 0) return s5 ;
 			len1 = token1.Length ;
-			s1 = attrib + token2;		// add sentinel at end
+			s1 = token2 + attrib + token2;		// add sentinels at start and end
 			if (s1.IndexOf(prop) < 0) return s5 ;
 
 			while (s1.IndexOf(prop) >= 0)
 			{
+				s = ParseString1(s1, prop)[0].Trim() ;	// text before prop ends an item: "Color" is not the tail of "FillColor"
 				s2 = ParseString1(s1, prop)[1] ;
 				s1 = s2.Trim() ;			// remove whitespace encap
-				if (s1.Length > len1 && s1.Substring(0, len1).CompareTo(token1) == 0)
+				if (s.EndsWith(token2) && s1.Length > len1 && s1.Substring(0, len1).CompareTo(token1) == 0)
 					break ; 
 				if (s1.IndexOf(prop) < 0) return s5 ;
 			}
@@ -124,7 +125,7 @@ namespace GalneVia.Util
 			for (i=0; i < attrList1.Count; i++)
 			{
 				key = attrList1[i] ;
-				if (!attrNameList2.Contains(key))
+				if (key.Length > 0 && !attrNameList2.Contains(key))
 					mergedAttrib += key + "=" + valList1[i] + ";" ;
 			}
 			mergedAttrib += attrib2;
@@ -625,12 +626,14 @@ namespace GalneVia.Util
 
 			double[] coordsExtent = null ;
 			double topX = 0.0, topY = 0.0, botX = 0.0, botY = 0.0 ;
+			bool first = true ;
 
 			for (int i=0; i < data2.Length; i++)
 			{
 				coordsExtent = GetBoundingRect1(data2[i], token_pointarray) ;
-				if (coordsExtent != null && i == 0)
+				if (coordsExtent != null && first)
 				{
+					first = false ;
 					topX = coordsExtent[0] ;
 					topY = coordsExtent[1] ;
 					botX = coordsExtent[2] ;

@@ -19,10 +19,9 @@ namespace GalneVia.Util
 		{
 			if (File.Exists(filename))
 				File.Delete(filename) ;
-			StreamWriter sw = File.CreateText(filename) ;
-			for (int i=0; i < v.Count; i++)
-				sw.WriteLine(v[i]) ;
-			sw.Close() ;
+			using (StreamWriter sw = File.CreateText(filename))
+				for (int i=0; i < v.Count; i++)
+					sw.WriteLine(v[i]) ;
 			return true;
 		}
 
@@ -34,9 +33,8 @@ namespace GalneVia.Util
 		{
 			if (File.Exists(filename))
 				File.Delete(filename) ;
-			StreamWriter sw = File.CreateText(filename) ;
-			sw.WriteLine(data) ;
-			sw.Close() ;
+			using (StreamWriter sw = File.CreateText(filename))
+				sw.WriteLine(data) ;
 			return true;
 		}
 

@@ -58,7 +58,12 @@ namespace Generic.Util
 			try{
 				int size = (int)stream.Length;
 				byte[] buffer = new byte[size];
-				stream.Read(buffer, 0, size);
+				stream.Position = 0;
+				for( int n, read = 0; read < size; read += n ){
+					if( (n = stream.Read(buffer, read, size - read)) <= 0 ){
+						return false;
+					}
+				}
 				outBuffer = buffer;
 				return true;
 			}

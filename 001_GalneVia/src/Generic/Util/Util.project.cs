@@ -293,7 +293,7 @@ namespace Generic.Util
         }
         public void Insert(string key, object objValue, int index)
         {
-            if(!this.Exists(index)) return;
+            if(!this.Exists(index) || this.Exists(key)) return;
             this.m_map.Insert(index, key);
             m_vector.Add(key, objValue);
         }
@@ -916,12 +916,14 @@ namespace Generic.Util
             string val = "";
             if(attrib.Length == 0) return val;
 
-            string s1 = attrib + token2;
+            string s1 = token2 + attrib + token2;
             if(s1.IndexOf(prop) < 0) return val;
             while(s1.IndexOf(prop) >= 0) {
+                // the text before prop ends an item, so "Size" is not the tail of "FileSize"
+                string before = CString.ParseString1(s1, prop)[0].Trim();
                 s1 = CString.ParseString1(s1, prop)[1];
                 s1 = s1.Trim();
-                if(s1.Length <= token1.Length || s1.Substring(0, token1.Length).CompareTo(token1) != 0) {
+                if(!before.EndsWith(token2) || s1.Length <= token1.Length || s1.Substring(0, token1.Length).CompareTo(token1) != 0) {
                     if(s1.IndexOf(prop) < 0) return val;
                     else continue;
                 }

@@ -148,7 +148,7 @@ namespace SelvaNex.AceView
 					m_translationY = 0;
 					m_scaleX = 1;
 					m_scaleY = 1;
-					m_unit = 96;
+					Unit = 96;
 				}
 			}
 		}
