@@ -121,5 +121,69 @@ namespace Tests
 			string row = Rec("a b", "", "c").Stringify("\t");
 			Assert.Equal(new[] { "a b", "", "c" }, CString.Split(row, "\t"));
 		}
+
+		[Fact]
+		public void KeyValuesJsonAndSheetsReadBackAsWritten()
+		{
+			Assert.Equal("2", CString.GetKeyValue("ab=1;b=2", "b"));
+			Assert.Equal(0, api.util.CsvUtil.ToSheets("<csv>a</csv>").Count);
+
+			// the value as a hint or a record field holds it, read back by CJson.Parse as Import and the report do
+			string value = "say \"hi\"\r\nC:\\new";
+			CCollection rec = new CCollection();
+			rec.Add("hint", value);
+			rec.Add("n", "5");
+			Assert.Equal(value, CJson.Parse(CJson.Stringify(rec)).Item("hint"));
+			Assert.Equal(value, CJson.Parse(api.util.RecordUtil.ToJsonRecord(rec)).Item("hint"));
+			string steps;
+			Assert.Equal(value, CJson.Parse("{" + api.util.Util.toJsonRecord(rec, "n", out steps) + "}").Item("hint"));
+		}
+
+		[Fact]
+		public void FileCopyAndAppendKeepDataOrSayTheyFailed()
+		{
+			string dir = Path.Combine(AppHarness.Home, "copy");
+			Directory.CreateDirectory(dir);
+			string a = Path.Combine(dir, "a.txt");
+			File.WriteAllText(a, "data");
+			CIO.CopyFile(a, a);
+			Assert.Equal("data", File.ReadAllText(a));
+
+			string id = CBuffer.UTF8ToBase64("locked");
+			string sheet = App.common.Control.GetTablePath(App.common.Control.DbType.Sheet, id);
+			File.WriteAllText(sheet, "x\r\n");
+			using (new FileStream(sheet, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+				Assert.StartsWith("<ok>0</ok>", App.db.Control.SaveDataFiller("<sheetId>" + id + "</sheetId><csv>y\r\n</csv>"));
+		}
+
+		[Fact]
+		public void ReportPagesTextAndFontsKeepTheirShape()
+		{
+			Zentafen.AceReport.AceReport report = new Zentafen.AceReport.AceReport();
+			report.addPage(300);
+			report.drawString(10, 10, "Top", "");
+			Zentafen.AceReport.AceReport report2 = new Zentafen.AceReport.AceReport();
+			report2.addPage(300);
+			report2.drawText(10, 10, "Top", "");
+			PdfPage page = PdfReader.Open(new MemoryStream(report.output()), PdfDocumentOpenMode.Import).Pages[0];
+			PdfPage page2 = PdfReader.Open(new MemoryStream(report2.output()), PdfDocumentOpenMode.Import).Pages[0];
+			Assert.Equal(792, page.Height.Point, 1);
+			Assert.Equal(Encoding.ASCII.GetString(page.Contents.CreateSingleContent().Stream.UnfilteredValue), Encoding.ASCII.GetString(page2.Contents.CreateSingleContent().Stream.UnfilteredValue));
+
+			// a first word wider than the box starts the text, not an empty line
+			Assert.Equal(2 * report.calcText("Longword", 10, "").height, report.calcText("Longword ab", 10, "").height, 3);
+
+			PdfSharp.Drawing.XFont font = new Zentafen.AceReport.FontManager().getFont("font-weight:bold;text-decoration:underline");
+			Assert.True(font.Bold && font.Underline);
+		}
+
+		[Fact]
+		public void RegistryDeleteOfKeyWithSubkeysSaysItFailed()
+		{
+			Zentafen.AceReg.AceReg reg = new Zentafen.AceReg.AceReg();
+			Assert.True(reg.createKey(@"HKEY_CURRENT_USER\Software\PeonyTest\a\b"));
+			Assert.False(reg.deleteKey(@"HKEY_CURRENT_USER\Software\PeonyTest\a"));
+			Assert.True(reg.keyExists(@"HKEY_CURRENT_USER\Software\PeonyTest\a\b"));
+		}
 	}
 }

@@ -401,9 +401,9 @@ namespace App.db
                 }
             }
 
-            CIO.AppendData(path, dataItem);
+            bool ok = CIO.AppendData(path, dataItem);
 
-            return common.Control.GetResult(true);
+            return common.Control.GetResult(ok);
         }
 
         public static string QueryDataFiller(string data)

@@ -52,12 +52,13 @@ namespace Generic.Util {
 
 		public static bool CopyFile(string srcfile, string destfile) {
 			if (File.Exists(srcfile)) {
-				// File.Copy without the overwrite flag throws when the target exists, so the
-				// target is removed first. If that removal fails, the Copy throws and the method
-				// returns false.
-				DeleteFile(destfile);
+				// File.Copy with the overwrite flag replaces the target only once the source is
+				// open, so a failed copy keeps the target and returns false. A copy onto the source
+				// itself, which would empty it, returns false too.
 				try {
-					File.Copy(srcfile, destfile);
+					if (Path.GetFullPath(srcfile) == Path.GetFullPath(destfile))
+						return false;
+					File.Copy(srcfile, destfile, true);
 					return true;
 				} catch(Exception e) {
 				    string sErr = e.Message;
@@ -127,17 +128,19 @@ namespace Generic.Util {
 		}
 
 		/// <summary>
-		/// File.AppendText creates the file when it is missing; errors are swallowed and nothing is
-		/// returned.
+		/// File.AppendText creates the file when it is missing; errors are swallowed and reported as
+		/// false.
 		/// </summary>
-		public static void AppendData(string filename, string data) {
+		public static bool AppendData(string filename, string data) {
 			try {
-				StreamWriter w = File.AppendText(filename);
-				w.Write(data);
-				w.Flush();
-				w.Close();
+				using (StreamWriter w = File.AppendText(filename)) {
+					w.Write(data);
+					w.Flush();
+				}
+				return true;
 			} catch(Exception e) {
 						string sErr = e.Message;
+				return false;
 			}
 		}
 
@@ -463,8 +466,8 @@ namespace Generic.Util {
 namespace Generic.Util {
 	using Generic.Util;
 /// <summary>
-/// Scans by the first occurrence of each delimiter rather than by tracking nesting or escapes, so
-/// nested arrays and objects come back as raw text values.
+/// Scans by the first occurrence of each delimiter rather than by tracking nesting, so nested
+/// arrays and objects come back as raw text values; only a quoted value skips its escaped quotes.
 /// </summary>
 public class CJson {
     private const string SEP_ITEM = ",";
@@ -475,9 +478,11 @@ public class CJson {
     private const string ARR_START = "[";
     private const string ARR_CLOSE = "]";
     /// <summary>
-    /// Two-character escapes (backslash + quote, backslash + r, backslash + n) that _Stringify
-    /// writes in place of the raw characters.
+    /// Two-character escapes (backslash + backslash, backslash + quote, backslash + r, backslash +
+    /// n) that _Stringify writes in place of the raw characters and ParseValue reads back.
     /// </summary>
+    private const string BS = "\\";
+    private const string BS_ENCODE = @"\\";
     private const string DQ_ENCODE = @"\""";
     private const string CR = "\r";
     private const string CR_ENCODE = @"\r";
@@ -525,11 +530,22 @@ public class CJson {
 	/// </summary>
 	static private string ParseValue(string data, out string outData) {
 		string val = "";
-		// Quoted value: the text up to the next double quote.
+		// Quoted value: the text up to the next double quote that no backslash escapes, with
+		// the escapes _Stringify writes decoded.
 		if(CString.StartWith(data, DQ)) {
 			data = CString.GetPartAfter(data, DQ);
-			val = CString.GetPartBefore(data, DQ);
-			data = CString.GetPartAfter(data, DQ);
+			System.Text.StringBuilder sb = new System.Text.StringBuilder();
+			int end = 0;
+			for (; end < data.Length && data[end] != '"'; end++) {
+				if (data[end] == '\\' && end + 1 < data.Length && "\\\"rn".IndexOf(data[end + 1]) >= 0) {
+					end++;
+					sb.Append(data[end] == 'r' ? '\r' : data[end] == 'n' ? '\n' : data[end]);
+				} else {
+					sb.Append(data[end]);
+				}
+			}
+			val = sb.ToString();
+			data = (end < data.Length) ? data.Substring(end + 1) : "";
 			data = CString.Trim(data);
 			if(CString.StartWith(data, SEP_ITEM)) {
 				data = CString.GetPartAfter(data, SEP_ITEM);
@@ -603,9 +619,9 @@ public class CJson {
 		}
 	}
 	/// <summary>
-	/// Each key is quoted. Each value goes through ToStr, has quotes, CR and LF escaped, and is
-	/// quoted unless IsNumeric accepts it. Key n with value 5 gives "n":5, and an empty value gives
-	/// "n":"". An empty collection gives {}.
+	/// Each key is quoted. Each value goes through ToStr, has backslashes, quotes, CR and LF
+	/// escaped, and is quoted unless IsNumeric accepts it. Key n with value 5 gives "n":5, and an
+	/// empty value gives "n":"". An empty collection gives {}.
 	/// </summary>
 	static private string _Stringify(CCollection items) {
 		int n = items.Count;
@@ -613,6 +629,9 @@ public class CJson {
 		for (int i = 0; i < n; ++i) {
 			string key = items.Key(i);
 			string data = CString.ToStr(items.Item(key));
+			if(CString.Contains(data,BS)) {
+				data = CString.Replace(data, BS, BS_ENCODE);
+			}
 			if(CString.Contains(data,DQ)) {
 				data = CString.Replace(data, DQ, DQ_ENCODE);
 			}
@@ -1408,19 +1427,23 @@ namespace Generic.Util {
 				return s;
 
 			string[] arr;
-			// Each hit on prop counts only when the trimmed text after it starts with token1. For
-			// "a=b1;b=2" and prop "b", the hit inside "b1" is followed by "1;...", so the loop
-			// moves on to "b=2;" and breaks there.
+			// Each hit on prop counts only when the trimmed text before it ends with token2 (or is
+			// the start) and the trimmed text after it starts with token1. For "a=b1;b=2" and prop
+			// "b", the hit inside "b1" is followed by "1;...", and for "ab=1;b=2" the hit inside
+			// "ab" follows "a", so the loop moves on to "b=2;" and breaks there.
+			string before = token2;
 			while (temp.IndexOf(prop) >= 0) {
 				arr = ParseString1(temp, prop);
+				before = (before + arr[0]).TrimEnd();
 				temp = arr[1];
 				temp = temp.Trim();
-				if (temp.Length > token1.Length) {
+				if (temp.Length > token1.Length && before.EndsWith(token2)) {
 					sTemp = temp.Substring(0, token1.Length);
 					if (sTemp.CompareTo(token1) == 0) {
 						break;
 					}
 				}
+				before = prop;
 
 				if (temp.IndexOf(prop) < 0)
 					return s;

@@ -121,7 +121,9 @@ namespace Zentafen.AceReg
             for (int i = 1; i < max; i++)
             {
                 path = paths[i];
+                RegistryKey parentKey = resultKey;
                 resultKey = resultKey.OpenSubKey(path, writeable);
+                if (i > 1) { parentKey.Close(); }
                 if (resultKey == null) { return null; }
             }
             return resultKey;
@@ -131,6 +133,7 @@ namespace Zentafen.AceReg
         {
             RegistryKey result = _createKey(key);
             bool success = (result != null);
+            if (success) { result.Close(); }
             return success;
         }
 
@@ -140,6 +143,7 @@ namespace Zentafen.AceReg
             string reg_key = key + sep + subkey;
             RegistryKey result = _createKey(reg_key);
             bool success = result != null;
+            if (success) { result.Close(); }
             return success;
         }
 
@@ -202,10 +206,16 @@ namespace Zentafen.AceReg
             if (rkey == null) { return false; }
 
             string subKeyToBeDeleted = paths[n - 1];
-            rkey.DeleteSubKey(subKeyToBeDeleted, false);
-
-            rkey.Close();
-            return true;
+            try
+            {
+                rkey.DeleteSubKey(subKeyToBeDeleted, false);
+                return true;
+            } catch (Exception ex) {
+                string s = ex.Message;
+                return false;
+            } finally {
+                rkey.Close();
+            }
         }
 
     } //AceReg

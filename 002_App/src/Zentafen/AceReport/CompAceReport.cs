@@ -248,8 +248,8 @@ namespace Zentafen.AceReport
             int i;
             if (!usePage)
             {
-                double w = (pageWidth != -1 || pageHeight != -1) ? pageWidth : m_pageSize.Width;
-                double h = (pageWidth != -1 || pageHeight != -1) ? pageHeight : m_pageSize.Height;
+                double w = (pageWidth != -1) ? pageWidth : m_pageSize.Width;
+                double h = (pageHeight != -1) ? pageHeight : m_pageSize.Height;
                 page.Width = w;
                 page.Height = h;
                 page.TrimMargins.Top = 0;

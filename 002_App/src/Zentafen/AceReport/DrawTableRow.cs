@@ -82,7 +82,7 @@ namespace Zentafen.AceReport
 				return (string)def[key];
 			}
 			else
-				return (string)style;
+				return CAttr.ToAttr((CCol)style);
 		}
 		
 		private CCol _calc( AceReport control, string[] data, CCol options ) {

@@ -121,7 +121,7 @@ namespace Zentafen.AceReport
 			if (vertShift!=0.0)
 				return vertShift;
 			
-			double vertShiftCoef = 0.85;
+			double vertShiftCoef = 0.0; // DrawString already moves each line down to its baseline
 
 			double fontHeight = _getFontHeight( graphics, fontManager, attr );
 			double vert2 = vertShiftCoef * fontHeight;

@@ -49,14 +49,15 @@ namespace Zentafen.AceReport
 		}
 		
 		private XFontStyle _getFontStyle( string fontStyle, string fontWeight, string fontDecoration ) {
+			XFontStyle decoration = (fontDecoration=="line-through") ? XFontStyle.Strikeout : (fontDecoration=="underline") ? XFontStyle.Underline : XFontStyle.Regular;
 			if ((fontStyle=="italic")&&(fontWeight=="bold"))
-				return XFontStyle.BoldItalic;
+				return XFontStyle.BoldItalic | decoration;
 			else
 			if (fontWeight=="bold")
-				return XFontStyle.Bold;
+				return XFontStyle.Bold | decoration;
 			else
 			if (fontStyle=="italic")
-				return XFontStyle.Italic;
+				return XFontStyle.Italic | decoration;
 			else
 			if (fontDecoration=="line-through")
 				return XFontStyle.Strikeout;

@@ -56,7 +56,7 @@ namespace Zentafen.AceReport
 					AceObject brk = new AceObject();
 					brk.text = s;
 					brk.width = w;
-					atext.Add( string.Concat(atext.Count), brk );
+					if (s!="") atext.Add( string.Concat(atext.Count), brk );
 
 					AceObject obj;
 					obj = DrawString.calcString( graphics, fontManager, break1, attr );

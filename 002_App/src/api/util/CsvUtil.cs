@@ -283,7 +283,7 @@ namespace api.util
 			last = CString.GetPartBefore(last, ">");
 			int rst = CString.ToInt(last) + 1;
 			int tags = _CountTags(content, topex);
-			if (tags > 0 && rst > tags) {
+			if (rst > tags) {
 				rst = tags;
 			}
 			return rst;
