@@ -113,5 +113,21 @@ namespace Tests
 			doc.PageIndex = 0;
 			Assert.Equal(new[] { 1, 2 }, new[] { doc.GetObjectCount(), copy.GetObjectCount() });
 		}
+
+		// A page-advance text goes on at the top of the next page; one whose first line passes the page's end starts there.
+		[Fact]
+		public void PageAdvanceTextGoesOnAtTheTopOfTheNextPage()
+		{
+			Document doc = new Document();
+			string data = "LLLL\nLLLL\nLLLL\nLLLL\nLLLL\nLLLL\nLLLL\nLLLL\nLLLL\nLLLL";
+			CObject t = doc.DrawText(100, 940, 200, data, "PageAdvance=1;FontSize=20");
+			int lh = (int)t.H / 10;
+			doc.PageAdvance(t);
+			Assert.True(HasInk(doc.GetPageBitmap(850), 150, 50, 100, lh - 2)); // the first line left is at the page's top
+
+			doc = new Document();
+			doc.DrawText(100, 995, 200, data, "PageAdvance=1;FontSize=20");
+			Assert.False(HasInk(doc.GetPageBitmap(850), 150, 1040, 100, 60)); // not one line below the page's end
+		}
 	}
 }

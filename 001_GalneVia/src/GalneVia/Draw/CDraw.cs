@@ -80,6 +80,7 @@ namespace GalneVia.Draw
             Graphics g = Graphics.FromImage(bmp);
             TransformGraphics(g, pageAttrib, zoom, CCA.DEVICE_SCREEN);
             RenderBitmapPage(g);
+            g.Dispose();
             return bmp;
         }
 
@@ -96,6 +97,8 @@ namespace GalneVia.Draw
                 g = Graphics.FromImage(bmp);
                 brush = new SolidBrush(clr);
                 g.FillRectangle(brush, 0, 0, bmp.Width, bmp.Height);
+                brush.Dispose();
+                g.Dispose();
 
                 return bmp;
             }

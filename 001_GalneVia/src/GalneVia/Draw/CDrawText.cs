@@ -50,6 +50,7 @@ namespace GalneVia.Draw
             {
                 Brush brush = new SolidBrush(CDrawProperty.GetObjPropertyColor(obj, "FillColor", m_document.FillColor));
                 g.FillRectangle(brush, x, y, w, h);
+                brush.Dispose();
             }
             
             CDrawTextLines.DrawLines(g, m_document, obj, 0, -1, x, y + mt, w, xshift, yshift);
@@ -155,7 +156,7 @@ namespace GalneVia.Draw
             for (i = startLineIndex; i <= endLineIndex; i++)
             {
                 string str = textLineList[i];
-                if (i > 0)
+                if (i > startLineIndex)
                     gy += (float)(linespace * charHeight);
                     
                 switch (align)
@@ -175,6 +176,8 @@ namespace GalneVia.Draw
                         break;
                 }
             }
+            brush.Dispose();
+            format.Dispose();
         }
     }
 
@@ -208,7 +211,8 @@ namespace GalneVia.Draw
                     pa.startY = startY;
                     pa.endIndex = i-1;
                     pa.obj = obj;
-                    AddToPage(pageIndex, pa);
+                    if (i > startLineIndex)
+                        AddToPage(pageIndex, pa);
 
                     startLineIndex = i;
                     startY = 0;

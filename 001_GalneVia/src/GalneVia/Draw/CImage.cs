@@ -147,7 +147,7 @@ namespace GalneVia.Draw
             if (File.Exists(fileName))
                 return new Bitmap(fileName);            
             
-            fileName = CString.RevGetPartBefore(CString.ReplaceString((string)m_document.GetProperty(DocUtil.FileName), "//", "//"), "\\") + "\\" + fileName;
+            fileName = CString.RevGetPartBefore(CString.ReplaceString((string)m_document.GetProperty(DocUtil.FileName), "/", "\\"), "\\") + "\\" + fileName;
             if (File.Exists(fileName))
                 return new Bitmap(fileName);            
 
@@ -172,7 +172,7 @@ namespace GalneVia.Draw
             if (File.Exists(fileName))
                 return new Metafile(fileName);            
 
-            fileName = CString.RevGetPartBefore(CString.ReplaceString((string)m_document.GetProperty(DocUtil.FileName), "//", "//"), "\\") + "\\" + fileName;
+            fileName = CString.RevGetPartBefore(CString.ReplaceString((string)m_document.GetProperty(DocUtil.FileName), "/", "\\"), "\\") + "\\" + fileName;
 
             if (File.Exists(fileName))
                 return new Metafile(fileName);

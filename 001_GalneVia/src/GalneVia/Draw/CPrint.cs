@@ -25,7 +25,7 @@ namespace GalneVia.Draw
             m_clsDraw = clsDraw;            
         }
            
-        public void PrintPages(int fromPageIndex, int toPageIndex)
+        public bool PrintPages(int fromPageIndex, int toPageIndex)
         {            
             m_fromPageIndex = fromPageIndex;
             m_toPageIndex = toPageIndex;
@@ -35,21 +35,30 @@ namespace GalneVia.Draw
             {
                 PrintDocument pd = new PrintDocument();
                 pd.PrintPage += new PrintPageEventHandler(this.pd_PrintPage);
+                pd.QueryPageSettings += new QueryPageSettingsEventHandler(this.pd_QueryPageSettings);
+                pd.DefaultPageSettings.Landscape = m_document.Orientation == 1; // Mono sizes the whole print from these
                 pd.PrinterSettings.Copies = 1;
                 pd.PrinterSettings.FromPage = m_fromPageIndex + 1;
                 pd.PrinterSettings.ToPage = m_toPageIndex + 1;
 
                 pd.Print();
+                return true;
             }
             catch (Exception exc)
             {
                 string test1 = exc.Message;
+                return false;
             }
+        }
+
+        // the page's settings are taken before its print-page event, so its orientation is set here
+        private void pd_QueryPageSettings(object sender, QueryPageSettingsEventArgs e)
+        {
+            e.PageSettings.Landscape = DocUtil.GetAttribInt2(m_clsDoc.GetPage(m_currentPageIndex).PageAttrib, DocUtil.Orientation, m_document.Orientation) == 1;
         }
 
         private void pd_PrintPage(object sender, PrintPageEventArgs e)
         {            
-            e.PageSettings.Landscape = m_document.Orientation == 1;
             PrintPage(e.Graphics, m_currentPageIndex, false, 0, 0);
             m_currentPageIndex++;
             e.HasMorePages = m_currentPageIndex <= m_toPageIndex;

@@ -58,6 +58,7 @@ namespace GalneVia.Form
 		{
 			SolidBrush bkBrush = new SolidBrush(Color.Red);
 			e.Graphics.FillRectangle(bkBrush, 0, 0, this.Width, this.Height);
+			bkBrush.Dispose();
 		}
 
 		/*

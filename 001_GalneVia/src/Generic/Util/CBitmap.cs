@@ -20,6 +20,8 @@ namespace Generic.Util
 				// Draw the background.
 				SolidBrush backBrush = new SolidBrush(clr);
 				backG.FillRectangle(backBrush, 0, 0, blankBmp.Width, blankBmp.Height);
+				backBrush.Dispose();
+				backG.Dispose();
 
 				return blankBmp;
 			}
@@ -66,6 +68,7 @@ namespace Generic.Util
 			Graphics g = Graphics.FromImage(clip);
 			Rectangle destRect = new Rectangle(0, 0, w, h);
 			g.DrawImage(bitmap, destRect, x, y, w, h, GraphicsUnit.Pixel);
+			g.Dispose();
 			return clip;
 		}
 		

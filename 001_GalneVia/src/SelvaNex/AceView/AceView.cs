@@ -68,6 +68,7 @@ namespace SelvaNex.AceView
 
 			Bitmap bmp = new Bitmap(100, 100);
 			if (bmp.HorizontalResolution > 0) m_screenResolution = CString.RoundToInteger(bmp.HorizontalResolution); // libgdiplus gives 0
+			bmp.Dispose();
 
 			m_clsApp = new CAppView();
 			m_clsMessage = m_clsApp.GetMessageClass();
@@ -141,6 +142,7 @@ namespace SelvaNex.AceView
 			// Background
 			SolidBrush brush = new SolidBrush(Color.DarkGray);
 			e.Graphics.FillRectangle(brush, 0, 0, Width, Height);
+			brush.Dispose();
 		}
 	    
 		#region Properties
