@@ -239,5 +239,40 @@ namespace Tests
 				Assert.Equal("Anything else", o.GetProperty("FieldHint"));
 			}
 		}
+
+		[Fact]
+		public void MouseAndEditCommandsActOnTheFieldsTheViewerHolds()
+		{
+			using (AppHarness app = NewPdf("Held", 1))
+			{
+				AceViewer v = app.Get<AceViewer>("viewer1");
+				Document doc = app.Get<Document>("document1");
+				Add(app, "A", "note", 200, 200);
+				CObject b = doc.AddObject("B", (int)CObject.Types.Rectangle, 200, 500, 200, 100, "", "", "");
+				// a press on a grip the aspect-kept A lacks, then B dragged down by its corner: B grows in height only
+				Obj(app, "A").SetProperty("KeepAspectRatio", "1");
+				Select(app, "A");
+				Drag(app, 200, 200, 200, 200, -2);
+				Drag(app, 400, 600, 400, 700, 2);
+				Assert.Equal(new[] { 200.0, 200.0 }, new[] { Math.Round(b.W / 10) * 10, Math.Round(b.H / 10) * 10 });
+				// a band round B alone after a line was selected: B's corner still resizes it
+				doc.AddObject("L", (int)CObject.Types.HorzLine, 500, 200, 200, 0, "", "", "");
+				Select(app, "L");
+				Drag(app, 150, 420, 250, 520);
+				Drag(app, 400, 700, 400, 800, 2);
+				Assert.Equal(300.0, Math.Round(b.H / 10) * 10);
+				// a field removed through the viewer is no longer selected
+				Select(app, "A");
+				v.RemoveSelectedObjects();
+				Assert.Empty(v.GetSelectedObjects());
+				// B copied once and pasted twice gives two copies, each where it was pasted
+				Select(app, "B");
+				v.CopySelectedObjects();
+				v.Paste(10);
+				v.Paste(10);
+				int n = doc.GetObjectCount();
+				Assert.Equal(new[] { 10.0, 20.0 }, new[] { Math.Round(((CObject)doc.GetObject(n - 2)).X - b.X), Math.Round(((CObject)doc.GetObject(n - 1)).X - b.X) });
+			}
+		}
 	}
 }

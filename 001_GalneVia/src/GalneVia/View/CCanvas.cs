@@ -187,6 +187,8 @@ namespace GalneVia.View
 				name = sarr[i];
 				m_document.RemoveObject( name );
 			}
+
+			m_tracker.Reset();
 		}
 
 		public void Undo()
@@ -270,7 +272,7 @@ namespace GalneVia.View
 
 			Collection c = new Collection();
 
-			CObject obj;
+			CObject obj, clone;
 			string name, dupName;
 			int index;
 			for( int i = 0; i < count; i ++ )
@@ -283,6 +285,11 @@ namespace GalneVia.View
 				m_document.UpdateObject( obj );
 				m_document.AddObject( obj );
 				c.Add( dupName );
+				// the next paste adds a copy of its own
+				clone = obj.ShallowClone();
+				if( obj.MemPropertyExists( "Buffer" ) )
+					clone.SetMemProperty( "Buffer", obj.GetMemProperty( "Buffer" ) );
+				m_ccCopyBuffer.SetItem( i, clone );
 			}
 
 			m_tracker.ClearSelectList();
@@ -363,7 +370,7 @@ namespace GalneVia.View
 			if( arrRectList.Count == 1 )
 			{
 				Rectangle rect	= (Rectangle)arrRectList[0];
-				CObject obj		= GetObjectByTracker();
+				CObject obj		= GetObject( (int)arrTagList[0] );
 				if( obj != null )
 				{
 					if( obj.Type == (int)CObject.Types.HorzLine ) rect.Height = 0;
@@ -441,8 +448,7 @@ namespace GalneVia.View
 			{
 				if( !m_tracker.IsMultiSelection() )
 				{
-					if( CString.ToBoolean( obj.GetProperty( "KeepAspectRatio", false ) ) )
-						m_tracker.KeepAspect = true;
+					m_tracker.KeepAspect = CString.ToBoolean( obj.GetProperty( "KeepAspectRatio", false ) );
 
 					m_tracker.HandleMask = GetObjectHandleMask( obj );
 
@@ -458,7 +464,8 @@ namespace GalneVia.View
 						m_tracker.Track( x, y );
 					}
 				}
-				m_tracker.Track( x, y );
+				else
+					m_tracker.Track( x, y );
 			}
 		}
 

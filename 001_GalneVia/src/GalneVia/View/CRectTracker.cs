@@ -717,7 +717,7 @@ namespace GalneVia.View
 				m_bTrack = false;
 				m_control.Capture = false;
 				m_bKeepAspect = false;
-				if (IsMultiSelection())
+				if (IsMultiSelection() && nHandle == hitMiddle)
 				{
 					TranslateRectList(m_pointLast.X - m_pointInit.X, m_pointLast.Y - m_pointInit.Y, m_arrRectList);
 				}
@@ -893,23 +893,25 @@ namespace GalneVia.View
 
 		public void Update()
 		{
-			Graphics g = m_control.CreateGraphics();
-			Draw(g);
+			using (Graphics g = m_control.CreateGraphics())
+				Draw(g);
 		}
 
 		public void Repaint()
 		{
-			Graphics g = m_control.CreateGraphics();
-			DrawBackgroundBitmap(g);
-			Draw(g);
+			using (Graphics g = m_control.CreateGraphics())
+			{
+				DrawBackgroundBitmap(g);
+				Draw(g);
+			}
 		}
 
 		public void ClearTrackerDisplay()
 		{
 			m_rubberBand.ClearRubberBand();
 			ClearSelectListRubberBand();
-			Graphics g = m_control.CreateGraphics();
-			DrawBackgroundBitmap(g);
+			using (Graphics g = m_control.CreateGraphics())
+				DrawBackgroundBitmap(g);
 		}
 
 		private void DrawBackgroundBitmap(Graphics g)

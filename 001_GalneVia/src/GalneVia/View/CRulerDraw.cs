@@ -36,9 +36,11 @@ namespace GalneVia.View
 			document.GetPageSize(out docWidth, out docHeight) ;
 			double length = docWidth / document.Unit ;
 
-			Graphics g = Graphics.FromImage(bmp) ;
-			DrawRuler(g, document, w, length, inchUnitRuler, true) ;
-			FillBorder(g, 0, BORDER_WIDTH*3, w, BORDER_WIDTH) ;
+			using (Graphics g = Graphics.FromImage(bmp))
+			{
+				DrawRuler(g, document, w, length, inchUnitRuler, true) ;
+				FillBorder(g, 0, BORDER_WIDTH*3, w, BORDER_WIDTH) ;
+			}
 			return bmp ;
 		}
 
@@ -56,9 +58,11 @@ namespace GalneVia.View
 			document.GetPageSize(out docWidth, out docHeight) ;
 			double length = docHeight / document.Unit ;
 
-			Graphics g = Graphics.FromImage(bmp) ;
-			DrawRuler(g, document, h, length, inchUnitRuler, false) ;
-			FillBorder(g, BORDER_WIDTH*3, 0, BORDER_WIDTH, h) ;
+			using (Graphics g = Graphics.FromImage(bmp))
+			{
+				DrawRuler(g, document, h, length, inchUnitRuler, false) ;
+				FillBorder(g, BORDER_WIDTH*3, 0, BORDER_WIDTH, h) ;
+			}
 			return bmp ;
 		}
 
@@ -209,8 +213,8 @@ namespace GalneVia.View
 		//================================================================
 		static void FillBorder(Graphics g, int x, int y, int w, int h)
 		{
-			SolidBrush brush = new SolidBrush(Color.LightGray) ;
-			g.FillRectangle(brush, x, y, w, h) ;
+			using (SolidBrush brush = new SolidBrush(Color.LightGray))
+				g.FillRectangle(brush, x, y, w, h) ;
 		}
 
 		//================================================================
