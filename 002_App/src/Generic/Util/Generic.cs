@@ -1419,22 +1419,21 @@ namespace Generic.Util {
 				return s;
 
 			// Appending token2 makes the last value end with a separator, so its value can be cut
-			// out.
-			string temp = attrib + token2;
+			// out; prepending it makes the first key follow one.
+			string temp = token2 + attrib + token2;
 			string sTemp = "";
 
 			if (temp.IndexOf(prop) < 0)
 				return s;
 
 			string[] arr;
-			// Each hit on prop counts only when the trimmed text before it ends with token2 (or is
-			// the start) and the trimmed text after it starts with token1. For "a=b1;b=2" and prop
-			// "b", the hit inside "b1" is followed by "1;...", and for "ab=1;b=2" the hit inside
-			// "ab" follows "a", so the loop moves on to "b=2;" and breaks there.
-			string before = token2;
+			// Each hit on prop counts only when the trimmed text before it ends with token2 and the
+			// trimmed text after it starts with token1. For "a=b1;b=2" and prop "b", the hit inside
+			// "b1" is followed by "1;...", and for "ab=1;b=2" the hit inside "ab" follows "a", so
+			// the loop moves on to "b=2;" and breaks there.
 			while (temp.IndexOf(prop) >= 0) {
 				arr = ParseString1(temp, prop);
-				before = (before + arr[0]).TrimEnd();
+				string before = arr[0].TrimEnd();
 				temp = arr[1];
 				temp = temp.Trim();
 				if (temp.Length > token1.Length && before.EndsWith(token2)) {
@@ -1443,7 +1442,6 @@ namespace Generic.Util {
 						break;
 					}
 				}
-				before = prop;
 
 				if (temp.IndexOf(prop) < 0)
 					return s;
