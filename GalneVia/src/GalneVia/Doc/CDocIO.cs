@@ -38,14 +38,14 @@ namespace GalneVia.Doc
 
         public bool ExportDocument(out string outDoc)
         {
-            CDocMemExport2 clsMemDocExport = new CDocMemExport2();
+            CDocXmlExport clsMemDocExport = new CDocXmlExport();
             return clsMemDocExport.ExportDocument(m_document, m_clsDoc,m_clsDocExport,out outDoc);
 
         }
 
         public bool ImportDocument(string doc)
         {
-            CDocMemImport2 clsMemDocImport = new CDocMemImport2();
+            CDocXmlImport clsMemDocImport = new CDocXmlImport();
             return clsMemDocImport.ImportDocument(doc,m_document,m_clsDoc,m_clsDocImport);
         }
 
@@ -94,7 +94,7 @@ namespace GalneVia.Doc
 
         public bool SaveDocument(string file)
         {
-            CDocMemExport2 clsMemDocExport = new CDocMemExport2();
+            CDocXmlExport clsMemDocExport = new CDocXmlExport();
 
             string outDocBuffer;
             if (clsMemDocExport.ExportDocument(m_document, m_clsDoc, m_clsDocExport, out outDocBuffer) == false) return false;

@@ -9,8 +9,8 @@ using GalneVia.OM;
 using Generic.Util;
 
 namespace GalneVia.Doc {
-	internal class CDocMemExport2 {
-		public CDocMemExport2() {
+	internal class CDocXmlExport {
+		public CDocXmlExport() {
 		}
 
 		public bool ExportDocument(

@@ -11,8 +11,8 @@ using GalneVia.Util;
 using Generic.Util;
 
 namespace GalneVia.Doc {
-	internal class CDocMemImport2 {
-		public CDocMemImport2() {
+	internal class CDocXmlImport {
+		public CDocXmlImport() {
 		}
 
 		public bool ImportDocument(
