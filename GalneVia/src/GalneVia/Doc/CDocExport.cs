@@ -29,10 +29,6 @@ namespace GalneVia.Doc
         const string SSEP_Dir = "\\";
         const string SSEP_Value = "=";
         const string STR_Dot = ".";
-        const int TYPE_AML = 15;
-        const int TYPE_IMAGE = 51;
-        const int TYPE_LINK = 21;
-        const int TYPE_HODBC = 26;
 
         Document m_document;
         CDoc m_clsDoc;
@@ -125,13 +121,13 @@ namespace GalneVia.Doc
 
                 if (obj != null)
                 {
-                    if (obj.Type == TYPE_AML || obj.Type == TYPE_IMAGE)
+                    if (obj.Type == CObject.IMAGE || obj.Type == CObject.FILE)
                     {
                         SaveMemFile(obj, nPage);
                     }
 
                     s = ObjectToString(obj);
-                    if (obj.Data.Length > 0 || (obj.Type != TYPE_LINK && obj.Type != TYPE_HODBC))
+                    if (obj.Data.Length > 0 || (obj.Type != CObject.TEXT && obj.Type != CObject.TABLE))
                         AddToCollection(ToMethodString("AddObject", s));
                 }
             }

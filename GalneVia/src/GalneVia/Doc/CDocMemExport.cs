@@ -50,10 +50,6 @@ namespace GalneVia.Doc
 
         const string SEC_AceData = "secData";
         const string KEY_AceObject = "keyObject";
-        const int TYPE_AML = 15;
-        const int TYPE_IMAGE = 51;
-        const int TYPE_METAFILE = 52;
-        const int TYPE_Script = 53;
 
         public CDocMemExport()
         {
@@ -68,7 +64,7 @@ namespace GalneVia.Doc
             CMemStream ceDocStream = new CMemStream();
 
             // the scipt info and buffer
-            AddMemFile(ceDocStream, NAM_AceScript, TYPE_Script, NAM_AceScriptFile, pScriptBuffer, 0);
+            AddMemFile(ceDocStream, NAM_AceScript, CObject.SCRIPT, NAM_AceScriptFile, pScriptBuffer, 0);
 
             AddMemFilesForDocument(ceDocStream, document, clsDoc);
 
@@ -148,7 +144,7 @@ namespace GalneVia.Doc
                 objName = objList.GetObjectName(i);
                 obj = (CObject)objList.GetObjectKeywordValue(objName, SEC_AceData, KEY_AceObject);
 
-                if (obj != null && (obj.Type == TYPE_IMAGE || obj.Type == TYPE_AML || obj.Type == TYPE_METAFILE))
+                if (obj != null && (obj.Type == CObject.FILE || obj.Type == CObject.IMAGE || obj.Type == CObject.META))
                 {
                     AddMemFileForObject(stream, obj, nPage);
                 }

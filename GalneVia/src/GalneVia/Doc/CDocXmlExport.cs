@@ -116,7 +116,7 @@ namespace GalneVia.Doc {
 				key = o.GetObjectName(i);
 				obj = (CObject)o.GetObjectKeywordValue(key, CC.SEC_DATA, CC.KEY_OBJECT);
 				if (obj != null) {
-					if (obj.Type == 51 || obj.Type == CObject.IMAGE || obj.Type == 52) {
+					if (obj.Type == CObject.FILE || obj.Type == CObject.IMAGE || obj.Type == CObject.META) {
 						subItem = GetMemFileForObject(obj, nPage);
 						key2 = "_" + nPage + "_" + i;
 
