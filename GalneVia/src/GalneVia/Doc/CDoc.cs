@@ -261,10 +261,10 @@ namespace GalneVia.Doc
 				case CObject.ARC:
 					CDrawProperty.GetObjPropertyDouble(
 						obj, 
-						CC.StartAngle, 0d);
+						CC.StartAngle, CC.STARTANGLE);
 					CDrawProperty.GetObjPropertyDouble(
 						obj, 
-						CC.SweepAngle, 0d);
+						CC.SweepAngle, CC.SWEEPANGLE);
 					CDrawProperty.UpdateObjPropertyPen(
 						obj, 
 						m_document.PenColor, 
@@ -277,11 +277,11 @@ namespace GalneVia.Doc
 					CDrawProperty.GetObjPropertyDouble(
 						obj, 
 						CC.StartAngle, 
-						0d);
+						CC.STARTANGLE);
 					CDrawProperty.GetObjPropertyDouble(
 						obj, 
 						CC.SweepAngle, 
-						0d);
+						CC.SWEEPANGLE);
 
 					CDrawProperty.GetObjPropertyBoolean(
 						obj, 
@@ -348,11 +348,11 @@ namespace GalneVia.Doc
 					CDrawProperty.GetObjPropertyInt(
 						obj, 
 						CC.HorzCells, 
-						1);
+						CC.HORZCELLS);
 					CDrawProperty.GetObjPropertyInt(
 						obj, 
 						CC.VertCells, 
-						1);
+						CC.VERTCELLS);
 					obj.SetProperty(
 						CC.Layer, 
 						CCDoc.BACKLAYER);
