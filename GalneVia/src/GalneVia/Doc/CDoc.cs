@@ -99,18 +99,14 @@ namespace GalneVia.Doc
 			string file
 			) {
 
-			bool bSuccess;
-			bSuccess = m_clsIO.SaveScript(file);
-			return bSuccess;
+			return m_clsIO.SaveScript(file);
 		}
 
 		public bool LoadScript(
 			string file
 			) {
 
-			bool bSuccess;
-			bSuccess = m_clsIO.LoadScript(file);
-			return bSuccess;
+			return m_clsIO.LoadScript(file);
 		}
 
 		// public member for document IO.
@@ -118,9 +114,7 @@ namespace GalneVia.Doc
 			string file
 			) {
 
-			bool bSuccess;
-			bSuccess = m_clsIO.SaveDocument(file);
-			return bSuccess;
+			return m_clsIO.SaveDocument(file);
 		}
 
 		// public member for document IO.
@@ -128,9 +122,7 @@ namespace GalneVia.Doc
 			string file
 			) {
 
-			bool bSuccess;
-			bSuccess = m_clsIO.LoadDocument(file);
-			return bSuccess;
+			return m_clsIO.LoadDocument(file);
 		}
 
 		// public member for document IO.
@@ -148,11 +140,7 @@ namespace GalneVia.Doc
 			string doc
 			) {
 
-			bool bSuccess;
-
-			bSuccess = m_clsIO.ImportDocument(doc);
-
-			return bSuccess;
+			return m_clsIO.ImportDocument(doc);
 		}
 
 		// public member for document IO.

@@ -82,8 +82,7 @@ namespace GalneVia.Doc
                 PageObjectsToCollection(objList, i);
                 AddToCollection(ToMethodString("StorePage", ""));
             }
-            string t = SECTION_SEP_MARK;
-            AddToCollection(t);
+            AddToCollection(SECTION_SEP_MARK);
         }
 
         string ToPageAttribString(CPage page)
@@ -156,7 +155,7 @@ namespace GalneVia.Doc
             string formatStr = CCD.ReplaceWithTokens(obj.Format);
             s = CCD.ReplaceWithTokens(s);
 
-            string objString =
+            return
                 "\"" + obj.Name + "\"," +
                 "" + obj.Type + "," +
                 "" + obj.X + "," +
@@ -166,8 +165,6 @@ namespace GalneVia.Doc
                 "\"" + dataStr + "\"," +
                 "\"" + formatStr + "\"," +
                 "\"" + s + "\"";
-
-            return objString;
         }
         string ToPropertyString(string key, string val)
         {
@@ -182,8 +179,7 @@ namespace GalneVia.Doc
 
         void DocumentGlobalAttribToCollection()
         {
-            string s = DOC_START_MARK + "--global doc attrib--";
-            AddToCollection(s);
+            AddToCollection(DOC_START_MARK + "--global doc attrib--");
 
             AddToCollection(ToPropertyString("Unit", m_document.Unit.ToString()));
             AddToCollection(ToPropertyString("Tag", CString.DQ(m_document.Tag)));

@@ -235,8 +235,7 @@ namespace GalneVia.Doc
             obj = (CObject)page.omObjectList.GetObjectKeywordValue(objName, SEC_AceData, KEY_AceObject);
             if (obj != null)
             {
-                byte[] pBuffer = mf.buffer;
-                    obj.SetMemProperty(KEY_AceBuffer, pBuffer);
+                obj.SetMemProperty(KEY_AceBuffer, mf.buffer);
             }
         }
     }

@@ -8,8 +8,7 @@ namespace GalneVia.Doc
 	{
 		public static byte[] StringColToBuffer(StringCollection colDocument)
 		{
-			byte[] buffer = BufferColToBuffer(StringColToBufferCol(colDocument,"\r\n"));
-			return buffer;
+			return BufferColToBuffer(StringColToBufferCol(colDocument,"\r\n"));
 		}
 		private static Collection StringColToBufferCol(StringCollection colDocument,string linefeed)
 		{

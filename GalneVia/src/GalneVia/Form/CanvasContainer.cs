@@ -498,16 +498,11 @@ namespace GalneVia.Form
 			scroll_spacingX = SystemInformation.WorkingArea.Width / 128;
 			scroll_spacingY = scroll_spacingX;
 			
-			int scrollX, scrollY;
-			
 			if( h < scroll_spacingX || h > scroll_spacingX || v < scroll_spacingY || v > scroll_spacingY ){
 				m_cursorPosX = x;
 				m_cursorPosY = y;
 				
-				scrollX = h;
-				scrollY = v;
-		
-				UpdateScrollPos(m_hCurrentPos+scrollX, m_vCurrentPos+scrollY);
+				UpdateScrollPos(m_hCurrentPos+h, m_vCurrentPos+v);
 			}
 		}
 

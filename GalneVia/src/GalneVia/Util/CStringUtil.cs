@@ -54,8 +54,7 @@ namespace GalneVia.Util
 		public static string[] ParseString(string s, string token1, string token2)
 		{
 			string[] arr1 = ParseString1(s, token1) ;
-			string[] arr2 = ParseString1(arr1[1], token2) ;
-			return arr2 ;
+			return ParseString1(arr1[1], token2) ;
 		}
 
 		//==========================================================
