@@ -15,8 +15,8 @@ namespace GalneVia.Doc
 			string value;
 			for(int i=0;i<size;i++)
 			{
-				prop = (string)colProp[i];
-				value = (string)colValue[i];
+				prop = colProp[i];
+				value = colValue[i];
 				om.AddKeyword(name,section,prop,value);
 			}
 		}
@@ -30,8 +30,8 @@ namespace GalneVia.Doc
 			string value;
 			for(int i=0;i<size;i++)
 			{
-				prop = (string)colProp[i];
-				value = (string)colValue[i];
+				prop = colProp[i];
+				value = colValue[i];
 				om.SetKeywordValue(name,section,prop,value);
 			}
 		}
