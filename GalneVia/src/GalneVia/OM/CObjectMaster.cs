@@ -117,7 +117,7 @@ namespace GalneVia.OM
             return true;
         }
 
-        public bool AddObject2(COMObject obj, string name)
+        public bool AddObject(COMObject obj, string name)
         {
             if (IsObjectPresent(name))
                 return false;
@@ -331,7 +331,7 @@ namespace GalneVia.OM
             {
                 obj = GetObject(i);
                 if (obj != null)
-                    om.AddObject2(obj.Clone(), obj.name);
+                    om.AddObject(obj.Clone(), obj.name);
             }
             return om;
         }
@@ -343,7 +343,7 @@ namespace GalneVia.OM
             {
                 obj = om.GetObject(i);
                 if (obj != null)
-                    AddObject2(obj.Clone(), obj.name);
+                    AddObject(obj.Clone(), obj.name);
             }
             return true;
         }

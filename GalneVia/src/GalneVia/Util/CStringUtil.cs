@@ -73,11 +73,11 @@ namespace GalneVia.Util
 		//-- returns all characters after str=
 		public static string GetAttribValue(string attrib, string prop)
 		{
-			return GetAttribValue2(attrib, prop, "=", ";") ;
+			return GetAttribValue(attrib, prop, "=", ";") ;
 		}
 
 		//==========================================================
-		public static string GetAttribValue2(string attrib, string prop, string token1, string token2)
+		public static string GetAttribValue(string attrib, string prop, string token1, string token2)
 		{
 			string s1, s2, s5 ;
 			string s ;
@@ -612,7 +612,7 @@ namespace GalneVia.Util
 		}
 
 		//==========================================================
-		public static double[] GetBoundingRect1(string data, string token)
+		public static double[] GetBoundingRect(string data, string token)
 		{
 			return GetBoundingRect(StringToDoubleArray(data, token)) ;
 		}
@@ -629,7 +629,7 @@ namespace GalneVia.Util
 
 			for (int i=0; i < data2.Length; i++)
 			{
-				coordsExtent = GetBoundingRect1(data2[i], token_pointarray) ;
+				coordsExtent = GetBoundingRect(data2[i], token_pointarray) ;
 				if (coordsExtent != null && first)
 				{
 					first = false ;
@@ -829,7 +829,7 @@ namespace GalneVia.Util
 			if (tag.Length == 0) return attrib ;
 
 			//-----------------------------
-			string tagvalsStr = GetAttribValue2(tag, tagkey, token1, token2) ;
+			string tagvalsStr = GetAttribValue(tag, tagkey, token1, token2) ;
 			string[] tagvalsArr = StringToStringArray(tagvalsStr, ",") ;
 			string[] attribkeysArr = StringToStringArray(attribkeys, ",") ;
 

@@ -912,7 +912,7 @@ namespace SelvaNex.AceView
 			
 			COMObject omObj = m_omObjectList.GetObject(name);
 			m_omObjectList.RemoveObject(name);
-			m_omObjectList.AddObject2(omObj, name);
+			m_omObjectList.AddObject(omObj, name);
 		}
 	}
 }
