@@ -10,9 +10,9 @@ namespace GalneVia.OM
 	/// </summary>
     class CMap
     {
-        const string CObjectMaster_Namespace = "GalneVia.OM.CObjectMaster";
-        const string CObject_Namespace = "SelvaNex.AceView.CObject";
-        const string CPage_Namespace = "SelvaNex.AceView.CPage";
+        const string CObjectMaster_TypeName = "GalneVia.OM.CObjectMaster";
+        const string CObject_TypeName = "SelvaNex.AceView.CObject";
+        const string CPage_TypeName = "SelvaNex.AceView.CPage";
 
         // use named objects to create a map for canvas objects
         // can easily add, delete, and retrieve canvas objects
@@ -90,26 +90,26 @@ namespace GalneVia.OM
         private object GetObject(object t, string objectName)
         {
             object obj = null;
-            if (objectName == CObjectMaster_Namespace)
+            if (objectName == CObjectMaster_TypeName)
             {
-                CObjectMaster st1;
-                st1 = (CObjectMaster)t;
-                if (st1 != null)
-                    obj = st1.Clone();
+                CObjectMaster om;
+                om = (CObjectMaster)t;
+                if (om != null)
+                    obj = om.Clone();
             }
-            else if (objectName == CObject_Namespace)
+            else if (objectName == CObject_TypeName)
             {
-                SelvaNex.AceView.CObject st2;
-                st2 = (SelvaNex.AceView.CObject)t;
-                if (st2 != null)
-                    obj = st2.Clone();
+                SelvaNex.AceView.CObject aceObj;
+                aceObj = (SelvaNex.AceView.CObject)t;
+                if (aceObj != null)
+                    obj = aceObj.Clone();
             }
-            else if (objectName == CPage_Namespace)
+            else if (objectName == CPage_TypeName)
             {
-                SelvaNex.AceView.CPage st3;
-                st3 = (SelvaNex.AceView.CPage)t;
-                if (st3 != null)
-                    obj = st3.Clone();
+                SelvaNex.AceView.CPage page;
+                page = (SelvaNex.AceView.CPage)t;
+                if (page != null)
+                    obj = page.Clone();
             }
             else
             {
@@ -202,16 +202,16 @@ namespace GalneVia.OM
             m_vector[index] = t;
         }
 
-        public void SetKey(string key, string key2)
+        public void SetKey(string key, string newKey)
         {
             int index;
 
             index = GetItemIndex(key);
-            if (index < 0 || IsItemPresent(key2)) return;
+            if (index < 0 || IsItemPresent(newKey)) return;
 
             m_map.Remove(key);
-            m_map.Add(key2, m_vector[index]);
-            m_keyList[index] = key2;
+            m_map.Add(newKey, m_vector[index]);
+            m_keyList[index] = newKey;
         }
 
         public int Count()

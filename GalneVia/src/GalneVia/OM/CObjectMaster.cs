@@ -103,17 +103,17 @@ namespace GalneVia.OM
         // AddObject 
         public bool AddObject(string objName, string objType)
         {
-            string name1;
-            name1 = objName.Trim();
-            if (name1.Length == 0) return false;
+            string name;
+            name = objName.Trim();
+            if (name.Length == 0) return false;
 
-            if (IsObjectPresent(name1)) return false;
+            if (IsObjectPresent(name)) return false;
 
             COMObject obj = new COMObject();
-            obj.name = name1;
+            obj.name = name;
             obj.objType = objType;
 
-            m_objList.Add(name1, obj);
+            m_objList.Add(name, obj);
             return true;
         }
 
@@ -226,12 +226,12 @@ namespace GalneVia.OM
         }
 
         // InsertKeyword
-        public bool InsertKeyword(string name, string section, string keyword, object val, int index2)
+        public bool InsertKeyword(string name, string section, string keyword, object val, int index)
         {
             CMap pItemList;
             pItemList = GetItemList(name, section);
             if (pItemList == null) return false;
-            pItemList.Insert(keyword, val, index2);
+            pItemList.Insert(keyword, val, index);
             return true;
         }
 
@@ -254,19 +254,19 @@ namespace GalneVia.OM
         }
 
         // InsertObject
-        public void InsertObject(string name, COMObject obj, int index2)
+        public void InsertObject(string name, COMObject obj, int index)
         {
-            m_objList.Insert(name, obj, index2);
+            m_objList.Insert(name, obj, index);
         }
 
         // Set Object Index
-        public void SetObjectIndex(string name, int index2)
+        public void SetObjectIndex(string name, int index)
         {
             COMObject obj;
             obj = CloneObject(name);
 
             RemoveObject(name);
-            InsertObject(name, obj, index2);
+            InsertObject(name, obj, index);
         }
 
         // SetObjectKeywordValue

@@ -108,14 +108,14 @@ namespace GalneVia.OM
             m_om.SetKeywordValue(NAM_OBJECT, SEC_DATA, key, val);
         }
 
-        public void Insert(string section, string key, object val, int index2)
+        public void Insert(string section, string key, object val, int index)
         {
-            m_om.InsertKeyword(NAM_OBJECT, section, key, val, index2);
+            m_om.InsertKeyword(NAM_OBJECT, section, key, val, index);
         }
 
-        public void Insert(string key, object val, int index2)
+        public void Insert(string key, object val, int index)
         {
-            m_om.InsertKeyword(NAM_OBJECT, SEC_DATA, key, val, index2);
+            m_om.InsertKeyword(NAM_OBJECT, SEC_DATA, key, val, index);
         }
 
         public bool KeyExists(string section, string key)
