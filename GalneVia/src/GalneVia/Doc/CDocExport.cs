@@ -284,8 +284,8 @@ namespace GalneVia.Doc
 
             after = CString.RevGetPartBefore(after, STR_Dot);
 
-            string folderpath, childfolder, appendper = "_files";
-            string childStem = after + appendper;
+            string folderpath, childfolder, suffix = "_files";
+            string childStem = after + suffix;
             index = 1;
             childfolder = childStem;
 

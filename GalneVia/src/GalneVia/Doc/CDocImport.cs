@@ -101,9 +101,9 @@ namespace GalneVia.Doc
             return arguments;
         }
 
-        bool IsKeyword(string keyword2, string keyword)
+        bool IsKeyword(string keywordIn, string keyword)
         {
-            if (keyword2.CompareTo(keyword) == 0) return true;
+            if (keywordIn.CompareTo(keyword) == 0) return true;
             return false;
         }
 

@@ -86,9 +86,9 @@ namespace GalneVia.Doc
             return true;
         }
 
-        bool GetDocumentHeaderInfo(byte[] buffer, out long outBeadersByteSize, out Collection outBufferSizes)
+        bool GetDocumentHeaderInfo(byte[] buffer, out long outHeadersByteSize, out Collection outBufferSizes)
         {
-            outBeadersByteSize = 0;
+            outHeadersByteSize = 0;
             outBufferSizes = null;
 
             // get header
@@ -106,7 +106,7 @@ namespace GalneVia.Doc
             // the header only
             outBufferSizes = CString.StringToStringCollection(bufSizeStr.Trim(),",");
 
-            outBeadersByteSize = hdrSize;
+            outHeadersByteSize = hdrSize;
             
             return true;
         }
@@ -114,15 +114,15 @@ namespace GalneVia.Doc
         string GetBufferHeaderString(byte[] buffer, long nHeaderSize)
         {
             // first copy buffer including hdrsize, no more
-            byte[] buffer2 = new byte[nHeaderSize];
+            byte[] headerBuffer = new byte[nHeaderSize];
 
             // the stream
             MemoryStream docStream = new MemoryStream(buffer);
-            docStream.Read(buffer2, 0, (int)nHeaderSize);
+            docStream.Read(headerBuffer, 0, (int)nHeaderSize);
             docStream.Close();
             
             // the string with new line
-            return CBuffer.BufferToString(buffer2);
+            return CBuffer.BufferToString(headerBuffer);
         }
 
         MemFile GetMemFile(byte[] buffer)

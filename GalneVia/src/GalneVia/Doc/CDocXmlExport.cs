@@ -63,21 +63,21 @@ namespace GalneVia.Doc {
 		private string StringifyMemFiles(CCollection items) {
 			int count = items.Count;
 			CCollection mf;
-			string str0 = "\r\n";
+			string text = "\r\n";
 			string key;
-			string str2;
-			string key2 = "file_";
+			string fileText;
+			string keyPrefix = "file_";
 			for (int i=0; i < count; i++) {
-				key = key2 + i;
+				key = keyPrefix + i;
 				mf = (CCollection)items.Item(i);
-				str2 = StringifyMemFile(mf);
-				str0 = str0 +
+				fileText = StringifyMemFile(mf);
+				text = text +
 					CString.XmlMakeTag(
 						key,
-						str2
+						fileText
 					) + "\r\n";
 			}
-			return str0;
+			return text;
 		}
 
 		private CCollection GetMemFilesForDocument(
@@ -111,17 +111,17 @@ namespace GalneVia.Doc {
 			string key;
 			CObject obj;
 			CCollection subItem;
-			string key2;
+			string itemKey;
 			for (int i=0; i < count; i++) {
 				key = o.GetObjectName(i);
 				obj = (CObject)o.GetObjectKeywordValue(key, CC.SEC_DATA, CC.KEY_OBJECT);
 				if (obj != null) {
 					if (obj.Type == CObject.FILE || obj.Type == CObject.IMAGE || obj.Type == CObject.META) {
 						subItem = GetMemFileForObject(obj, nPage);
-						key2 = "_" + nPage + "_" + i;
+						itemKey = "_" + nPage + "_" + i;
 
 						if (subItem != null) {
-							items.Add(key2, subItem);
+							items.Add(itemKey, subItem);
 						}
 					}
 				}

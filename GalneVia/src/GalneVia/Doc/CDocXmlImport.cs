@@ -67,12 +67,12 @@ namespace GalneVia.Doc {
 			CCollection c = new CCollection();
 
 			int count = fileCount;
-			string key2 = "file_";
+			string keyPrefix = "file_";
 			string key;
 			string str;
 			CCollection item;
 			for (int i = 0; i < count; i++) {
-				key = key2 + i;
+				key = keyPrefix + i;
 				str = CString.XmlGet(doc, key);
 				item = ParseMemFile(str);
 				c.Add(key, item);
