@@ -462,10 +462,10 @@ namespace GalneVia.Util
 		{
 			int length = strArray.Length ;
 			if (length == 0) return null ;
-			float[] dblArray = new float[length] ;
+			float[] floatArray = new float[length] ;
 			for (int i=0; i < length; i++)
-				dblArray[i] = StringToFloat(strArray[i], 0F) ;
-			return dblArray ;
+				floatArray[i] = StringToFloat(strArray[i], 0F) ;
+			return floatArray ;
 		}
 
 		//==========================================================
@@ -620,16 +620,16 @@ namespace GalneVia.Util
 		//==========================================================
 		public static double[] GetPolyObjectBoundingRect(string data, string token_subobject, string token_pointarray)
 		{
-			string[] data2 = StringToStringArray(data, token_subobject) ;
-			if (data2.Length == 0) return null ;
+			string[] subObjectData = StringToStringArray(data, token_subobject) ;
+			if (subObjectData.Length == 0) return null ;
 
 			double[] coordsExtent = null ;
 			double topX = 0.0, topY = 0.0, botX = 0.0, botY = 0.0 ;
 			bool first = true ;
 
-			for (int i=0; i < data2.Length; i++)
+			for (int i=0; i < subObjectData.Length; i++)
 			{
-				coordsExtent = GetBoundingRect(data2[i], token_pointarray) ;
+				coordsExtent = GetBoundingRect(subObjectData[i], token_pointarray) ;
 				if (coordsExtent != null && first)
 				{
 					first = false ;
