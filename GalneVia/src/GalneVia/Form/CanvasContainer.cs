@@ -411,20 +411,20 @@ namespace GalneVia.Form
 			int x0 = m_ambientMarginHorz;
 			int y0 = m_ambientMarginVert;
 
-			int M0;
-			int M1;
+			int x_min;
+			int y_min;
 			
 			if( dx_max <= 0 ){
-				M0 = x0;
+				x_min = x0;
 			}
 			else{
-				M0 = x0 - dx_max;
+				x_min = x0 - dx_max;
 			}
 			if( dy_max <= 0 ){
-				M1 = y0;
+				y_min = y0;
 			}
 			else{
-				M1 = y0 - dy_max;
+				y_min = y0 - dy_max;
 			}
 			
 			destX = hscBar.Minimum;
@@ -459,8 +459,8 @@ namespace GalneVia.Form
 				x_img = x_whole;
 			}
 			
-			x_after_move = x0 + (int)((M0-x0)*x_img/x_whole);
-			y_after_move = y0 + (int)((M1-y0)*y_img/y_whole);
+			x_after_move = x0 + (int)((x_min-x0)*x_img/x_whole);
+			y_after_move = y0 + (int)((y_min-y0)*y_img/y_whole);
 			
 			m_canvas.Location = new Point(x_after_move, y_after_move);
 			
