@@ -119,11 +119,9 @@ namespace GalneVia.Doc {
 			CDoc clsDoc
 			) {
 
-			CCollection item;
-			item = mf;
-			int type = CString.ToInteger((string)item.Item("Type"));
-			int page = CString.ToInteger((string)item.Item("Page"));
-			string name = (string)item.Item("Name");
+			int type = CString.ToInteger((string)mf.Item("Type"));
+			int page = CString.ToInteger((string)mf.Item("Page"));
+			string name = (string)mf.Item("Name");
 			CPage p = clsDoc.GetPage(page);
 			if (p == null) {
 				return;
