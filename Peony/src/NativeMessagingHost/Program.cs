@@ -12,8 +12,7 @@ namespace NativeMessagingHost
         {
             string cmd = "" + msg.Item("cmd");
             string strJson, strCsv;
-            CCollection recordJson = msg;
-            bool blnRun = App.CommandProcess.Process(cmd, recordJson, out strJson, out strCsv);
+            bool blnRun = App.CommandProcess.Process(cmd, msg, out strJson, out strCsv);
             
             CCollection result = new CCollection();
             result.Add("cmd", cmd);

@@ -42,9 +42,7 @@ namespace App.Action
 				
 			}
 
-			byte [] data = pdf.output();
-
-			return data;
+			return pdf.output();
 		}
 	}
 }

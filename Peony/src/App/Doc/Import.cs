@@ -33,8 +33,7 @@ namespace App.Doc {
 			string height_s = "" + pageSize2.Item("height");
 			double width = CString.ToDouble(width_s);
 			double height = CString.ToDouble(height_s);
-			CSize size1 = new CSize(width, height);
-			_pageSize = size1;
+			_pageSize = new CSize(width, height);
 
 			string pages = (string)CString.XmlGet(vdocdata, "pages");
 			int n = XMLUtil.GetCount(pages, "page");
@@ -87,8 +86,7 @@ namespace App.Doc {
 		}
 
 		static private CObject _toObject(Document vdoc, CCollection item) {
-			string a = "" + item.Item("name");
-			string name = a;
+			string name = "" + item.Item("name");
 
 			// logic unit to client size
 			double x = CString.ToDouble("" + item.Item("x"));

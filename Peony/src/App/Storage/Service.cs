@@ -8,9 +8,8 @@ namespace App.Storage {
 		}
 
 		private static CCollection _cmdNativeCall(string cmd, string cmdData) {
-			string content = cmdData;
 			CCollection packet = new CCollection();
-			packet.Add("data", content);
+			packet.Add("data", cmdData);
 
 			CCollection result = localnative.post(cmd, packet);
 			CCollection ret = parseResult(cmd, result);

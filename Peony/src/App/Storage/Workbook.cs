@@ -3,9 +3,7 @@ using Generic.Util;
 namespace App.Storage {
 	public class Workbook {
 		public static string getWorkbookId() {
-			string a = _workbookId;
-			string b = a != "" ? a : _DEFAULT_WORKBOOK_ID;
-			return b;
+			return _workbookId != "" ? _workbookId : _DEFAULT_WORKBOOK_ID;
 		}
 
 		private static string _workbookId = "";

@@ -291,9 +291,7 @@ namespace App.db
 
             string result = CBuffer.BytesToUTF8String(outBuffer);
 
-            string item = CString.XmlMakeTag("csv", result);
-
-            string strXmlData = item;
+            string strXmlData = CString.XmlMakeTag("csv", result);
 
             return common.Control.GetResult(true, strXmlData);
         }
@@ -332,9 +330,7 @@ namespace App.db
             string name = "filler_" + 0;
             string item1 = CString.XmlMakeTag(name, item0);
 
-            string item = item1;
-
-            string strXmlData = CString.XmlMakeTag("content", item);
+            string strXmlData = CString.XmlMakeTag("content", item1);
 
             return common.Control.GetResult(true, strXmlData);
         }
@@ -386,7 +382,6 @@ namespace App.db
             string workbookId = CString.XmlGet(data, "sheetId");
             string strFieldData = CString.XmlGet(data, "csv");
 
-            string dataItem = strFieldData;
             string dataTitle = CBuffer.Base64StringToUTF8String(workbookId);
 
             string path = common.Control.GetTablePath(common.Control.DbType.Sheet, workbookId);
@@ -401,7 +396,7 @@ namespace App.db
                 }
             }
 
-            bool ok = CIO.AppendData(path, dataItem);
+            bool ok = CIO.AppendData(path, strFieldData);
 
             return common.Control.GetResult(ok);
         }
@@ -484,8 +479,7 @@ namespace App.db
             }
             else
             {
-                string content0 = pdf;
-                buffer = CBuffer.Base64StringToBytes(content0);
+                buffer = CBuffer.Base64StringToBytes(pdf);
             }
 
             ok = CIO.WriteDataBuffer(designPath, buffer);
