@@ -35,7 +35,7 @@ namespace App.Doc {
 			double height = CString.ToDouble(height_s);
 			_pageSize = new CSize(width, height);
 
-			string pages = (string)CString.XmlGet(vdocdata, "pages");
+			string pages = CString.XmlGet(vdocdata, "pages");
 			int n = XMLUtil.GetCount(pages, "page");
 			_pageFieldCounts = new CArray();
 
