@@ -195,7 +195,7 @@ namespace App.db
             CArray exportedTableHeader = (CArray)exportedTableGrid.Get(0);
 
             string content = exportedTableHeader.Stringify(",");
-            content += "\r\n";
+            content += common.Control.CRLF;
 
             bool ok = CIO.WriteData(path, content);
             if (!ok) { return false; }
