@@ -11,13 +11,13 @@ namespace NativeMessagingHost
         private static CCollection _Process(CCollection msg)
         {
             string cmd = "" + msg.Item("cmd");
-            string strJson, strCsv;
-            bool blnRun = App.CommandProcess.Process(cmd, msg, out strJson, out strCsv);
+            string strResult, strData;
+            bool blnRun = App.CommandProcess.Process(cmd, msg, out strResult, out strData);
             
             CCollection result = new CCollection();
             result.Add("cmd", cmd);
-            result.Add("result", strJson);
-            result.Add("data", strCsv);
+            result.Add("result", strResult);
+            result.Add("data", strData);
 
             return result;
         }

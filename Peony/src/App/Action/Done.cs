@@ -111,27 +111,27 @@ namespace App.Action
 			
 			string wbookId = Workbook.getWorkbookId();
 			
-			string pars = _getFillerDesignContent(designDoc);
-			string args = "";
+			string designContent = _getFillerDesignContent(designDoc);
+			string pdfContent = "";
 			
-			pars += CString.XmlMakeTag("formType", formType);
+			designContent += CString.XmlMakeTag("formType", formType);
 			if (formType == "preprinted")
 			{
 				CArray images = (CArray)newFiller.Item("FormImages");
 				string images_content = toImagesContent(images);
-				pars += CString.XmlMakeTag("images", images_content);
+				designContent += CString.XmlMakeTag("images", images_content);
 				
 				byte[] pdf1 = DonePdf.generatePdf(newFiller);
-				args = CBuffer.BytesToBase64String(pdf1);
+				pdfContent = CBuffer.BytesToBase64String(pdf1);
 			}
 			else
 			{
-				args = CString.XmlMakeTag("path", pdf);
+				pdfContent = CString.XmlMakeTag("path", pdf);
 			}
 			
-			string fillerDesignDoc = CString.XmlMakeTag("design", pars);
+			string fillerDesignDoc = CString.XmlMakeTag("design", designContent);
 
-			fillerDesignDoc += CString.XmlMakeTag("pdf", args);
+			fillerDesignDoc += CString.XmlMakeTag("pdf", pdfContent);
 
 			CCollection result = App.Storage.db.fillerbook_add(wbookId, name, fillerDesignDoc);
 			

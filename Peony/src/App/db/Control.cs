@@ -379,12 +379,12 @@ namespace App.db
 
         public static string SaveDataFiller(string data)
         {
-            string workbookId = CString.XmlGet(data, "sheetId");
+            string sheetId = CString.XmlGet(data, "sheetId");
             string strFieldData = CString.XmlGet(data, "csv");
 
-            string dataTitle = CBuffer.Base64StringToUTF8String(workbookId);
+            string dataTitle = CBuffer.Base64StringToUTF8String(sheetId);
 
-            string path = common.Control.GetTablePath(common.Control.DbType.Sheet, workbookId);
+            string path = common.Control.GetTablePath(common.Control.DbType.Sheet, sheetId);
 
             if (!CIO.FileExists(path))
             {

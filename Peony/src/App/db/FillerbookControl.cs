@@ -26,10 +26,10 @@ namespace App.db
             if (list.Count == 0)
             {
                 // copy from sample
-                string extForm = common.Control.ExtDesign;
+                string extDesign = common.Control.ExtDesign;
 
-                string subSampleFile = "Base" + "\\" + "Sample" + "." + extForm;
-                string subDestFile = "Sample" + "." + extForm;
+                string subSampleFile = "Base" + "\\" + "Sample" + "." + extDesign;
+                string subDestFile = "Sample" + "." + extDesign;
 
                 string subSampleFormFile = "Base" + "\\" + "Sample" + "." + common.Control.ExtForm;
                 string subDestFormFile = "Sample" + "." + common.Control.ExtForm;
@@ -106,8 +106,8 @@ namespace App.db
             CCollection companyInfo = null;
             string companyId = common.Control.GetCompanyId(companyInfo);
 
-            string start = CString.XmlGet(data, "workbookId");
-            string end = CString.XmlGet(data, "fillerId");
+            string workbookId = CString.XmlGet(data, "workbookId");
+            string fillerId = CString.XmlGet(data, "fillerId");
             string content = CString.XmlGet(data, "content");
 
             if (!CString.Contains(content, @"<"))
@@ -116,7 +116,7 @@ namespace App.db
             }
 
             bool ok;
-            string path = common.Control.GetTablePath(common.Control.DbType.Design, end);
+            string path = common.Control.GetTablePath(common.Control.DbType.Design, fillerId);
 
             string idx = CIO.LoadData(path);
             ok = idx != "" ? true : false;
@@ -127,10 +127,10 @@ namespace App.db
             if (!ok) { return common.Control.GetResult(false); }
 
             // remove saved data
-            string pth = common.Control.GetTablePath(common.Control.DbType.Sheet, end);
+            string pth = common.Control.GetTablePath(common.Control.DbType.Sheet, fillerId);
             ok = CIO.DeleteFile(pth);
 
-            string item = CString.XmlMakeTag("fillerId", end);
+            string item = CString.XmlMakeTag("fillerId", fillerId);
 
             return common.Control.GetResult(true);
         }
@@ -142,7 +142,7 @@ namespace App.db
 
             string companyId = common.Control.GetCompanyId();
 
-            string start = CString.XmlGet(data, "workbookId");
+            string workbookId = CString.XmlGet(data, "workbookId");
             string recordName = CString.XmlGet(data, "name");
 
             string e = design;
@@ -155,7 +155,7 @@ namespace App.db
             string column_types = CString.XmlGet(e, "column_types");
             string doc_csv = CString.XmlGet(e, "csv");
 
-            string recordData = _GetFillerRecord(companyId, start, recordName, e);
+            string recordData = _GetFillerRecord(companyId, workbookId, recordName, e);
 
             outRecordData = recordData;
             outFillerName = recordName;
@@ -181,8 +181,8 @@ namespace App.db
             bool ok = idx != "" ? true : false;
             if (!ok) { return false; }
 
-            string desginDoc = CString.XmlGet(idx, "ppf");
-            string csv = CString.XmlGet(desginDoc, "csv");
+            string designDoc = CString.XmlGet(idx, "ppf");
+            string csv = CString.XmlGet(designDoc, "csv");
 
             outCsv = csv;
 
@@ -232,18 +232,18 @@ namespace App.db
 
             string filePath = common.Control.GetDbPath("");
 
-            string start = CString.XmlGet(data, "workbookId");
-            string end = CString.XmlGet(data, "fillerId");
+            string workbookId = CString.XmlGet(data, "workbookId");
+            string fillerId = CString.XmlGet(data, "fillerId");
 
             bool ok;
 
-            string path = common.Control.GetTablePath(common.Control.DbType.Sheet, end);
+            string path = common.Control.GetTablePath(common.Control.DbType.Sheet, fillerId);
             ok = CIO.DeleteFile(path);
 
-            path = common.Control.GetTablePath(common.Control.DbType.Design, end);
+            path = common.Control.GetTablePath(common.Control.DbType.Design, fillerId);
             ok = CIO.DeleteFile(path);
 
-            path = common.Control.GetTablePath(common.Control.DbType.Form, end);
+            path = common.Control.GetTablePath(common.Control.DbType.Form, fillerId);
             ok = CIO.DeleteFile(path) && ok;
 
             if (!ok)
