@@ -154,9 +154,9 @@ namespace App
                         ok = CIO.DirExists(thePath);
                         result = GetResult(ok);
                     }
-                    catch (Exception e0)
+                    catch (Exception e)
                     {
-                        string message0 = e0.Message;
+                        string message = e.Message;
                         result = GetResult(false);
                     }
                     break;
@@ -167,9 +167,9 @@ namespace App
                         ok = CIO.MakeFullDir(thePath);
                         result = GetResult(ok);
                     }
-                    catch (Exception e1)
+                    catch (Exception e)
                     {
-                        string message2 = e1.Message;
+                        string message = e.Message;
                         result = GetResult(false);
                     }
                     break;
@@ -180,9 +180,9 @@ namespace App
                         ok = CIO.RemoveDir(thePath);
                         result = GetResult(ok);
                     }
-                    catch (Exception e2)
+                    catch (Exception e)
                     {
-                        string message2 = e2.Message;
+                        string message = e.Message;
                         result = GetResult(false);
                     }
                     break;

@@ -43,15 +43,15 @@ namespace App
             return true;
         }
 
-        static List<string> _Split(string x, int chunkSize)
+        static List<string> _Split(string text, int chunkSize)
         {
             List<string> list = new List<string>();
-            for (int j = 0; j < x.Length; j += chunkSize)
+            for (int j = 0; j < text.Length; j += chunkSize)
             {
-                if (j + chunkSize < x.Length)
-                    list.Add(x.Substring(j, chunkSize));
+                if (j + chunkSize < text.Length)
+                    list.Add(text.Substring(j, chunkSize));
                 else
-                    list.Add(x.Substring(j));
+                    list.Add(text.Substring(j));
             }
 
             return list;

@@ -121,8 +121,8 @@ namespace App.Action
 				string images_content = toImagesContent(images);
 				designContent += CString.XmlMakeTag("images", images_content);
 				
-				byte[] pdf1 = DonePdf.generatePdf(newFiller);
-				pdfContent = CBuffer.BytesToBase64String(pdf1);
+				byte[] pdfBuffer = DonePdf.generatePdf(newFiller);
+				pdfContent = CBuffer.BytesToBase64String(pdfBuffer);
 			}
 			else
 			{

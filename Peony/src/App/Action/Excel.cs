@@ -18,9 +18,9 @@ namespace App.Action
 			args.Add("data", data);
 			CCollection result = localnative.post("getPdfPath", args);
 			
-			string temp = Utility.GetResultValue(result, "data");
+			string pdfPath = Utility.GetResultValue(result, "data");
 			
-			string path = CString.RevGetPartBefore(temp, ".") + ".csv";
+			string path = CString.RevGetPartBefore(pdfPath, ".") + ".csv";
 
 			// check exists
 			args = new CCollection();

@@ -131,14 +131,14 @@ namespace App.Action
 
 			CCollection temp = Utility.ParseResult(result);
 			
-			string fillerId1 = "";
+			string fillerId = "";
 			if ((bool)temp.Item("ok"))
 			{
 				String value = Utility.GetResultValue(temp, "value");
-				if (value != "") { fillerId1 = value; }
+				if (value != "") { fillerId = value; }
 			}
 
-			_openDefaultFiller(fillerId1);
+			_openDefaultFiller(fillerId);
 		}
 	}
 }

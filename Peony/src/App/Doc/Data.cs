@@ -130,11 +130,11 @@ namespace App.Doc {
 
 				string pageN = "page_" + pageIndex;
 				string pageData = CString.XmlGet(dataDoc, pageN);
-				CArray records2 = CCsv.Parse(pageData);
+				CArray records = CCsv.Parse(pageData);
 
-				if (records2 != null && records2.Length > 0) {
+				if (records != null && records.Length > 0) {
 					// page1 records has multiple records; use the first one
-					CArray record = (CArray)records2[0];
+					CArray record = (CArray)records[0];
 					_ImportDataDocForPage(page, record);
 				}
             }
@@ -158,25 +158,25 @@ namespace App.Doc {
 		public static void Setup(CArray pageFieldCounts) {
 			_saveRecord = null;
 
-			CArray _dataPages_2 = new CArray();
+			CArray dataPages = new CArray();
             int n = pageFieldCounts.Length;
             for (int i=0; i<n; i++) {
                 int itemCount = (int)pageFieldCounts[i];
 				CArray pageData = array_createBlank(itemCount);
-				_dataPages_2.Push(pageData);
+				dataPages.Push(pageData);
             }
-			_dataPages = _dataPages_2;
+			_dataPages = dataPages;
 		}
 
 		public static CArray GetPageRecord(int pageIndex) {
 			return (CArray)_dataPages[pageIndex];
 		}
 
-		private static void array_transfer(CArray record1, CArray record) {
+		private static void array_transfer(CArray page, CArray record) {
 			// records can be shorter than data
-			int n = record1.Length;
+			int n = page.Length;
 			for (int i=0; i<n; i++) {
-				record1[i] = "" + record[i];
+				page[i] = "" + record[i];
 			}
 		}
 

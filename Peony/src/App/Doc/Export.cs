@@ -27,7 +27,7 @@ namespace App.Doc
 			
 			//--- pages
 			CCollection pages = (CCollection)doc.Item("pages");
-			string ss = "";
+			string pagesData = "";
 			
 			int pageCount = pages.Count;
 			for (int i=0; i<pageCount; i++)
@@ -35,11 +35,11 @@ namespace App.Doc
 				CCollection page = (CCollection)pages.Item(i);
 				string pageData = _stringifyPage(page);
 				string tag = "page_" + i;
-				ss += CString.XmlMakeTag(tag, pageData);
+				pagesData += CString.XmlMakeTag(tag, pageData);
 			}
 
-			ss = _removeTag(ss, "sketch");
-			s += CString.XmlMakeTag("pages", ss);
+			pagesData = _removeTag(pagesData, "sketch");
+			s += CString.XmlMakeTag("pages", pagesData);
 			
 			string ret = CString.XmlMakeTag("doc", s);
 			return ret;

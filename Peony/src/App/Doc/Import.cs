@@ -28,9 +28,9 @@ namespace App.Doc {
 
 			// Page Width/Height must be set first
 			string pageSize = CString.XmlGet(vdocdata, "pageSize");
-			CCollection pageSize2 = CJson.Parse(pageSize);
-			string width_s = "" + pageSize2.Item("width");
-			string height_s = "" + pageSize2.Item("height");
+			CCollection pageSizeColl = CJson.Parse(pageSize);
+			string width_s = "" + pageSizeColl.Item("width");
+			string height_s = "" + pageSizeColl.Item("height");
 			double width = CString.ToDouble(width_s);
 			double height = CString.ToDouble(height_s);
 			_pageSize = new CSize(width, height);
@@ -40,14 +40,14 @@ namespace App.Doc {
 			_pageFieldCounts = new CArray();
 
 			for (int i=0; i<n; i++) {
-				string n_s = "page_" + i;
-				string page = CString.XmlGet(pages, n_s);
+				string pageTag = "page_" + i;
+				string page = CString.XmlGet(pages, pageTag);
 
 				// page is JSON text
-				CCollection page2 = CJson.Parse(page);
+				CCollection pageColl = CJson.Parse(page);
 
 				vdoc.PageIndex = i;
-				_addPage(vdoc, page2);
+				_addPage(vdoc, pageColl);
 				vdoc.StorePage();
 
 				int fieldCount = vdoc.GetObjectCount();
@@ -59,8 +59,8 @@ namespace App.Doc {
 			int n = page.Count;
 			for (int i=0; i<n; i++) {
 				string item = (string)page.Item(i);				
-				CCollection item2 = CJson.Parse(item);
-				_addItem(vdoc, item2);
+				CCollection itemColl = CJson.Parse(item);
+				_addItem(vdoc, itemColl);
 			}
 		}
 
@@ -71,8 +71,8 @@ namespace App.Doc {
 		}
 
 		private static double _logicToClient(double v) {
-			CSize size5 = _pageSize;
-			double page_width = size5.width;
+			CSize pageSize = _pageSize;
+			double page_width = pageSize.width;
 			double client_page_width = v * page_width;
 			return client_page_width;
 		}

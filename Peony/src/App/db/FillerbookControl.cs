@@ -37,17 +37,17 @@ namespace App.db
                 string subSampleCsvFile = "Base" + "\\" + "Sample" + "." + common.Control.ExtSheet;
                 string subDestCsvFile = "Sample" + "." + common.Control.ExtSheet;
 
-                string path0 = common.Control.Path(AppDomain.CurrentDomain.BaseDirectory, subSampleFile);
-                string path1 = common.Control.Path(filePath, subDestFile);
-                ok = CIO.CopyFile(path0, path1);
+                string samplePath = common.Control.Path(AppDomain.CurrentDomain.BaseDirectory, subSampleFile);
+                string destPath = common.Control.Path(filePath, subDestFile);
+                ok = CIO.CopyFile(samplePath, destPath);
 
-                path0 = common.Control.Path(AppDomain.CurrentDomain.BaseDirectory, subSampleFormFile);
-                path1 = common.Control.Path(filePath, subDestFormFile);
-                ok = CIO.CopyFile(path0, path1);
+                samplePath = common.Control.Path(AppDomain.CurrentDomain.BaseDirectory, subSampleFormFile);
+                destPath = common.Control.Path(filePath, subDestFormFile);
+                ok = CIO.CopyFile(samplePath, destPath);
 
-                path0 = common.Control.Path(AppDomain.CurrentDomain.BaseDirectory, subSampleCsvFile);
-                path1 = common.Control.Path(filePath, subDestCsvFile);
-                ok = CIO.CopyFile(path0, path1);
+                samplePath = common.Control.Path(AppDomain.CurrentDomain.BaseDirectory, subSampleCsvFile);
+                destPath = common.Control.Path(filePath, subDestCsvFile);
+                ok = CIO.CopyFile(samplePath, destPath);
             }
 
             ok = CIO.GetFilesInFolder(filePath, fileExt, out list);
@@ -145,17 +145,17 @@ namespace App.db
             string workbookId = CString.XmlGet(data, "workbookId");
             string recordName = CString.XmlGet(data, "name");
 
-            string e = design;
+            string designDoc = design;
 
-            if (!CString.Contains(e, @"<"))
+            if (!CString.Contains(designDoc, @"<"))
             {
-                e = CBuffer.Base64StringToUTF8String(e);
+                designDoc = CBuffer.Base64StringToUTF8String(designDoc);
             }
 
-            string column_types = CString.XmlGet(e, "column_types");
-            string doc_csv = CString.XmlGet(e, "csv");
+            string column_types = CString.XmlGet(designDoc, "column_types");
+            string doc_csv = CString.XmlGet(designDoc, "csv");
 
-            string recordData = _GetFillerRecord(companyId, workbookId, recordName, e);
+            string recordData = _GetFillerRecord(companyId, workbookId, recordName, designDoc);
 
             outRecordData = recordData;
             outFillerName = recordName;
@@ -173,9 +173,9 @@ namespace App.db
         {
             outCsv = "";
 
-            string e = CBuffer.UTF8ToBase64(sFillerName);
+            string fillerId = CBuffer.UTF8ToBase64(sFillerName);
 
-            string path = common.Control.GetTablePath(common.Control.DbType.Design, e);
+            string path = common.Control.GetTablePath(common.Control.DbType.Design, fillerId);
 
             string idx = CIO.LoadData(path);
             bool ok = idx != "" ? true : false;
