@@ -73,8 +73,7 @@ namespace App.Doc {
 		private static double _logicToClient(double v) {
 			CSize pageSize = _pageSize;
 			double page_width = pageSize.width;
-			double client_page_width = v * page_width;
-			return client_page_width;
+			return v * page_width;
 		}
 
 		static private CObject.Types fromFieldType(string fieldType) {

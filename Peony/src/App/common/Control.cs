@@ -176,8 +176,7 @@ namespace App.common
 
         public static long NowMilliseconds2()
         {
-            long ticks = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
-            return ticks;
+            return DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
         }
 
         // name ex)  alphabet.txt
