@@ -28,27 +28,26 @@ namespace App.Doc {
 
 			// Page Width/Height must be set first
 			string pageSize = CString.XmlGet(vdocdata, "pageSize");
-			CCollection pageSize2 = CJson.Parse(pageSize);
-			string width_s = "" + pageSize2.Item("width");
-			string height_s = "" + pageSize2.Item("height");
+			CCollection pageSizeColl = CJson.Parse(pageSize);
+			string width_s = "" + pageSizeColl.Item("width");
+			string height_s = "" + pageSizeColl.Item("height");
 			double width = CString.ToDouble(width_s);
 			double height = CString.ToDouble(height_s);
-			CSize size1 = new CSize(width, height);
-			_pageSize = size1;
+			_pageSize = new CSize(width, height);
 
-			string pages = (string)CString.XmlGet(vdocdata, "pages");
+			string pages = CString.XmlGet(vdocdata, "pages");
 			int n = XMLUtil.GetCount(pages, "page");
 			_pageFieldCounts = new CArray();
 
 			for (int i=0; i<n; i++) {
-				string n_s = "page_" + i;
-				string page = CString.XmlGet(pages, n_s);
+				string pageTag = "page_" + i;
+				string page = CString.XmlGet(pages, pageTag);
 
 				// page is JSON text
-				CCollection page2 = CJson.Parse(page);
+				CCollection pageColl = CJson.Parse(page);
 
 				vdoc.PageIndex = i;
-				_addPage(vdoc, page2);
+				_addPage(vdoc, pageColl);
 				vdoc.StorePage();
 
 				int fieldCount = vdoc.GetObjectCount();
@@ -60,8 +59,8 @@ namespace App.Doc {
 			int n = page.Count;
 			for (int i=0; i<n; i++) {
 				string item = (string)page.Item(i);				
-				CCollection item2 = CJson.Parse(item);
-				_addItem(vdoc, item2);
+				CCollection itemColl = CJson.Parse(item);
+				_addItem(vdoc, itemColl);
 			}
 		}
 
@@ -72,10 +71,9 @@ namespace App.Doc {
 		}
 
 		private static double _logicToClient(double v) {
-			CSize size5 = _pageSize;
-			double page_width = size5.width;
-			double client_page_width = v * page_width;
-			return client_page_width;
+			CSize pageSize = _pageSize;
+			double page_width = pageSize.width;
+			return v * page_width;
 		}
 
 		static private CObject.Types fromFieldType(string fieldType) {
@@ -87,8 +85,7 @@ namespace App.Doc {
 		}
 
 		static private CObject _toObject(Document vdoc, CCollection item) {
-			string a = "" + item.Item("name");
-			string name = a;
+			string name = "" + item.Item("name");
 
 			// logic unit to client size
 			double x = CString.ToDouble("" + item.Item("x"));

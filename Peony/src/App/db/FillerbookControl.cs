@@ -26,10 +26,10 @@ namespace App.db
             if (list.Count == 0)
             {
                 // copy from sample
-                string extForm = common.Control.ExtDesign;
+                string extDesign = common.Control.ExtDesign;
 
-                string subSampleFile = "Base" + "\\" + "Sample" + "." + extForm;
-                string subDestFile = "Sample" + "." + extForm;
+                string subSampleFile = "Base" + "\\" + "Sample" + "." + extDesign;
+                string subDestFile = "Sample" + "." + extDesign;
 
                 string subSampleFormFile = "Base" + "\\" + "Sample" + "." + common.Control.ExtForm;
                 string subDestFormFile = "Sample" + "." + common.Control.ExtForm;
@@ -37,17 +37,17 @@ namespace App.db
                 string subSampleCsvFile = "Base" + "\\" + "Sample" + "." + common.Control.ExtSheet;
                 string subDestCsvFile = "Sample" + "." + common.Control.ExtSheet;
 
-                string path0 = common.Control.Path(AppDomain.CurrentDomain.BaseDirectory, subSampleFile);
-                string path1 = common.Control.Path(filePath, subDestFile);
-                ok = CIO.CopyFile(path0, path1);
+                string samplePath = common.Control.Path(AppDomain.CurrentDomain.BaseDirectory, subSampleFile);
+                string destPath = common.Control.Path(filePath, subDestFile);
+                ok = CIO.CopyFile(samplePath, destPath);
 
-                path0 = common.Control.Path(AppDomain.CurrentDomain.BaseDirectory, subSampleFormFile);
-                path1 = common.Control.Path(filePath, subDestFormFile);
-                ok = CIO.CopyFile(path0, path1);
+                samplePath = common.Control.Path(AppDomain.CurrentDomain.BaseDirectory, subSampleFormFile);
+                destPath = common.Control.Path(filePath, subDestFormFile);
+                ok = CIO.CopyFile(samplePath, destPath);
 
-                path0 = common.Control.Path(AppDomain.CurrentDomain.BaseDirectory, subSampleCsvFile);
-                path1 = common.Control.Path(filePath, subDestCsvFile);
-                ok = CIO.CopyFile(path0, path1);
+                samplePath = common.Control.Path(AppDomain.CurrentDomain.BaseDirectory, subSampleCsvFile);
+                destPath = common.Control.Path(filePath, subDestCsvFile);
+                ok = CIO.CopyFile(samplePath, destPath);
             }
 
             ok = CIO.GetFilesInFolder(filePath, fileExt, out list);
@@ -106,8 +106,8 @@ namespace App.db
             CCollection companyInfo = null;
             string companyId = common.Control.GetCompanyId(companyInfo);
 
-            string start = CString.XmlGet(data, "workbookId");
-            string end = CString.XmlGet(data, "fillerId");
+            string workbookId = CString.XmlGet(data, "workbookId");
+            string fillerId = CString.XmlGet(data, "fillerId");
             string content = CString.XmlGet(data, "content");
 
             if (!CString.Contains(content, @"<"))
@@ -116,7 +116,7 @@ namespace App.db
             }
 
             bool ok;
-            string path = common.Control.GetTablePath(common.Control.DbType.Design, end);
+            string path = common.Control.GetTablePath(common.Control.DbType.Design, fillerId);
 
             string idx = CIO.LoadData(path);
             ok = idx != "" ? true : false;
@@ -127,10 +127,10 @@ namespace App.db
             if (!ok) { return common.Control.GetResult(false); }
 
             // remove saved data
-            string pth = common.Control.GetTablePath(common.Control.DbType.Sheet, end);
+            string pth = common.Control.GetTablePath(common.Control.DbType.Sheet, fillerId);
             ok = CIO.DeleteFile(pth);
 
-            string item = CString.XmlMakeTag("fillerId", end);
+            string item = CString.XmlMakeTag("fillerId", fillerId);
 
             return common.Control.GetResult(true);
         }
@@ -142,20 +142,20 @@ namespace App.db
 
             string companyId = common.Control.GetCompanyId();
 
-            string start = CString.XmlGet(data, "workbookId");
+            string workbookId = CString.XmlGet(data, "workbookId");
             string recordName = CString.XmlGet(data, "name");
 
-            string e = design;
+            string designDoc = design;
 
-            if (!CString.Contains(e, @"<"))
+            if (!CString.Contains(designDoc, @"<"))
             {
-                e = CBuffer.Base64StringToUTF8String(e);
+                designDoc = CBuffer.Base64StringToUTF8String(designDoc);
             }
 
-            string column_types = CString.XmlGet(e, "column_types");
-            string doc_csv = CString.XmlGet(e, "csv");
+            string column_types = CString.XmlGet(designDoc, "column_types");
+            string doc_csv = CString.XmlGet(designDoc, "csv");
 
-            string recordData = _GetFillerRecord(companyId, start, recordName, e);
+            string recordData = _GetFillerRecord(companyId, workbookId, recordName, designDoc);
 
             outRecordData = recordData;
             outFillerName = recordName;
@@ -173,16 +173,16 @@ namespace App.db
         {
             outCsv = "";
 
-            string e = CBuffer.UTF8ToBase64(sFillerName);
+            string fillerId = CBuffer.UTF8ToBase64(sFillerName);
 
-            string path = common.Control.GetTablePath(common.Control.DbType.Design, e);
+            string path = common.Control.GetTablePath(common.Control.DbType.Design, fillerId);
 
             string idx = CIO.LoadData(path);
             bool ok = idx != "" ? true : false;
             if (!ok) { return false; }
 
-            string desginDoc = CString.XmlGet(idx, "ppf");
-            string csv = CString.XmlGet(desginDoc, "csv");
+            string designDoc = CString.XmlGet(idx, "ppf");
+            string csv = CString.XmlGet(designDoc, "csv");
 
             outCsv = csv;
 
@@ -195,7 +195,7 @@ namespace App.db
             CArray exportedTableHeader = (CArray)exportedTableGrid.Get(0);
 
             string content = exportedTableHeader.Stringify(",");
-            content += "\r\n";
+            content += common.Control.CRLF;
 
             bool ok = CIO.WriteData(path, content);
             if (!ok) { return false; }
@@ -232,18 +232,18 @@ namespace App.db
 
             string filePath = common.Control.GetDbPath("");
 
-            string start = CString.XmlGet(data, "workbookId");
-            string end = CString.XmlGet(data, "fillerId");
+            string workbookId = CString.XmlGet(data, "workbookId");
+            string fillerId = CString.XmlGet(data, "fillerId");
 
             bool ok;
 
-            string path = common.Control.GetTablePath(common.Control.DbType.Sheet, end);
+            string path = common.Control.GetTablePath(common.Control.DbType.Sheet, fillerId);
             ok = CIO.DeleteFile(path);
 
-            path = common.Control.GetTablePath(common.Control.DbType.Design, end);
+            path = common.Control.GetTablePath(common.Control.DbType.Design, fillerId);
             ok = CIO.DeleteFile(path);
 
-            path = common.Control.GetTablePath(common.Control.DbType.Form, end);
+            path = common.Control.GetTablePath(common.Control.DbType.Form, fillerId);
             ok = CIO.DeleteFile(path) && ok;
 
             if (!ok)
