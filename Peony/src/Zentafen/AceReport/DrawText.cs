@@ -80,7 +80,7 @@ namespace Zentafen.AceReport
 		}
 
 		static private double _lineSpacing( string attr ) {
-			double linespacing = CAttr.GetFloat( attr, "line-spacing", (double)1.0 );
+			double linespacing = CAttr.GetFloat( attr, "line-spacing", 1.0 );
 			return linespacing;
 		}
 

@@ -34,7 +34,7 @@ namespace Zentafen.AceReport
 		}
 		
 		static public XPen getPen( string attr ) {
-			double lineWidth = CAttr.GetFloat( attr, "line-width", (double)0.0 );
+			double lineWidth = CAttr.GetFloat( attr, "line-width", 0.0 );
 			string lineColor = CAttr.Get( attr, "line-color", "black" );
 			
 			XColor color = _getColor( lineColor );

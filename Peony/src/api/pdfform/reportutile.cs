@@ -56,7 +56,7 @@ namespace api.pdfform
 
 		private static void _drawItem(AceReport control, CCollection obj, string dataItem) {
 			if (dataItem == null) return;
-			string content = (string)dataItem;
+			string content = dataItem;
 			string type = (string)obj.Item("fieldType");
 			double lx = CString.ToDouble("" + obj.Item("x"));
 			double ly = CString.ToDouble("" + obj.Item("y"));
