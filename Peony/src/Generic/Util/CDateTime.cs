@@ -122,8 +122,7 @@ namespace Generic.Util
 
             // AddMonths clamps to the last valid day, so the 31st plus one month becomes the
             // target month's last day.
-            DateTime v1 = refTime.AddMonths(numberOfMonths);
-            DateTime v = v1;
+            DateTime v = refTime.AddMonths(numberOfMonths);
                     
             // Formatted with the current culture's default pattern.
             outTargetDateTime = v.ToString();
@@ -145,9 +144,7 @@ namespace Generic.Util
             
             outTargetDateTime = check.ToString();
 
-            DateTime t1 = check;
-
-            return ToSeconds(t1);
+            return ToSeconds(check);
         }
         #endregion Static Methods
     }

@@ -14,7 +14,6 @@ namespace Zentafen.AceReport
         public static AceObject drawString(PdfDocument document, XGraphics graphics, FontManager fontManager,
             double x, double y, string label, string attr = "")
         {
-            string stextAttr = attr; // default font attr
             string srotate = Generic.Util.CAttr.Get(attr, "rotate", "0"); // the only attr for draw rotate string
             double drotate = Generic.Util.CString.ToDouble(srotate);
             AceObject box = DrawString.calcString(graphics, fontManager, label, attr);
@@ -31,9 +30,8 @@ namespace Zentafen.AceReport
             xgraphics.DrawImage(form, x, y);
             xgraphics.Restore(state);
 
-            string stext = label;
             XFont xf = fontManager.getFont(attr);
-            double dh = graphics.MeasureString(stext, xf).Height;
+            double dh = graphics.MeasureString(label, xf).Height;
             AceObject info = new AceObject(0, 0, 0, dh);
             return info;
         }

@@ -28,8 +28,7 @@ namespace Zentafen.AceReport
 			for (int i=0;i<n;i++) {
 				s = text[i];
 
-				string s1 = s;
-				DrawString.drawString( graphics, fontManager, xp, yp, s1, attr );
+				DrawString.drawString( graphics, fontManager, xp, yp, s, attr );
 				yp+=fontHeight*linespacing;
 			}
 		}
