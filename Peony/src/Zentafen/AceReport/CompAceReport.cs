@@ -240,10 +240,10 @@ namespace Zentafen.AceReport
             _addPage(null, pageWidth, pageHeight);
         }
 
-        private void _addPage(PdfPage page1 = null, double pageWidth = -1, double pageHeight = -1)
+        private void _addPage(PdfPage importedPage = null, double pageWidth = -1, double pageHeight = -1)
         {
-            bool usePage = (page1 != null);
-            PdfPage page = (usePage) ? m_document.AddPage(page1) : m_document.AddPage();
+            bool usePage = (importedPage != null);
+            PdfPage page = (usePage) ? m_document.AddPage(importedPage) : m_document.AddPage();
 
             int i;
             if (!usePage)

@@ -105,12 +105,12 @@ namespace Zentafen.AceReport
             XFont xf = fontManager.getFont(attr);
 
             //brush
-            XBrush xpen = UtilAttr.getTextBrush(attr);
+            XBrush xbrush = UtilAttr.getTextBrush(attr);
 
             double height = graphics.MeasureString(data, xf).Height;
             double vy = y + (height * 0.8);
             double vx = x;
-            graphics.DrawString(data, xf, xpen, vx, vy);
+            graphics.DrawString(data, xf, xbrush, vx, vy);
 
             AceObject info = new AceObject(0, 0, 0, height);
             return info;

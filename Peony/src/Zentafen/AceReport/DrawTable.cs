@@ -9,11 +9,11 @@ namespace Zentafen.AceReport
 		}
 		
 		public CCol draw( AceReport control, double x, double y, CCol data, CCol options ) {
-			CCol i = _calc( control, data, options );
+			CCol itable = _calc( control, data, options );
 			
 			CCol def = (CCol)options.Get( "def" );
 
-			CCol rows = (CCol)i["rows"];
+			CCol rows = (CCol)itable["rows"];
 			
 			int n = data.Count;
 
@@ -25,14 +25,14 @@ namespace Zentafen.AceReport
 			double xp = x;
 			double yp = y;
 
-			CCol i2 = null;
-			for (int i1=0;i1<n;i1++) {
-				CCol irow = _getRow( rows, i1 );
-				string[] srow = CAttr.ToStringArray( (CCol)data[i1] );
+			CCol lastRow = null;
+			for (int i=0;i<n;i++) {
+				CCol irow = _getRow( rows, i );
+				string[] srow = CAttr.ToStringArray( (CCol)data[i] );
 
 				DrawTableRow d = new DrawTableRow();
-				i2 = d.draw( control, xp, yp, srow, def2, irow );
-				yp = (double)i2["y2"];
+				lastRow = d.draw( control, xp, yp, srow, def2, irow );
+				yp = (double)lastRow["y2"];
 			}
 			
 			//
@@ -40,19 +40,19 @@ namespace Zentafen.AceReport
 			//
 
 			if (CString.ToBool(border)) {
-				if (i2!=null) {
-					double xmax = (double)i2["x2"];
-					double ytmp = (double)i2["y2"];
+				if (lastRow!=null) {
+					double xmax = (double)lastRow["x2"];
+					double ytmp = (double)lastRow["y2"];
 					control.drawLine( x, ytmp, xmax, ytmp, "" );
 				}
 			}
 			
-			if (i2!=null) {
-				i["x2"] = i2["x2"];
-				i["y2"] = i2["y2"];
+			if (lastRow!=null) {
+				itable["x2"] = lastRow["x2"];
+				itable["y2"] = lastRow["y2"];
 			}
 
-			return i;
+			return itable;
 		}
 		
 		public CCol calc( AceReport control, CCol data, CCol options ) {

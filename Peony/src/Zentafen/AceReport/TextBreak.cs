@@ -44,14 +44,14 @@ namespace Zentafen.AceReport
 		static private CCollection _toLines( XGraphics graphics, FontManager fontManager, string[] words, string attr, double width ) {
 			CCollection atext = new CCollection();
 			
-			string break1;
+			string word;
 			AceObject check;
 			double w = 0.0;
 			string s = "";
 			for (int i=0;i<words.Length;i++) {
-				break1 = words[i];
+				word = words[i];
 
-				check = _checkItem( graphics, fontManager, w, s, break1, attr, width );
+				check = _checkItem( graphics, fontManager, w, s, word, attr, width );
 				if (check.linebreak) {
 					AceObject brk = new AceObject();
 					brk.text = s;
@@ -59,8 +59,8 @@ namespace Zentafen.AceReport
 					if (s!="") atext.Add( string.Concat(atext.Count), brk );
 
 					AceObject obj;
-					obj = DrawString.calcString( graphics, fontManager, break1, attr );
-					s = break1;
+					obj = DrawString.calcString( graphics, fontManager, word, attr );
+					s = word;
 					w = obj.width;
 				}
 				else {
@@ -80,7 +80,7 @@ namespace Zentafen.AceReport
 			return atext;
 		}
 
-		static private CCollection _toLines1( XGraphics graphics, FontManager fontManager, string text, string attr, double width ) {
+		static private CCollection _toSingleLine( XGraphics graphics, FontManager fontManager, string text, string attr, double width ) {
 			CCollection atext = new CCollection();
 
 			AceObject obj;
@@ -105,17 +105,17 @@ namespace Zentafen.AceReport
 				bool isSpace = CString.Contains( text, space );
 				
 				if (isSpace==false) {
-					CCollection clines = _toLines1( graphics, fontManager, text, attr, width );
+					CCollection clines = _toSingleLine( graphics, fontManager, text, attr, width );
 					return clines;
 				}
 				
 
 				// split by space
-				string[] lines = CString.Split( text, space );
+				string[] words = CString.Split( text, space );
 				
 				CCollection clines1;
 				
-				clines1 = _toLines( graphics, fontManager, lines, attr, width );
+				clines1 = _toLines( graphics, fontManager, words, attr, width );
 
 				return clines1;
 			}
