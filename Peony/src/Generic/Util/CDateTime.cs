@@ -21,7 +21,7 @@ namespace Generic.Util
         
         #region Time manipulation
 
-        public static long TicksToSecconds(long ticks)
+        public static long TicksToSeconds(long ticks)
         {
             // Integer division truncates, so 15,000,000 ticks give 1 second.
             return (ticks / TicksInOneSecond);
@@ -34,7 +34,7 @@ namespace Generic.Util
 
         public static long ToSeconds(DateTime dt)
         {
-            return TicksToSecconds(dt.Ticks);
+            return TicksToSeconds(dt.Ticks);
         }
 
         public static DateTime SecondsToDateTime(long seconds)
