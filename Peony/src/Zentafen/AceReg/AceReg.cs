@@ -165,7 +165,7 @@ namespace Zentafen.AceReg
             }
         }
 
-        public bool subKeyExists(string key, string name)
+        public bool valueExists(string key, string name)
         {
             object defaultValue = null;
             object v = Registry.GetValue(key, name, defaultValue);
