@@ -84,19 +84,19 @@ namespace Zentafen.AceReport
 		}
 
 		private static AceObject _calcBoxText( XGraphics graphics, FontManager fontManager, string text, double width, string fontAttr, string attr ) {
-			AceObject obj = UtilAttr.getPadding( attr ); // padding
+			AceObject padding = UtilAttr.getPadding( attr );
 
-			double width1 = width - obj.l - obj.r;
-			AceObject calc = _calcText( graphics, fontManager, text, width1, fontAttr );
+			double textWidth = width - padding.l - padding.r;
+			AceObject calc = _calcText( graphics, fontManager, text, textWidth, fontAttr );
 			double lineSpacing = _lineSpacing( attr );
 			
-			double height = lineSpacing * calc.height + obj.t + obj.b;
-			AceObject obj1 = new AceObject( 0.0, 0.0, width, height );
-			obj1.atext = calc.atext;
-			obj1.calcWidth = width1;
-			obj1.obj = obj;
+			double height = lineSpacing * calc.height + padding.t + padding.b;
+			AceObject box = new AceObject( 0.0, 0.0, width, height );
+			box.atext = calc.atext;
+			box.calcWidth = textWidth;
+			box.obj = padding;
 			
-			return obj1;
+			return box;
 		}
 		
 		private static double _getX( string textAlign, double x, double width, AceObject m ) {
