@@ -438,7 +438,7 @@ namespace Generic.Util {
 			if (IsFilePath(path)) {
 				return GetFileStream(path);
 			} else {
-				return GetResourceStream(resourceObjectType, path); ;
+				return GetResourceStream(resourceObjectType, path);
 			}
 
 		}
