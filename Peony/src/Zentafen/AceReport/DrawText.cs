@@ -28,8 +28,7 @@ namespace Zentafen.AceReport
 			for (int i=0;i<n;i++) {
 				s = text[i];
 
-				string s1 = s;
-				DrawString.drawString( graphics, fontManager, xp, yp, s1, attr );
+				DrawString.drawString( graphics, fontManager, xp, yp, s, attr );
 				yp+=fontHeight*linespacing;
 			}
 		}
@@ -80,24 +79,24 @@ namespace Zentafen.AceReport
 		}
 
 		static private double _lineSpacing( string attr ) {
-			double linespacing = CAttr.GetFloat( attr, "line-spacing", (double)1.0 );
+			double linespacing = CAttr.GetFloat( attr, "line-spacing", 1.0 );
 			return linespacing;
 		}
 
 		private static AceObject _calcBoxText( XGraphics graphics, FontManager fontManager, string text, double width, string fontAttr, string attr ) {
-			AceObject obj = UtilAttr.getPadding( attr ); // padding
+			AceObject padding = UtilAttr.getPadding( attr );
 
-			double width1 = width - obj.l - obj.r;
-			AceObject calc = _calcText( graphics, fontManager, text, width1, fontAttr );
+			double textWidth = width - padding.l - padding.r;
+			AceObject calc = _calcText( graphics, fontManager, text, textWidth, fontAttr );
 			double lineSpacing = _lineSpacing( attr );
 			
-			double height = lineSpacing * calc.height + obj.t + obj.b;
-			AceObject obj1 = new AceObject( 0.0, 0.0, width, height );
-			obj1.atext = calc.atext;
-			obj1.calcWidth = width1;
-			obj1.obj = obj;
+			double height = lineSpacing * calc.height + padding.t + padding.b;
+			AceObject box = new AceObject( 0.0, 0.0, width, height );
+			box.atext = calc.atext;
+			box.calcWidth = textWidth;
+			box.obj = padding;
 			
-			return obj1;
+			return box;
 		}
 		
 		private static double _getX( string textAlign, double x, double width, AceObject m ) {
