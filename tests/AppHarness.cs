@@ -34,7 +34,7 @@ namespace Tests
 			_SetStatic(typeof(App.Storage.Fillerbook), "_fillers", null);
 			_SetStatic(typeof(App.UI.Grid), "m_initialized", false);
 			_SetStatic(typeof(App.UI.Grid), "m_fieldItems", null);
-			_SetStatic(typeof(App.UI.Grid), "m_fieldItems2", null);
+			_SetStatic(typeof(App.UI.Grid), "m_pageFieldItems", null);
 			foreach (string e in new[] { "CellEnter", "CellLeave", "CellClick", "CellTextChanged" }) _SetStatic(typeof(App.UI.Grid), e, null);
 			Answer(startAnswers);
 			timer.Interval = 50;

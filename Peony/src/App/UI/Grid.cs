@@ -21,7 +21,7 @@ namespace App.UI {
 		private static bool _dirty = false;
 		private static System.Windows.Forms.Panel _container = null;  // panel object
 
-		private static CCollection m_fieldItems2 = null;
+		private static CCollection m_pageFieldItems = null;
 		private static CCollection m_fieldItems = null;  // field object tabel - string keys
 
 		private static int MAX_CELLS = 100;
@@ -53,11 +53,11 @@ namespace App.UI {
 			return m_fieldItems;
 		}
 
-		private static CCollection _GetFieldItems2() {
-			if (m_fieldItems2 == null) {
-				m_fieldItems2 = new CCollection();
+		private static CCollection _GetPageFieldItems() {
+			if (m_pageFieldItems == null) {
+				m_pageFieldItems = new CCollection();
 			}
-			return m_fieldItems2;
+			return m_pageFieldItems;
 		}
 
 		private static void _GetIJ(int index, out int outI, out int outJ) {
@@ -213,9 +213,9 @@ namespace App.UI {
 
 		static private void _SetFieldVisible(int index, bool visible) {
 			CCollection item = _GetFieldItems();
-			CCollection item2 = (CCollection)item.Item(index);
-			System.Windows.Forms.Label lbl = (System.Windows.Forms.Label)item2.Item("Label");
-			System.Windows.Forms.TextBox txt = (System.Windows.Forms.TextBox)item2.Item("TextBox");
+			CCollection field_item = (CCollection)item.Item(index);
+			System.Windows.Forms.Label lbl = (System.Windows.Forms.Label)field_item.Item("Label");
+			System.Windows.Forms.TextBox txt = (System.Windows.Forms.TextBox)field_item.Item("TextBox");
 			if (visible == true) {
 				lbl.Show();
 				txt.Show();
@@ -233,11 +233,11 @@ namespace App.UI {
 
 		static private void _ContentClear() {
 			_dirty = false;
-			CCollection item = _GetFieldItems2();
+			CCollection item = _GetPageFieldItems();
 			int n = item.Count;
 			for (int i = 0; i < n; i++) {
-				CCollection item2 = (CCollection)item.Item(i);
-				System.Windows.Forms.TextBox txt = (System.Windows.Forms.TextBox)item2.Item("TextBox");
+				CCollection field_item = (CCollection)item.Item(i);
+				System.Windows.Forms.TextBox txt = (System.Windows.Forms.TextBox)field_item.Item("TextBox");
 				txt.Text = "";
 			}
 		}
@@ -249,7 +249,7 @@ namespace App.UI {
 
 		static private void _Clear() {
 			_dirty = false;
-			CCollection item = _GetFieldItems2();
+			CCollection item = _GetPageFieldItems();
 			int n = item.Count;
 			for (int i = 0; i < n; i++) {
                 _SetFieldVisible(i, false);
@@ -271,18 +271,18 @@ namespace App.UI {
 		}
 
         public static void AddField(CCollection item) {
-			CCollection item2 = _GetFieldItems2();
-			int index = item2.Count;
+			CCollection pageItems = _GetPageFieldItems();
+			int index = pageItems.Count;
 			string name = (string)item.Item("FieldName");
 			_AddField_(index, name);
 		}
 
 		static private void _AddField_(int index, string name) {
-			CCollection item2 = _GetFieldItems2();
+			CCollection pageItems = _GetPageFieldItems();
 			CCollection item = _GetFieldItems();
 			CCollection field_item = (CCollection)item.Item(index);
 
-			item2.Add("" + index, field_item);
+			pageItems.Add("" + index, field_item);
 			_SetFieldVisible(index, true);
 
 			int Fieldno = index + 1;
@@ -295,34 +295,34 @@ namespace App.UI {
 		}
 
 		public static void DeleteLastField() {
-			CCollection item2 = _GetFieldItems2();
-			int n = item2.Count;
+			CCollection pageItems = _GetPageFieldItems();
+			int n = pageItems.Count;
 			int index = n - 1;
 			_SetFieldVisible(index, false);
-			item2.Remove(index);
+			pageItems.Remove(index);
 		}
 
 		public static void LabelUpdate(CCollection dataItems) {
-			CCollection item2 = _GetFieldItems2();
-			int n = item2.Count;
+			CCollection pageItems = _GetPageFieldItems();
+			int n = pageItems.Count;
 			for (int i = 0; i < n; i++) {
 				int Fieldno = i + 1;
 				CCollection rec = (CCollection)dataItems.Item(i);
 				string name = (string)rec.Item("FieldName");
-				CCollection item = (CCollection)item2.Item(i);
+				CCollection item = (CCollection)pageItems.Item(i);
 				System.Windows.Forms.Label lbl = (System.Windows.Forms.Label)item.Item("Label");
 				lbl.Text = Fieldno + "-" + name;
 			}
 		}
 
 		public static void FocusCell(int index) {
-			CCollection item2 = _GetFieldItems2();
-			int length = item2.Count;
+			CCollection pageItems = _GetPageFieldItems();
+			int length = pageItems.Count;
 
 			if (length == 0) return;
 
 			if (index >= 0 && index < length) {
-				CCollection item = (CCollection)item2.Item(index);
+				CCollection item = (CCollection)pageItems.Item(index);
 				System.Windows.Forms.TextBox txt = (System.Windows.Forms.TextBox)item.Item("TextBox");
 				txt.Focus();
 			}
@@ -331,10 +331,10 @@ namespace App.UI {
 		public static void Export(int pageIndex) {
 			if (!_dirty) return;
 			CArray page = Doc.Data.GetPageRecord(pageIndex);
-			CCollection item2 = _GetFieldItems2();
-			int n = item2.Count;
+			CCollection pageItems = _GetPageFieldItems();
+			int n = pageItems.Count;
 			for (int i = 0; i < n; i++) {
-				CCollection item = (CCollection)item2.Item(i);
+				CCollection item = (CCollection)pageItems.Item(i);
 				System.Windows.Forms.TextBox txt = (System.Windows.Forms.TextBox)item.Item("TextBox");
 				string s = txt.Text;
 				page[i] = s;
@@ -343,11 +343,11 @@ namespace App.UI {
 
 		public static void Import(int pageIndex) {
 			CArray page = Doc.Data.GetPageRecord(pageIndex);
-			CCollection item2 = _GetFieldItems2();
-			int n = item2.Count;
+			CCollection pageItems = _GetPageFieldItems();
+			int n = pageItems.Count;
 			for (int i = 0; i < n; i++) {
 				string s = "" + page[i];
-				CCollection item = (CCollection)item2.Item(i);
+				CCollection item = (CCollection)pageItems.Item(i);
 				System.Windows.Forms.TextBox txt = (System.Windows.Forms.TextBox)item.Item("TextBox");
 				txt.Text = s;
 			}
