@@ -472,8 +472,7 @@ namespace Peony
 			{
 				int n = document1.GetObjectCount() - 1;
 				int currentIndex = (int)(c.Item("FieldIndex"));
-				int curIndex2 = currentIndex;
-				if (curIndex2 == n)
+				if (currentIndex == n)
 				{
 					o = (CObject)(document1.GetObject(fName));
 					document1.RemoveObject(fName);
@@ -481,7 +480,7 @@ namespace Peony
 				}
 				else
 				{
-					document1.SendToIndex(fName, curIndex2);
+					document1.SendToIndex(fName, currentIndex);
 				}
 			}
 			// redraw
@@ -514,8 +513,7 @@ namespace Peony
 		{
 			string filter = "PDF Files (*.pdf)|*.pdf|All Files (*.*)|*.*";
 			string title = "Open PDF File";
-			string names = _OpenFile(title, filter);
-			return names;
+			return _OpenFile(title, filter);
 		}
 		string _OpenFile(string title, string filter)
 		{
@@ -578,8 +576,7 @@ namespace Peony
 					bool ok = _loadNewPreprinted(formName, formWidth, formPageCount, formImages);
 					if (ok)
 					{
-						int pageIndex = 0;
-						_GotoPage(pageIndex);
+						_GotoPage(0);
 						MessageBox.Show("Next: please use Add button to add fields to the form");
 					}
 					break;
@@ -602,8 +599,7 @@ namespace Peony
 			bool ok = _loadNewPdf(filePath);
 			if (ok)
 			{
-				int pageIndex = 0;
-				_GotoPage(pageIndex);
+				_GotoPage(0);
 				MessageBox.Show("Next: please use Add button to add fields to the form");
 			}
 		}
@@ -835,8 +831,7 @@ namespace Peony
 			}
 			_GotoPage(0);	// the pages box follows to the first page
 			Data.ImportAllPages(a);
-			int index = 0;
-			Control_GotoPage(index);
+			Control_GotoPage(0);
 			Wait(500);
 		}
 		void _nextPage()
@@ -1013,8 +1008,7 @@ namespace Peony
 						}
 					}
 					// goto first page
-					int pageNumber = 0;
-					this._GotoPage(pageNumber);
+					this._GotoPage(0);
 					break;
 			}
 		}

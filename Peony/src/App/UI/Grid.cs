@@ -80,14 +80,12 @@ namespace App.UI {
 		private static void _AddField(int index, string name) {
 			System.Windows.Forms.Panel f_container = _container;
 			int container_width = _container.Width;
-			int SCROLLBAR_WIDTH_ = SCROLLBAR_WIDTH;
-			int MID = SCROLLBAR_WIDTH_;
+			int MID = SCROLLBAR_WIDTH;
 			int CELL_WIDTH = ((container_width - 2 * MID)/ NUM_COLUMNS);
 			int labelWidth = (int)(m_CellLabelWidthFactor * CELL_WIDTH);
 			int CELL_X0 = (int)(m_CellX0Factor * CELL_WIDTH);
 			int textBoxWidth = (int)(m_CellWidthFactor * CELL_WIDTH);
 			int textBoxHeight = _GetTextBoxHeight() + TEXTBOX_VSPACE;
-			int MARGIN_TOP_ = MARGIN_TOP;
 			int MULTILINE_VOFFSET = (int)(textBoxHeight * 0.15);
 
 			int I, J;
@@ -96,7 +94,7 @@ namespace App.UI {
 			int Fieldno = index + 1;
 
 			int x = CELL_X0 + (I - 1) * CELL_WIDTH;
-			int y = MARGIN_TOP_ + (J - 1) * textBoxHeight;
+			int y = MARGIN_TOP + (J - 1) * textBoxHeight;
 
 			System.Windows.Forms.Label lbl = new System.Windows.Forms.Label();
 			lbl.Name = "lbl_" + index;
