@@ -4,7 +4,7 @@ using Generic.Util;
 namespace App.UI {
 	public class Viewer {
 		private static double _GetPixelsPerInch(System.Drawing.Image image) {
-			double ppi = 72;
+			double ppi = INCH_DOT;
 			if (!App.Storage.Mem.Exists("NewFiller")) {
 				return ppi;
 			}
