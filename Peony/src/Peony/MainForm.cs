@@ -345,8 +345,8 @@ namespace Peony
 			CObject temp = document1.CalcObject((int)CObject.Types.r_text, 0, v, "", attrib);
 			double x = o.X - temp.W * 0.8;
 			double y = o.Y + (o.H - temp.H) / 2;
-			CObject x1 = document1.DrawString(x, y, v, attrib);
-			document1.RenderObject(g, x1);
+			CObject label = document1.DrawString(x, y, v, attrib);
+			document1.RenderObject(g, label);
 		}
 		void viewer1_DragDropMouseUp(bool insidePage, double xp, double yp, double xc, double yc)
 		{
@@ -428,30 +428,30 @@ namespace Peony
 		}
 		void _EditField()
 		{
-			string[] v = viewer1.GetSelectedObjects();
-			if (v == null)
+			string[] selected = viewer1.GetSelectedObjects();
+			if (selected == null)
 			{
 				MessageBox.Show("Please select a field for editing.");
 				return;
 			}
-			if (v.Length == 0)
+			if (selected.Length == 0)
 			{
 				MessageBox.Show("Please select a field for editing.");
 				return;
 			}
-			if (v.Length > 1)
+			if (selected.Length > 1)
 			{
 				MessageBox.Show("Please select one field only.");
 				return;
 			}
-			bool f0, f1, f3;
-			CCollection c = _EditField_(out f0, out f1, out f3);
+			bool nameDirty, indexDirty, hintDirty;
+			CCollection c = _EditField_(out nameDirty, out indexDirty, out hintDirty);
 			if (c == null) return;
-			string backupName = v[0];
+			string backupName = selected[0];
 			string fName = backupName;
 			CObject o;
 			// field hint
-			if (f3)
+			if (hintDirty)
 			{
 				o = (CObject)(document1.GetObject(backupName));
 				string fHint = (string)c.Item("FieldHint");
@@ -459,7 +459,7 @@ namespace Peony
 				document1.StorePage();
 			}
 			// field name
-			if (f0)
+			if (nameDirty)
 			{
 				fName = (string)(c.Item("FieldName"));
 				o = (CObject)(document1.GetObject(backupName));
@@ -468,11 +468,11 @@ namespace Peony
 				document1.SetObjectName(backupName, fName);
 			}
 			// field index
-			if (f1)
+			if (indexDirty)
 			{
 				int n = document1.GetObjectCount() - 1;
-				int currentIndex = (int)(c.Item("FieldIndex"));
-				if (currentIndex == n)
+				int newIndex = (int)(c.Item("FieldIndex"));
+				if (newIndex == n)
 				{
 					o = (CObject)(document1.GetObject(fName));
 					document1.RemoveObject(fName);
@@ -480,11 +480,11 @@ namespace Peony
 				}
 				else
 				{
-					document1.SendToIndex(fName, currentIndex);
+					document1.SendToIndex(fName, newIndex);
 				}
 			}
 			// redraw
-			if ((f1 || f0))
+			if ((indexDirty || nameDirty))
 			{
 				viewer1.SelectObject("");
 				document1.StorePage();
@@ -545,33 +545,33 @@ namespace Peony
 		}
 		void _new_()
 		{
-			frmFormNew f0 = new frmFormNew();
-			f0.ShowDialog(this);
-			CCollection c0 = f0.Data;
-			if (c0 == null) return;
-			switch ($"{c0.Item("FormType")}")
+			frmFormNew newDialog = new frmFormNew();
+			newDialog.ShowDialog(this);
+			CCollection data = newDialog.Data;
+			if (data == null) return;
+			switch ($"{data.Item("FormType")}")
 			{
 				case "pdf":
 					_new_go();
 					break;
 				case "preprinted":
-					frmPreprintedSize f1 = new frmPreprintedSize();
-					f1.ShowDialog(this);
-					c0 = f1.Data;
-					if (c0 == null) return;
-					double formWidth = (double)c0.Item("FormWidth");
-					string formName = (string)c0.Item("FormName");
-					frmPreprintedPageNumber f2 = new frmPreprintedPageNumber();
-					f2.ShowDialog(this);
-					c0 = f2.Data;
-					if (c0 == null) return;
-					int formPageCount = (int)c0.Item("FormPageCount");
-					frmPreprintedImages f3 = new frmPreprintedImages();
-					f3.Data = c0;
-					f3.ShowDialog(this);
-					c0 = f3.Data;
-					if (c0 == null) return;
-					CArray formImages = (CArray)c0.Item("FormImages");
+					frmPreprintedSize sizeDialog = new frmPreprintedSize();
+					sizeDialog.ShowDialog(this);
+					data = sizeDialog.Data;
+					if (data == null) return;
+					double formWidth = (double)data.Item("FormWidth");
+					string formName = (string)data.Item("FormName");
+					frmPreprintedPageNumber pageCountDialog = new frmPreprintedPageNumber();
+					pageCountDialog.ShowDialog(this);
+					data = pageCountDialog.Data;
+					if (data == null) return;
+					int formPageCount = (int)data.Item("FormPageCount");
+					frmPreprintedImages imagesDialog = new frmPreprintedImages();
+					imagesDialog.Data = data;
+					imagesDialog.ShowDialog(this);
+					data = imagesDialog.Data;
+					if (data == null) return;
+					CArray formImages = (CArray)data.Item("FormImages");
 					App.Storage.Mem.Set("DesigMode", true);
 					bool ok = _loadNewPreprinted(formName, formWidth, formPageCount, formImages);
 					if (ok)
@@ -606,16 +606,16 @@ namespace Peony
 		bool _loadNewPdf(string fileName)
 		{
 			CCollection images;
-			bool ok1 = PdfControl.PdfToImages(fileName, out images);
-			if (!ok1) return false;
+			bool ok = PdfControl.PdfToImages(fileName, out images);
+			if (!ok) return false;
 			string fillerName = App.Util.Utility.GetName(fileName);
-			CCollection c1 = new CCollection();
-			c1.Add("PageImages", images);
-			c1.Add("PageCount", images.Count);
-			c1.Add("NewPdfFilePath", fileName);
-			c1.Add("FillerName", fillerName);
-			c1.Add("FormType", "pdf");
-			return _loadNewFiller(c1);
+			CCollection filler = new CCollection();
+			filler.Add("PageImages", images);
+			filler.Add("PageCount", images.Count);
+			filler.Add("NewPdfFilePath", fileName);
+			filler.Add("FillerName", fillerName);
+			filler.Add("FormType", "pdf");
+			return _loadNewFiller(filler);
 		}
 		bool _loadNewPreprinted(string formName, double formWidth, int formPageCount, CArray formImages)
 		{
@@ -623,20 +623,20 @@ namespace Peony
 			string pageNumber = "";
 			for (int i = 0; i < formImages.Length; i++)
 			{
-				CCollection c0 = (CCollection)(formImages[i]);
-				Bitmap b0 = (Bitmap)(c0.Item("Bitmap"));
+				CCollection image = (CCollection)(formImages[i]);
+				Bitmap bitmap = (Bitmap)(image.Item("Bitmap"));
 				pageNumber = $"{i}";
-				pageImages.Add(pageNumber, b0);
+				pageImages.Add(pageNumber, bitmap);
 			}
-			CCollection c1 = new CCollection();
-			c1.Add("PageImages", pageImages);
-			c1.Add("PageCount", pageImages.Count);
-			c1.Add("NewPdfFilePath", "");
-			c1.Add("FillerName", formName);
-			c1.Add("FormType", "preprinted");
-			c1.Add("FormWidth", formWidth);
-			c1.Add("FormImages", formImages);
-			return _loadNewFiller(c1);
+			CCollection filler = new CCollection();
+			filler.Add("PageImages", pageImages);
+			filler.Add("PageCount", pageImages.Count);
+			filler.Add("NewPdfFilePath", "");
+			filler.Add("FillerName", formName);
+			filler.Add("FormType", "preprinted");
+			filler.Add("FormWidth", formWidth);
+			filler.Add("FormImages", formImages);
+			return _loadNewFiller(filler);
 		}
 		bool _loadNewFiller(CCollection filler)
 		{
@@ -676,12 +676,12 @@ namespace Peony
 		}
 		void _open()
 		{
-			frmFormOpen f0 = new frmFormOpen();
-			f0.ShowDialog(this);
-			CCollection c0 = f0.Data;
-			if (c0 == null) return;
-			CCollection c1 = (CCollection)c0.Item("Filler");
-			string fillerId = $"{(c1.Item("id"))}";
+			frmFormOpen dialog = new frmFormOpen();
+			dialog.ShowDialog(this);
+			CCollection data = dialog.Data;
+			if (data == null) return;
+			CCollection filler = (CCollection)data.Item("Filler");
+			string fillerId = $"{(filler.Item("id"))}";
 			Open.openFiller(fillerId, false);
 		}
 		void _save()
@@ -699,21 +699,21 @@ namespace Peony
 			}
 			// get from grid
 			Grid.Export(document1.PageIndex);
-			// get from data rec (a: array of arrays; each array is a page data. all array must be of the same size if they are of the same form.)
-			CArray a = Data.Export();
-			if (Data.IsRecordBlank(a))
+			// get from data rec (record: array of arrays; each array is a page data. all array must be of the same size if they are of the same form.)
+			CArray record = Data.Export();
+			if (Data.IsRecordBlank(record))
 			{
 				MessageBox.Show("No form data for save");
 				return;
 			}
-			if (!Data.IsRecordDirty(a))
+			if (!Data.IsRecordDirty(record))
 			{
 				MessageBox.Show("No data change from previous save");
 				return;
 			}
 			// save
-			bool saveExcel = Save.save(a);
-			if (saveExcel) Data.SetSaveRecord(a);
+			bool saveExcel = Save.save(record);
+			if (saveExcel) Data.SetSaveRecord(record);
 		}
 		void _excel()
 		{
@@ -798,15 +798,15 @@ namespace Peony
 			}
 			// get from grid
 			Grid.Export(document1.PageIndex);
-			// get from data rec (a: array of arrays; each array is a page data. all array must be of the same size if they are of the same form.)
-			CArray a = Data.Export();
-			if (Data.IsRecordBlank(a)) 
+			// get from data rec (record: array of arrays; each array is a page data. all array must be of the same size if they are of the same form.)
+			CArray record = Data.Export();
+			if (Data.IsRecordBlank(record)) 
 			{ 
 				MessageBox.Show("No form data for export");  
 				return; 
 			}
 			// process 2d into flat list
-			string s = a.Stringify("\t");
+			string s = record.Stringify("\t");
 			try
 			{
 				Clipboard.SetText(s, TextDataFormat.UnicodeText);
@@ -823,14 +823,14 @@ namespace Peony
 			string s = Clipboard.GetText();
 			if (CString.EndWith(s, "\n")) s = CString.ChopRight(s, 1);
 			if (CString.EndWith(s, "\r")) s = CString.ChopRight(s, 1);
-			string[] a = CString.Split(s, "\t");
-			if (a.Length != Data.GetTotalFieldCount())
+			string[] values = CString.Split(s, "\t");
+			if (values.Length != Data.GetTotalFieldCount())
 			{
 				MessageBox.Show("Cannot import: field count in import data does not match field count in form.");
 				return;
 			}
 			_GotoPage(0);	// the pages box follows to the first page
-			Data.ImportAllPages(a);
+			Data.ImportAllPages(values);
 			Control_GotoPage(0);
 			Wait(500);
 		}
@@ -866,8 +866,8 @@ namespace Peony
 				MessageBox.Show("Please add fields to the form before final save.");
 				return;
 			}
-			DialogResult v = MessageBox.Show("This will save the form design. It will be final.", "", MessageBoxButtons.OKCancel);
-			if (v != DialogResult.OK) return;
+			DialogResult answer = MessageBox.Show("This will save the form design. It will be final.", "", MessageBoxButtons.OKCancel);
+			if (answer != DialogResult.OK) return;
 			// export 
 			SelvaNex.AceView.Document doc = viewer1.GetDocument();
 			CCollection designData = App.Util.Utility.GetDesignDoc(doc);
@@ -898,13 +898,13 @@ namespace Peony
 		}
 		void _formManagerOpen()
 		{
-			frmFormManage f0 = new frmFormManage();
-			f0.ShowDialog(this);
-			CCollection c0 = f0.Data;
-			if (c0 == null) return;
-			CCollection c1 = (CCollection)c0.Item("Filler");
-			string action = (string)c0.Item("action");
-			string fillerId = $"{(c1.Item("id"))}";
+			frmFormManage dialog = new frmFormManage();
+			dialog.ShowDialog(this);
+			CCollection data = dialog.Data;
+			if (data == null) return;
+			CCollection filler = (CCollection)data.Item("Filler");
+			string action = (string)data.Item("action");
+			string fillerId = $"{(filler.Item("id"))}";
 			switch (action)
 			{
 				case "action_editFiller":
@@ -989,9 +989,9 @@ namespace Peony
 					Application.DoEvents();
 					break;
 				case "event_openDoc":
-					CCollection c0 = (CCollection)o;
-					string pdfPath = $"{ c0.Item("pdfPath")}";
-					string design = $"{c0.Item("design")}";
+					CCollection filler = (CCollection)o;
+					string pdfPath = $"{ filler.Item("pdfPath")}";
+					string design = $"{filler.Item("design")}";
 					// load image
 					bool ok = this._loadNewPdf(pdfPath);
 					// restore design
@@ -1055,24 +1055,24 @@ namespace Peony
 		private void del_Click(object sender, EventArgs e)
 		{
 			// get selected object
-			string[] v = viewer1.GetSelectedObjects();
-			if (v == null)
+			string[] selected = viewer1.GetSelectedObjects();
+			if (selected == null)
 			{
 				MessageBox.Show("Please select a field for deleting.");
 				return;
 			}
-			if (v.Length == 0)
+			if (selected.Length == 0)
 			{
 				MessageBox.Show("Please select a field for deleting.");
 				return;
 			}
-			if (v.Length > 1)
+			if (selected.Length > 1)
 			{
 				MessageBox.Show("Please select one field only.");
 				return;
 			}
-			DialogResult z = MessageBox.Show("This will delete the selected field.", "", MessageBoxButtons.OKCancel);
-			if (z != DialogResult.OK) return;
+			DialogResult answer = MessageBox.Show("This will delete the selected field.", "", MessageBoxButtons.OKCancel);
+			if (answer != DialogResult.OK) return;
 			// remove from left and bottom
 			viewer1.RemoveSelectedObjects();
 			document1.StorePage();
