@@ -222,10 +222,10 @@ namespace Peony
 		}
 		void Control_UpdateToolbar()
 		{
-			bool DesigMode = (bool)App.Storage.Mem.Get("DesigMode");
+			bool designMode = (bool)App.Storage.Mem.Get("DesigMode");
 			bool opened = App.Storage.Mem.Exists("PageImages");
-			bool designing = opened && DesigMode;
-			bool filling = opened && !DesigMode;
+			bool designing = opened && designMode;
+			bool filling = opened && !designMode;
 			CCollection fillers = Fillerbook.getFillers();
 			menu.Visible = (fillers != null && fillers.Count > 1);
 			_new.Visible = true;
@@ -398,16 +398,16 @@ namespace Peony
 					if ((bool)App.Storage.Mem.Get("DesigMode")) _EditField();
 					return;
 			}
-			bool DesigMode = (bool)App.Storage.Mem.Get("DesigMode");
+			bool designMode = (bool)App.Storage.Mem.Get("DesigMode");
 			switch ((SelvaNex.AceView.AceViewer.MouseEvents)mouseEventType)
 			{
 				case SelvaNex.AceView.AceViewer.MouseEvents.e_click:
 				case SelvaNex.AceView.AceViewer.MouseEvents.e_doubleClick:
-					if (!DesigMode) GridAgent.SetVisible(false, null);
+					if (!designMode) GridAgent.SetVisible(false, null);
 					break;
 				case SelvaNex.AceView.AceViewer.MouseEvents.Up:
 					// the tracker moves or resizes the field after this event: store the page once it has, with the hints a resize drops
-					if (!DesigMode) break;
+					if (!designMode) break;
 					string[] sel = viewer1.GetSelectedObjects() ?? new string[0];
 					object[] hints = Array.ConvertAll(sel, n => ((CObject)document1.GetObject(n)).GetProperty("FieldHint", ""));
 					BeginInvoke(new MethodInvoker(() =>
