@@ -297,7 +297,7 @@ namespace Peony
 			this.openExcel.Name = "openExcel";
 			this.openExcel.Size = new System.Drawing.Size(26, 26);
 			this.openExcel.Text = "toolStripButton7";
-			this.openExcel.Click += new System.EventHandler(this.exportExcel_Click);
+			this.openExcel.Click += new System.EventHandler(this.openExcel_Click);
 			// 
 			// openForms
 			// 

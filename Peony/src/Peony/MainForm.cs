@@ -1104,7 +1104,7 @@ namespace Peony
 		{
 			_exportPdf();
 		}
-		private void exportExcel_Click(object sender, EventArgs e)
+		private void openExcel_Click(object sender, EventArgs e)
 		{
 			_excel();
 		}
