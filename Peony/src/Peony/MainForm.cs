@@ -1135,8 +1135,8 @@ namespace Peony
 			CObject o = (CObject)(document1.GetObject(fieldIndex));
 			if (!CString.IsEmpty(o))
 			{
-				string h = (o.PropertyExists("FieldHint")) ? ((string)(o.GetProperty("FieldHint"))) : "";
-				statusLabel.Text = h;
+				string hint = (o.PropertyExists("FieldHint")) ? ((string)(o.GetProperty("FieldHint"))) : "";
+				statusLabel.Text = hint;
 			}
 			if (!((bool)(App.Storage.Mem.Get("DesigMode"))))
 			{

@@ -65,10 +65,10 @@ namespace Peony
 		// loads the selected field
 		public void FieldUpdate()
 		{
-			string[] v = viewer.GetSelectedObjects();
-			if (v == null || v.Length == 0) return;
+			string[] selected = viewer.GetSelectedObjects();
+			if (selected == null || selected.Length == 0) return;
 			Document doc = viewer.GetDocument();
-			CObject o = (CObject)doc.GetObject(v[0]);
+			CObject o = (CObject)doc.GetObject(selected[0]);
 			if (o == null) return;
 			fieldName = o.Name;
 			fieldIndex = doc.GetObjectIndex(o.Name);

@@ -63,14 +63,14 @@ namespace App.UI {
 		private static void _GetIJ(int index, out int outI, out int outJ) {
 			// index starts from 0
 			
-			int a = index + 1;
-			int j1 = a  / NUM_COLUMNS;  // quotient
-			if (a > j1 * NUM_COLUMNS) {
-				j1 = j1 + 1;
+			int fieldNo = index + 1;
+			int j = fieldNo  / NUM_COLUMNS;  // quotient
+			if (fieldNo > j * NUM_COLUMNS) {
+				j = j + 1;
 			}
-			outJ = j1;
+			outJ = j;
 
-			int i = (index + 1) - (j1 - 1) * NUM_COLUMNS;
+			int i = (index + 1) - (j - 1) * NUM_COLUMNS;
 			if (i < 0) {
 				i = (index + 1);
 			}

@@ -13,17 +13,17 @@ namespace App.UI {
 				return ppi;
 			}
 			// NewFiller
-			string m = "" + nf.Item("FormType");
-			if (m == "pdf") {
+			string formType = "" + nf.Item("FormType");
+			if (formType == "pdf") {
 				return ppi; // dataDoc create type - 72pixel per inch
 			}
-			else if (m == "word") {
+			else if (formType == "word") {
 				return ppi; // dataDoc create type - 72pixel per inch
 			}
-			else if (m == "preprinted") {
+			else if (formType == "preprinted") {
 				// FormWidth is the inch
-				double factor = (double)nf.Item("FormWidth");
-				ppi = image.Width / factor;
+				double formWidth = (double)nf.Item("FormWidth");
+				ppi = image.Width / formWidth;
 				return ppi;
 			}
 			return ppi;
