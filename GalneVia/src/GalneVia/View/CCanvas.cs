@@ -7,7 +7,7 @@ using SelvaNex.AceView;
 
 namespace GalneVia.View
 {
-	internal partial class CCanvas
+	internal class CCanvas
 	{
 		AceViewer					m_viewer				= null;
 		Document					m_document				= null;
