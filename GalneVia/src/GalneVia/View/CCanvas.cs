@@ -789,13 +789,13 @@ namespace GalneVia.View
 		protected void Canvas_Click( object sender, EventArgs e )
 		{
 			( (GalneVia.Form.CanvasContainer)m_canvas.Parent ).
-				MouseEvent( sender, 5, null );
+				MouseEvent( sender, VC.MOUSE_CLICK, null );
 		}
 
 		protected void Canvas_DoubleClick( object sender, EventArgs e )
 		{
 			( (GalneVia.Form.CanvasContainer)m_canvas.Parent ).
-				MouseEvent( sender, 6, null );
+				MouseEvent( sender, VC.MOUSE_DOUBLECLICK, null );
 		}
 
 		protected void Canvas_MouseDown( object sender, MouseEventArgs e )
@@ -803,7 +803,7 @@ namespace GalneVia.View
 			if( m_bDragDropMode ) return;
 
 			( (GalneVia.Form.CanvasContainer)m_canvas.Parent ).
-				MouseEvent( sender, 2, e );
+				MouseEvent( sender, VC.MOUSE_DOWN, e );
 
 			if( !m_tracker.Enabled ) return;
 
@@ -827,7 +827,7 @@ namespace GalneVia.View
 			}
 
 			( (GalneVia.Form.CanvasContainer)m_canvas.Parent ).
-				MouseEvent( sender, 3, e );
+				MouseEvent( sender, VC.MOUSE_UP, e );
 
 			m_tracker.ReleaseTrack( e.X, e.Y );
 			m_tracker.ClearTrackerDisplay();
@@ -842,7 +842,7 @@ namespace GalneVia.View
 				return;
 			}
 
-			((GalneVia.Form.CanvasContainer)m_canvas.Parent).MouseEvent( sender, 1, e );
+			((GalneVia.Form.CanvasContainer)m_canvas.Parent).MouseEvent( sender, VC.MOUSE_MOVE, e );
 
 			if( !m_tracker.Enabled ) return;
 
@@ -874,7 +874,7 @@ namespace GalneVia.View
 		{
 			if( m_bDragDropMode ) return;
 
-			((GalneVia.Form.CanvasContainer)m_canvas.Parent).MouseEvent( sender, 4, e );
+			((GalneVia.Form.CanvasContainer)m_canvas.Parent).MouseEvent( sender, VC.MOUSE_WHEEL, e );
 		}
 
 		protected void Canvas_KeyDown( object sender, KeyEventArgs e )
