@@ -110,7 +110,7 @@ namespace GalneVia.Draw
 				mergedattribs=GalneVia.Util.CStringUtil.MergeAttrib(mergedattribs,transform);
 			}
 
-			int objecttype=7;
+			int objecttype=CObject.POLYGON;
 			int subObjectType=0;
 			string mergedsubformat=mergedattribs;
 
@@ -122,9 +122,9 @@ namespace GalneVia.Draw
 					mergedsubformat=GalneVia.Util.CStringUtil.MergeAttrib(mergedattribs,subformats[i]);
 				}
 
-				subObjectType=GalneVia.Doc.DocUtil.GetAttribInt2(mergedsubformat,"SubType",0);
-				if(subObjectType==0) objecttype=7;
-				else if(subObjectType==1) objecttype=8;
+				subObjectType=GalneVia.Doc.DocUtil.GetAttribInt2(mergedsubformat,"SubType",GalneVia.Doc.CC.SUBTYPE_POLYGON);
+				if(subObjectType==GalneVia.Doc.CC.SUBTYPE_POLYGON) objecttype=CObject.POLYGON;
+				else if(subObjectType==GalneVia.Doc.CC.SUBTYPE_POLYLINE) objecttype=CObject.POLYLINE;
 
 				// make up the subobject name
 				string name="obj_"+i.ToString();
