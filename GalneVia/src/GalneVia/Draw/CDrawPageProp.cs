@@ -24,7 +24,7 @@ namespace GalneVia.Draw
 
             if (zoom == NO_SCALE_ZOOM)
             {                
-                if (orientation == 0)
+                if (orientation == CCDoc.PORTRAIT)
                     return new Size(screenWidth, screenHeight);
                 else
                     return new Size(screenHeight, screenWidth);
@@ -32,7 +32,7 @@ namespace GalneVia.Draw
 
             double sizeRatio = zoom / NO_SCALE_ZOOM;
             double newWidth, newHeight;
-            if (orientation == 0)
+            if (orientation == CCDoc.PORTRAIT)
             {
                 newWidth = screenWidth * sizeRatio;
                 newHeight = screenHeight * sizeRatio;
@@ -72,7 +72,7 @@ namespace GalneVia.Draw
 
             double zoom = NO_SCALE_ZOOM * pageViewWidth / screenWidth;
 
-            if (orientation == 0)
+            if (orientation == CCDoc.PORTRAIT)
                 return zoom;
 
             double docWidth = m_document.PageWidth;
@@ -93,7 +93,7 @@ namespace GalneVia.Draw
 
             double docWidth;
             double scaleFactor = 1;
-            if (orientation == 0)
+            if (orientation == CCDoc.PORTRAIT)
                 docWidth = m_document.PageWidth;
             else
                 docWidth = m_document.PageHeight;
@@ -135,7 +135,7 @@ namespace GalneVia.Draw
             double docHeight = m_document.PageHeight;
 
             int orient = DocUtil.GetAttribInt2(pageAttrib, DocUtil.Orientation, m_document.Orientation);
-            if (orient == 0)
+            if (orient == CCDoc.PORTRAIT)
             {
                 width = docWidth;
                 height = docHeight;

@@ -36,7 +36,7 @@ namespace GalneVia.Draw
                 PrintDocument pd = new PrintDocument();
                 pd.PrintPage += new PrintPageEventHandler(this.pd_PrintPage);
                 pd.QueryPageSettings += new QueryPageSettingsEventHandler(this.pd_QueryPageSettings);
-                pd.DefaultPageSettings.Landscape = m_document.Orientation == 1; // Mono sizes the whole print from these
+                pd.DefaultPageSettings.Landscape = m_document.Orientation == CCDoc.LANDSCAPE; // Mono sizes the whole print from these
                 pd.PrinterSettings.Copies = 1;
                 pd.PrinterSettings.FromPage = m_fromPageIndex + 1;
                 pd.PrinterSettings.ToPage = m_toPageIndex + 1;
@@ -54,7 +54,7 @@ namespace GalneVia.Draw
         // the page's settings are taken before its print-page event, so its orientation is set here
         private void pd_QueryPageSettings(object sender, QueryPageSettingsEventArgs e)
         {
-            e.PageSettings.Landscape = DocUtil.GetAttribInt2(m_clsDoc.GetPage(m_currentPageIndex).PageAttrib, DocUtil.Orientation, m_document.Orientation) == 1;
+            e.PageSettings.Landscape = DocUtil.GetAttribInt2(m_clsDoc.GetPage(m_currentPageIndex).PageAttrib, DocUtil.Orientation, m_document.Orientation) == CCDoc.LANDSCAPE;
         }
 
         private void pd_PrintPage(object sender, PrintPageEventArgs e)
