@@ -26,9 +26,9 @@ namespace GalneVia.Draw
             double rotation = CDrawProperty.GetObjPropertyDouble(obj, DocUtil.Rotation, m_document.OP.Rotation);
 
             StringFormat format = new StringFormat();
-            if (align == 1)
+            if (align == CCDoc.ALIGN_CENTER)
                 format.Alignment = StringAlignment.Center;
-            else if (align == 2)
+            else if (align == CCDoc.ALIGN_RIGHT)
                 format.Alignment = StringAlignment.Far;
 
             GraphicsState gs = g.Save();

@@ -161,16 +161,16 @@ namespace GalneVia.Draw
                     
                 switch (align)
                 {
-                    case 0:  //left align
-                    case 3:  // justify
+                    case CCDoc.ALIGN_LEFT:  //left align
+                    case CCDoc.ALIGN_JUSTIFY:  // justify
                         format.Alignment = StringAlignment.Near;
                         g.DrawString(str, font, brush, (float)(x + ml), gy, format);
                         break;
-                    case 1:  // center align
+                    case CCDoc.ALIGN_CENTER:  // center align
                         format.Alignment = StringAlignment.Center;
                         g.DrawString(str, font, brush, (float)(x + w / 2), gy, format);
                         break;
-                    case 2:  // right align
+                    case CCDoc.ALIGN_RIGHT:  // right align
                         format.Alignment = StringAlignment.Far;
                         g.DrawString(str, font, brush, (float)(x + w - mr), gy, format);
                         break;
