@@ -36,25 +36,25 @@ namespace GalneVia.Draw
             float h = (float)pageHeight - marginTop - marginBottom;
 
             //assume that the coordinates do not have the page margin yet
-            int pageBorder = CDrawProperty.GetObjPropertyInt(obj, "PageBorder", 1);
+            int pageBorder = CDrawProperty.GetObjPropertyInt(obj, "PageBorder", CCDoc.PAGEBORDER_BOX);
             Pen pen = CDrawProperty.GetObjPropertyPen(obj, m_document.PenColor, m_document.PenWidth, m_document.PenStyle);
 
             switch (pageBorder)
             {
-                case 1: //rectangle
+                case CCDoc.PAGEBORDER_BOX: //rectangle
                     g.DrawLine(pen, 0, 0, w, 0);
                     g.DrawLine(pen, 0, h, w, h);
                     g.DrawLine(pen, 0, 0, 0, h);
                     g.DrawLine(pen, w, 0, w, h);
                     break;
-                case 2://2 horizontal lines
+                case CCDoc.PAGEBORDER_TOPANDBOTTOM://2 horizontal lines
                     g.DrawLine(pen, 0, 0, w, 0);
                     g.DrawLine(pen, 0, h, w, h);
                     break;
-                case 3://top horizontal line
+                case CCDoc.PAGEBORDER_TOP://top horizontal line
                     g.DrawLine(pen, 0, 0, w, 0);
                     break;
-                case 4://bottom horizontal line
+                case CCDoc.PAGEBORDER_BOTTOM://bottom horizontal line
                     g.DrawLine(pen, 0, h, w, h);
                     break;
             }
@@ -66,8 +66,8 @@ namespace GalneVia.Draw
             float y = (float)obj.Y;
             float w = (float)obj.W;
             float h = (float)obj.H;
-            int horzCells = CDrawProperty.GetObjPropertyInt(obj, "HorzCells", 1);
-            int vertCells = CDrawProperty.GetObjPropertyInt(obj, "VertCells", 1);
+            int horzCells = CDrawProperty.GetObjPropertyInt(obj, "HorzCells", CC.HORZCELLS);
+            int vertCells = CDrawProperty.GetObjPropertyInt(obj, "VertCells", CC.VERTCELLS);
 
             float cellWidth = w / horzCells;
             float cellHeight = h / vertCells;
