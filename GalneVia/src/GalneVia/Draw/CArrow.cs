@@ -64,11 +64,11 @@ namespace GalneVia.Draw
 			double[] oper=new double[7];
 			
 			double headWidth=CDrawProperty.GetObjPropertyDouble(obj,"HeadWidth",
-				3.125);
+				GalneVia.Doc.CC.ARROW_HEADWIDTH);
 
 			
 			double headLength=CDrawProperty.GetObjPropertyDouble(obj,"HeadLength",
-				6.25);
+				GalneVia.Doc.CC.ARROW_HEADLENGTH);
 
 			int arrowType=CDrawProperty.GetObjPropertyInt(obj,"ArrowType",
 				GalneVia.Doc.CC.ARROWTYPE_END);

@@ -122,7 +122,7 @@ namespace GalneVia.Draw
 
         protected void TransformGraphics(Graphics g, String pageAttrib, double zoom, int device)
         {
-            if ((m_document.PixelMode && zoom == 100))
+            if ((m_document.PixelMode && zoom == CDrawPageProp.NO_SCALE_ZOOM))
                 return; // no need to transform for onscreen pixel display
 
             double scaleToDevice = 1;
