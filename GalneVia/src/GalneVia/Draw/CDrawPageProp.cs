@@ -76,7 +76,7 @@ namespace GalneVia.Draw
                 return zoom;
 
             double docWidth = m_document.PageWidth;
-            double ratio = ((double)m_document.PageHeight) / docWidth;
+            double ratio = m_document.PageHeight / docWidth;
 
             zoom = zoom / ratio;
 

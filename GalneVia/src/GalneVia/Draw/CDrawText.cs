@@ -144,7 +144,7 @@ namespace GalneVia.Draw
             double textXshift = 0;
             if (!CDrawProperty.GetObjPropertyBoolean(obj, "PageAdvance", document.OP.PageAdvance) && textLineList.Count > 0 && linespace > 1)
             {
-                textXshift = (double)((linespace - 1) * charHeight / 2);
+                textXshift = (linespace - 1) * charHeight / 2;
             }
 
             int i;
@@ -271,7 +271,7 @@ namespace GalneVia.Draw
             for (int i=0; i<c.Count; i++)
             {
                 CDrawTextLines.pageAdv pa = (CDrawTextLines.pageAdv)c.Item(i);
-                CObject obj = (CObject)pa.obj;
+                CObject obj = pa.obj;
                 CDrawTextLines.DrawLines(g, document, obj, pa.startIndex, pa.endIndex, obj.X, pa.startY, obj.W, 0, 0);
             }
         }
@@ -411,7 +411,7 @@ namespace GalneVia.Draw
                     continue;
 
                 // combine the current string to the previous
-                String strWork = (String)(previousWords + str);
+                String strWork = previousWords + str;
                 if (ExceedWrapWidth(str, wrapWidth))
                 {
                     // truncate the str
@@ -439,7 +439,7 @@ namespace GalneVia.Draw
                     linetypeList.Add((TYPE_WORD).ToString());
                     previousWords = "";
                 }
-                previousWords = (String)(previousWords + str);
+                previousWords = previousWords + str;
             }
 
             if ((previousWords != ""))
