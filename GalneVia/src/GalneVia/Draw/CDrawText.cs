@@ -141,10 +141,10 @@ namespace GalneVia.Draw
             double linespace = CDrawProperty.GetObjPropertyDouble(obj, "LineSpace", document.LineSpace);  // for fractional linespace, e.g. 1, 1.5, 2
 
             // for not PageAdvance, we want to display the entire text
-            double textXshift = 0;
+            double textYshift = 0;
             if (!CDrawProperty.GetObjPropertyBoolean(obj, "PageAdvance", document.OP.PageAdvance) && textLineList.Count > 0 && linespace > 1)
             {
-                textXshift = (linespace - 1) * charHeight / 2;
+                textYshift = (linespace - 1) * charHeight / 2;
             }
 
             int i;
@@ -152,7 +152,7 @@ namespace GalneVia.Draw
                 endLineIndex = textLineList.Count - 1;
 
             x = (float)(x + xshift);
-            float gy = (float)(y + textXshift + yshift); // graphics y requires (float), otherwise converts to int
+            float gy = (float)(y + textYshift + yshift); // graphics y requires (float), otherwise converts to int
             for (i = startLineIndex; i <= endLineIndex; i++)
             {
                 string str = textLineList[i];
