@@ -81,11 +81,11 @@ namespace GalneVia.Draw
             double x = obj.X;
             double y = obj.Y;
             double objectWidth = obj.W;
-            double objectHeigth = obj.H;
+            double objectHeight = obj.H;
 
-            objectHeigth = imageHeight*(objectWidth/imageWidth);
+            objectHeight = imageHeight*(objectWidth/imageWidth);
             obj.W = objectWidth;
-            obj.H = objectHeigth;
+            obj.H = objectHeight;
         }
 
         private object GetObjectImage(CObject obj)

@@ -358,7 +358,7 @@ namespace GalneVia.View
 
 		#endregion
 
-		#region "Methoda"
+		#region "Methods"
 		public void SetTracker(Rectangle rect, object tag)
 		{
 			ClearSelectList();
