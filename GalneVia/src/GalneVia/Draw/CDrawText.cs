@@ -239,17 +239,17 @@ namespace GalneVia.Draw
 
         private void AddToPage(int pageIndex, CDrawTextLines.pageAdv pa)
         {
-            string pageIndex1 = pageIndex.ToString();  //multi page object is assocaited with "1", "2", "3" ...
-            if (m_ccMultiPageObjects.Exists(pageIndex1))
+            string pageKey = pageIndex.ToString();  //multi page object is associated with "1", "2", "3" ...
+            if (m_ccMultiPageObjects.Exists(pageKey))
             {
-                Collection cc = (Collection)m_ccMultiPageObjects.Item(pageIndex1);
+                Collection cc = (Collection)m_ccMultiPageObjects.Item(pageKey);
                 cc.Add(pa);
             }
             else
             {
                 Collection c = new Collection();
                 c.Add(pa);
-                m_ccMultiPageObjects.Add(pageIndex1, c);
+                m_ccMultiPageObjects.Add(pageKey, c);
             }
         }
 

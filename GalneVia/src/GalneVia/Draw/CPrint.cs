@@ -46,7 +46,7 @@ namespace GalneVia.Draw
             }
             catch (Exception exc)
             {
-                string test1 = exc.Message;
+                string exMsg = exc.Message;
                 return false;
             }
         }
