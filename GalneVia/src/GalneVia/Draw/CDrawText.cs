@@ -141,10 +141,10 @@ namespace GalneVia.Draw
             double linespace = CDrawProperty.GetObjPropertyDouble(obj, "LineSpace", document.LineSpace);  // for fractional linespace, e.g. 1, 1.5, 2
 
             // for not PageAdvance, we want to display the entire text
-            double textXshift = 0;
+            double textYshift = 0;
             if (!CDrawProperty.GetObjPropertyBoolean(obj, "PageAdvance", document.OP.PageAdvance) && textLineList.Count > 0 && linespace > 1)
             {
-                textXshift = (double)((linespace - 1) * charHeight / 2);
+                textYshift = (linespace - 1) * charHeight / 2;
             }
 
             int i;
@@ -152,7 +152,7 @@ namespace GalneVia.Draw
                 endLineIndex = textLineList.Count - 1;
 
             x = (float)(x + xshift);
-            float gy = (float)(y + textXshift + yshift); // graphics y requires (float), otherwise converts to int
+            float gy = (float)(y + textYshift + yshift); // graphics y requires (float), otherwise converts to int
             for (i = startLineIndex; i <= endLineIndex; i++)
             {
                 string str = textLineList[i];
@@ -161,16 +161,16 @@ namespace GalneVia.Draw
                     
                 switch (align)
                 {
-                    case 0:  //left align
-                    case 3:  // justify
+                    case CCDoc.ALIGN_LEFT:  //left align
+                    case CCDoc.ALIGN_JUSTIFY:  // justify
                         format.Alignment = StringAlignment.Near;
                         g.DrawString(str, font, brush, (float)(x + ml), gy, format);
                         break;
-                    case 1:  // center align
+                    case CCDoc.ALIGN_CENTER:  // center align
                         format.Alignment = StringAlignment.Center;
                         g.DrawString(str, font, brush, (float)(x + w / 2), gy, format);
                         break;
-                    case 2:  // right align
+                    case CCDoc.ALIGN_RIGHT:  // right align
                         format.Alignment = StringAlignment.Far;
                         g.DrawString(str, font, brush, (float)(x + w - mr), gy, format);
                         break;
@@ -239,17 +239,17 @@ namespace GalneVia.Draw
 
         private void AddToPage(int pageIndex, CDrawTextLines.pageAdv pa)
         {
-            string pageIndex1 = pageIndex.ToString();  //multi page object is assocaited with "1", "2", "3" ...
-            if (m_ccMultiPageObjects.Exists(pageIndex1))
+            string pageKey = pageIndex.ToString();  //multi page object is associated with "1", "2", "3" ...
+            if (m_ccMultiPageObjects.Exists(pageKey))
             {
-                Collection cc = (Collection)m_ccMultiPageObjects.Item(pageIndex1);
+                Collection cc = (Collection)m_ccMultiPageObjects.Item(pageKey);
                 cc.Add(pa);
             }
             else
             {
                 Collection c = new Collection();
                 c.Add(pa);
-                m_ccMultiPageObjects.Add(pageIndex1, c);
+                m_ccMultiPageObjects.Add(pageKey, c);
             }
         }
 
@@ -271,7 +271,7 @@ namespace GalneVia.Draw
             for (int i=0; i<c.Count; i++)
             {
                 CDrawTextLines.pageAdv pa = (CDrawTextLines.pageAdv)c.Item(i);
-                CObject obj = (CObject)pa.obj;
+                CObject obj = pa.obj;
                 CDrawTextLines.DrawLines(g, document, obj, pa.startIndex, pa.endIndex, obj.X, pa.startY, obj.W, 0, 0);
             }
         }
@@ -411,7 +411,7 @@ namespace GalneVia.Draw
                     continue;
 
                 // combine the current string to the previous
-                String strWork = (String)(previousWords + str);
+                String strWork = previousWords + str;
                 if (ExceedWrapWidth(str, wrapWidth))
                 {
                     // truncate the str
@@ -439,7 +439,7 @@ namespace GalneVia.Draw
                     linetypeList.Add((TYPE_WORD).ToString());
                     previousWords = "";
                 }
-                previousWords = (String)(previousWords + str);
+                previousWords = previousWords + str;
             }
 
             if ((previousWords != ""))
