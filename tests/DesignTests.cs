@@ -110,7 +110,7 @@ namespace Tests
 				CObject o = Obj(app, "Name");
 				Assert.Equal(200, o.X);
 				Assert.Equal(300, o.Y);
-				Assert.Equal((int)CObject.Types.r_text, o.Type);
+				Assert.Equal((int)CObject.Types.String, o.Type);
 				Assert.Equal("1-Name", Label(app, 0));
 				Assert.True(app.Get<Panel>("gridContainer").Controls["txt_0"].Visible);
 				// its red number stands left of it
@@ -195,8 +195,8 @@ namespace Tests
 				Assert.True(File.Exists(Path.Combine(AppHarness.DataFolder, "Form1.pdf")));
 				Assert.False((bool)Mem.Get("DesigMode"));
 				Assert.False(app.Get<AceViewer>("viewer1").ObjectEdit);
-				Assert.Equal((int)CObject.Types.r_text, Obj(app, "Name").Type);
-				Assert.Equal((int)CObject.Types.r_note, Obj(app, "Remarks").Type);
+				Assert.Equal((int)CObject.Types.String, Obj(app, "Name").Type);
+				Assert.Equal((int)CObject.Types.Text, Obj(app, "Remarks").Type);
 				Assert.Equal("2-Remarks", Label(app, 1));
 			}
 		}

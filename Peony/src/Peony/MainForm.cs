@@ -334,15 +334,15 @@ namespace Peony
 			CObject.Types ot = ((CObject.Types)(o.Type));
 			switch (ot)
 			{
-				case CObject.Types.r_text:
-				case CObject.Types.r_note:
+				case CObject.Types.String:
+				case CObject.Types.Text:
 					break;
 				default:
 					return;
 			}
 			string v = $"{(document1.GetObjectIndex(o.Name) + 1)}";
 			string attrib = "FontName=Arial;FontSize=18;FontBold=1;TextColor=RGB(255,0,0);Excluded=true";
-			CObject temp = document1.CalcObject((int)CObject.Types.r_text, 0, v, "", attrib);
+			CObject temp = document1.CalcObject((int)CObject.Types.String, 0, v, "", attrib);
 			double x = o.X - temp.W * 0.8;
 			double y = o.Y + (o.H - temp.H) / 2;
 			CObject x1 = document1.DrawString(x, y, v, attrib);
@@ -362,8 +362,8 @@ namespace Peony
 			viewer1.SelectObject("");
 			string type = (string)c.Item("FieldType");
 			CObject.Types ot = (type == "note")
-				? (CObject.Types.r_note)
-				: (CObject.Types.r_text);
+				? (CObject.Types.Text)
+				: (CObject.Types.String);
 			string v = (string)(c.Item("FieldName"));
 			double w = 2 * INCH, h = 1 * INCH;
 			string name = v;
@@ -374,9 +374,9 @@ namespace Peony
 			attrib = CString.ReplacePlace(attrib, "FontSize", _fz);
 			switch (ot)
 			{
-				case CObject.Types.r_text:
+				case CObject.Types.String:
 					break;
-				case CObject.Types.r_note:
+				case CObject.Types.Text:
 					break;
 			}
 			CObject o = document1.AddObject(v, (int)ot, xp, yp, w, h, name, data, attrib);
@@ -394,15 +394,15 @@ namespace Peony
 		{
 			switch ((SelvaNex.AceView.AceViewer.MouseEvents)mouseEventType)
 			{
-				case SelvaNex.AceView.AceViewer.MouseEvents.e_doubleClick:
+				case SelvaNex.AceView.AceViewer.MouseEvents.DoubleClick:
 					if ((bool)App.Storage.Mem.Get("DesigMode")) _EditField();
 					return;
 			}
 			bool DesigMode = (bool)App.Storage.Mem.Get("DesigMode");
 			switch ((SelvaNex.AceView.AceViewer.MouseEvents)mouseEventType)
 			{
-				case SelvaNex.AceView.AceViewer.MouseEvents.e_click:
-				case SelvaNex.AceView.AceViewer.MouseEvents.e_doubleClick:
+				case SelvaNex.AceView.AceViewer.MouseEvents.Click:
+				case SelvaNex.AceView.AceViewer.MouseEvents.DoubleClick:
 					if (!DesigMode) GridAgent.SetVisible(false, null);
 					break;
 				case SelvaNex.AceView.AceViewer.MouseEvents.Up:

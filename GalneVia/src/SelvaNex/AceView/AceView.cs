@@ -22,9 +22,7 @@ namespace SelvaNex.AceView
 			Up = 3, 
 			Wheel = 4, 
 			Click = 5, 
-			DoubleClick = 6,
-			e_click = Click,
-			e_doubleClick = DoubleClick
+			DoubleClick = 6
 		}
 
 		private const double ZOOM = 100.0;
@@ -573,13 +571,7 @@ namespace SelvaNex.AceView
 			File = 51,
 			Meta = 52,
 			Script = 53,
-			Custom = 100,
-			// form field kinds: a text field is a one-line string, a note a wrapped text
-			r_text = String,
-			r_note = Text,
-			IDS_LABELSTRINGA = String,
-			IDS_LABELTEXTA = Text,
-			Note = Text
+			Custom = 100
 		}
 
 		internal const int LINE = 1;

@@ -97,7 +97,7 @@ namespace App.Bulb
 			float y = (float)(o.Y * _factor);
 			using (Font font = new Font(fontName, (float)fontSize, style, GraphicsUnit.World))
 			{
-				if (o.Type == (int)CObject.Types.r_note)
+				if (o.Type == (int)CObject.Types.Text)
 				{
 					// a note wraps within its field's width
 					RectangleF r = new RectangleF(x, y, (float)(o.W * _factor), (float)_height - y);

@@ -189,8 +189,8 @@ namespace App.Doc
 		{
 			switch((CObject.Types)type)
 			{
-				case CObject.Types.IDS_LABELSTRINGA : return "text";
-				case CObject.Types.IDS_LABELTEXTA : return "note";
+				case CObject.Types.String : return "text";
+				case CObject.Types.Text : return "note";
 			}
 			
 			return "";
@@ -200,8 +200,8 @@ namespace App.Doc
 		{
 			switch((CObject.Types)type)
 			{
-				case CObject.Types.IDS_LABELSTRINGA : return "labelstring";
-				case CObject.Types.IDS_LABELTEXTA : return "labeltext";
+				case CObject.Types.String : return "labelstring";
+				case CObject.Types.Text : return "labeltext";
 			}
 			
 			return "";

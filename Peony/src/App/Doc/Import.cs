@@ -80,8 +80,8 @@ namespace App.Doc {
 
 		static private CObject.Types fromFieldType(string fieldType) {
 			switch (fieldType) {
-				case "text": return CObject.Types.r_text;
-				case "note": return CObject.Types.Note;
+				case "text": return CObject.Types.String;
+				case "note": return CObject.Types.Text;
 				default: return CObject.Types.Text;
 			}
 		}
