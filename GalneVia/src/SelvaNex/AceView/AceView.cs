@@ -55,7 +55,7 @@ namespace SelvaNex.AceView
 		{
 			m_zoom = ZOOM;
 			m_document = null;
-			m_screenResolution = 96;
+			m_screenResolution = CCA.SCREEN_RESOLUTION;
 
 			InitializeComponent();
 			HScroll = false;

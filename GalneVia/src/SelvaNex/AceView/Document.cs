@@ -25,7 +25,7 @@ namespace SelvaNex.AceView
 		double m_lineSpace = 1;
 		Color m_textColor = Color.Black;
 		double m_unit = INCH;
-		double m_screenUnit = 96;
+		double m_screenUnit = CCA.SCREEN_RESOLUTION;
 		bool m_pixelMode;
 
 		string m_tag = "";
@@ -148,7 +148,7 @@ namespace SelvaNex.AceView
 					m_translationY = 0;
 					m_scaleX = 1;
 					m_scaleY = 1;
-					Unit = 96;
+					Unit = CCA.SCREEN_RESOLUTION;
 				}
 			}
 		}
@@ -790,7 +790,7 @@ namespace SelvaNex.AceView
 		}
 		public void RenderObject(Graphics g,CObject obj)
 		{
-			m_clsDoc.clsDraw.RenderObject(g,obj,0);
+			m_clsDoc.clsDraw.RenderObject(g,obj,CCA.DEVICE_SCREEN);
 		}
 		public void PrintPage(object g,int pageIndex,bool customTransform,double offsetX,double offsetY)
 		{
