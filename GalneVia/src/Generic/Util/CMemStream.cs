@@ -34,7 +34,7 @@ namespace Generic.Util
 						str += ",";
 					}
 					str += mobj.BufferSize.ToString();
-					size += (long)mobj.BufferSize;
+					size += mobj.BufferSize;
 				}
 			}
 			
@@ -106,7 +106,7 @@ namespace Generic.Util
 			
 			if( res != null ){
 				m_pBuffer = res;
-				m_nBufferSize = (long)(m_nBufferSize+size);
+				m_nBufferSize = m_nBufferSize+size;
 			}
 		}
 		
@@ -124,7 +124,7 @@ namespace Generic.Util
 			if( newBufArraySize > 0 ){
 				newBufArray = CMem.Combine(m_pBuffer, newBufAll); // Combine new buffers
 				m_pBuffer = newBufArray;
-				m_nBufferSize = (long)(m_nBufferSize+newBufArraySize);
+				m_nBufferSize = m_nBufferSize+newBufArraySize;
 			}
 			ClearMap(); // 이미 붙였으므로, 다시 붙이지 않기 위해서, Map 을 비운다.
 			return m_nBufferSize;

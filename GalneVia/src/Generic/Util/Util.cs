@@ -1158,7 +1158,7 @@ namespace Generic.Util
         public static string ToStr(object obj)
         {
             if(obj == null) return "";
-            return (string)obj.ToString();
+            return obj.ToString();
         }
         public static object ToConvert(object val)
         {
