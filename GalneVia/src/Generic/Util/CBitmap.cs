@@ -48,8 +48,7 @@ namespace Generic.Util
 		// Copy bitmap
 		internal static Bitmap CopyBitmap(Bitmap bitmap)
 		{
-			Bitmap dest = new Bitmap(bitmap);
-			return dest;
+			return new Bitmap(bitmap);
 		}
 		
 		// Clip bitmap
@@ -75,15 +74,13 @@ namespace Generic.Util
 		// Resize bitmap
 		internal static Bitmap ResizeBitmap(Bitmap bitmap, int w, int h)
 		{
-			Bitmap resize = new Bitmap(bitmap, w, h);
-			return resize;
+			return new Bitmap(bitmap, w, h);
 		}
 		
 		// Load file to bitmap
 		internal static Bitmap LoadBitmap(string filename)
 		{
-			Bitmap bitmap = new Bitmap(filename);
-			return bitmap;
+			return new Bitmap(filename);
 		}
 
 		internal static Bitmap LoadBitmapFromStream(Stream stream)
@@ -92,9 +89,7 @@ namespace Generic.Util
 				return null;
 			}
 			try{
-				Bitmap bitmap = new Bitmap(stream);
-				
-				return bitmap;
+				return new Bitmap(stream);
 			}
 			catch( Exception e ){
 				string msg = e.Message;
@@ -127,8 +122,7 @@ namespace Generic.Util
 			if( bitmap==null ){
 				return Color.White;
 			}
-			Color pix = bitmap.GetPixel(x, y);
-			return pix;
+			return bitmap.GetPixel(x, y);
 		}
 
 		// Draw transparent bitmap

@@ -10,15 +10,13 @@ namespace Generic.Util
 		// Convert base64 string data to byte array data.
 		public static byte[] Base64StringToBytes(string data)
 		{
-			byte[] buffer = Convert.FromBase64String(data);
-			return buffer;
+			return Convert.FromBase64String(data);
 		}
 		
 		// Convert to base64 string data.
 		public static string BytesToBase64String(byte[] buffer)
 		{
-			string data = Convert.ToBase64String(buffer);
-			return data;
+			return Convert.ToBase64String(buffer);
 		}
 
 		// Convert base64 string data to UTF-8 string.

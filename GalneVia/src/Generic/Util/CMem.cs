@@ -19,8 +19,7 @@ namespace Generic.Util
 		// Clone, CMemory::Clone()
 		public static byte[] Clone(byte[] src)
 		{
-			byte[] dest = (byte[])src.Clone();
-			return dest;
+			return (byte[])src.Clone();
 		}
 
 		// Set

@@ -147,8 +147,7 @@ namespace Generic.Util
 			else{
 				ptr = buf;
 			}
-			CMemObj newObj = new CMemObj(ptr, size, position);
-			return newObj;
+			return new CMemObj(ptr, size, position);
 		}
 		
 		private byte[] AssembleMemObjects(out long buffersize)

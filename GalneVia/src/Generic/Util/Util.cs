@@ -20,8 +20,7 @@ namespace Generic.Util
         {
             get
             {
-                int nWidth = Screen.PrimaryScreen.Bounds.Width;
-                return nWidth;
+                return Screen.PrimaryScreen.Bounds.Width;
             }
         }
 
@@ -642,8 +641,7 @@ namespace Generic.Util
         {
             try {
                 Assembly target = resourceObjectType.Assembly;
-                System.IO.Stream st = target.GetManifestResourceStream(resourcePath);
-                return st;
+                return target.GetManifestResourceStream(resourcePath);
             }
             catch (Exception e) {
                 string s = e.Message;
@@ -654,9 +652,8 @@ namespace Generic.Util
         {
             if(!FileExists(filename)) return null;
             try {
-                System.IO.FileStream st = new System.IO.FileStream(filename,
+                return new System.IO.FileStream(filename,
                     System.IO.FileMode.Open, System.IO.FileAccess.Read);
-                return st;
             }
             catch (Exception e) {
                 string s = e.Message;
@@ -758,8 +755,7 @@ namespace Generic.Util
             string tagB = "<" + tag + ">";
             string tagE = "</" + tag + ">";
             if(!CString.Contains(data, tagB)) {	// Not there.
-                data = data + tagB + v + tagE;
-                return data;
+                return data + tagB + v + tagE;
             }
             string part1 = CString.GetPartBefore(data, tagB);
             string part2 = CString.GetPartAfter(data, tagE);
@@ -1200,8 +1196,7 @@ namespace Generic.Util
         }
         public static long ToLong(string strValue)
         {
-            long defaultVal = 0;
-            return ToLong(strValue, defaultVal);
+            return ToLong(strValue, 0);
         }
         public static long ToLong(string strValue, long defaultVal)
         {
@@ -1219,8 +1214,7 @@ namespace Generic.Util
         }
         public static int ToInteger(object val)
         {
-            int nDefaultVal = 0;
-            return ToInteger(val, nDefaultVal);
+            return ToInteger(val, 0);
         }
         public static int ToInteger(object objVal, int defaultVal)
         {
@@ -1295,8 +1289,7 @@ namespace Generic.Util
         public static int GetEnumValue(Type enumType, string strValueName)
         {
             try {
-                object o = Enum.Parse(enumType, strValueName);
-                return (int)o;
+                return (int)Enum.Parse(enumType, strValueName);
             }
             catch { return -1;}
         }

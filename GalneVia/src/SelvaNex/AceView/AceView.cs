@@ -680,9 +680,8 @@ namespace SelvaNex.AceView
 
 		internal void UpdateAttrib()
 		{
-			string s = Attrib;
 			m_om.RemoveSection("namObject", "secProp");
-			DocUtil.OMAddKeywords(m_om, "namObject", "secProp", s, ";", "=");
+			DocUtil.OMAddKeywords(m_om, "namObject", "secProp", Attrib, ";", "=");
 		}
 
 		public bool PropertyExists(string key)

@@ -500,8 +500,7 @@ namespace SelvaNex.AceView
 		// return object
 		public object GetObject(int index)
 		{
-			string name = GetObjectName(index);
-			return GetObject(name);
+			return GetObject(GetObjectName(index));
 		}
 		public void UpdateObject(CObject obj)
 		{
@@ -526,8 +525,7 @@ namespace SelvaNex.AceView
 		}
 		public CObject CalcObject(int t,double w,string data,string format,string attrib)
 		{
-			double h = 0;
-			CObject obj = m_clsDoc.BufferPage.NewObject("",t,0,0,w,h,data,format,attrib);
+			CObject obj = m_clsDoc.BufferPage.NewObject("",t,0,0,w,0,data,format,attrib);
 			if(obj==null)
 				return null;
 			m_clsDoc.UpdateObject(obj,false);
@@ -653,9 +651,7 @@ namespace SelvaNex.AceView
 		public SizeF CalcString(string str,string attrib)
 		{
 			CObject obj = CalcObject((int)CObject.Types.String,0,str,"",attrib);
-			double w = obj.W;
-			double h = obj.H;
-			return new SizeF((float)w,(float)h);
+			return new SizeF((float)obj.W,(float)obj.H);
 		}
 		public void SendToIndex(string name,int index)
 		{
