@@ -236,12 +236,12 @@ namespace Generic.Util
 
     public class CCollection
     {
-        private Hashtable m_vector;
-        private System.Collections.Specialized.StringCollection m_map;
+        private Hashtable m_values;
+        private System.Collections.Specialized.StringCollection m_keys;
         public CCollection()
         {
-            m_vector = new Hashtable();
-            m_map = new System.Collections.Specialized.StringCollection();
+            m_values = new Hashtable();
+            m_keys = new System.Collections.Specialized.StringCollection();
         }
         private object ToString(object obj)
         {
@@ -255,15 +255,15 @@ namespace Generic.Util
         }
         public void Clear()
         {
-            m_map.Clear();
-            this.m_vector.Clear();
+            m_keys.Clear();
+            this.m_values.Clear();
         }
         public void Remove(int index)
         {
             try {
-                string s1 = m_map[index];
-                this.m_map.RemoveAt(index);
-                this.m_vector.Remove(s1);
+                string key = m_keys[index];
+                this.m_keys.RemoveAt(index);
+                this.m_values.Remove(key);
             }
             catch { }
         }
@@ -271,8 +271,8 @@ namespace Generic.Util
         public void Remove(string key)
         {
             try {
-                m_map.Remove(key);
-                this.m_vector.Remove(key);
+                m_keys.Remove(key);
+                this.m_values.Remove(key);
             }
             catch { }
         }
@@ -280,21 +280,21 @@ namespace Generic.Util
         public void Add(string key, object objValue)
         {
             if(this.Exists(key)) return;
-            this.m_map.Add(key);
+            this.m_keys.Add(key);
             
-            m_vector.Add(key, objValue);
+            m_values.Add(key, objValue);
         }
         public void Push(object objValue)
         {
-            int i = this.m_map.Count;
+            int i = this.m_keys.Count;
             while(this.Exists("" + i)) i++;
             this.Add("" + i, objValue);
         }
         public void Insert(string key, object objValue, int index)
         {
             if(!this.Exists(index) || this.Exists(key)) return;
-            this.m_map.Insert(index, key);
-            m_vector.Add(key, objValue);
+            this.m_keys.Insert(index, key);
+            m_values.Add(key, objValue);
         }
 
 
@@ -302,14 +302,14 @@ namespace Generic.Util
         {
             get
             {
-                return this.m_map.Count;
+                return this.m_keys.Count;
             }
         }
         public object Item(string key)
         {
             if(key == null) return null;
             try {
-                return this.m_vector[key];
+                return this.m_values[key];
             }
             catch {
                 return null;
@@ -319,8 +319,8 @@ namespace Generic.Util
         {
             if(!Exists(index)) return null;
             try {
-                string s = m_map[index];
-                return this.m_vector[s];
+                string key = m_keys[index];
+                return this.m_values[key];
             }
             catch {
                 return null;
@@ -330,12 +330,12 @@ namespace Generic.Util
         public bool Exists(string key)
         {
             if(key == null) return false;
-            return this.m_vector.Contains(key);
+            return this.m_values.Contains(key);
         }
 
         public bool Exists(int index)
         {
-            if(index >= 0 && index < m_map.Count) return true;
+            if(index >= 0 && index < m_keys.Count) return true;
             return false;
         }
 
@@ -343,7 +343,7 @@ namespace Generic.Util
         {
             if(!Exists(index)) return "";
             try {
-                return this.m_map[index];
+                return this.m_keys[index];
             }
             catch {
                 return "";
@@ -352,13 +352,13 @@ namespace Generic.Util
 
         public void SetItem(string key, object objValue)
         {
-            if(this.Exists(key)) this.m_vector[key] = objValue;
+            if(this.Exists(key)) this.m_values[key] = objValue;
         }
         public void SetItem(int index, object objValue)
         {
             if(this.Exists(index)) {
-                string s = this.m_map[index];
-                this.m_vector[s] = objValue;
+                string key = this.m_keys[index];
+                this.m_values[key] = objValue;
             }
         }
 
