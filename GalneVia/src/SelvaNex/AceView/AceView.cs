@@ -613,18 +613,18 @@ namespace SelvaNex.AceView
 		{
 		}
 
-		public CObject(string n, int t, double x, double y, double w, double h,
-			string d, string f, string a)
+		public CObject(string name, int type, double x, double y, double w, double h,
+			string data, string format, string attrib)
 		{
-			Name = n;
-			Type = t;
+			Name = name;
+			Type = type;
 			X = x;
 			Y = y;
 			W = w;
 			H = h;
-			Data = d;
-			Format = f;
-			Attrib = a;
+			Data = data;
+			Format = format;
+			Attrib = attrib;
 			NewAttribOM();
 			UpdateAttrib();
 		}
@@ -800,33 +800,32 @@ namespace SelvaNex.AceView
 			SetAttrib(attrib, false);
 		}
 
-		internal CObject NewObject(string n, int t, double x, double y, double w, double h,
-			string d, string f, string a)
+		internal CObject NewObject(string name, int type, double x, double y, double w, double h,
+			string data, string format, string attrib)
 		{
-			d = CCD.ReplaceTokens(d);
-			f = CCD.ReplaceTokens(f);
-			a = CCD.ReplaceTokens(a);
-			return new CObject(n, t, x, y, w, h, d, f, a);
+			data = CCD.ReplaceTokens(data);
+			format = CCD.ReplaceTokens(format);
+			attrib = CCD.ReplaceTokens(attrib);
+			return new CObject(name, type, x, y, w, h, data, format, attrib);
 		}
 
 		public CObject AddObject(CObject obj)
 		{
-			int t = obj.Type;
-			string n = obj.Name;
-			string type = t.ToString();
-			m_omObjectList.AddObject(n, type);
-			m_omObjectList.AddKeyword(n, "secData", "keyObject", obj);
+			string name = obj.Name;
+			string type = obj.Type.ToString();
+			m_omObjectList.AddObject(name, type);
+			m_omObjectList.AddKeyword(name, "secData", "keyObject", obj);
 			return obj;
 		}
 
-		internal CObject AddObject(string n, int t, double x, double y, double w, double h,
-			string d, string f, string a)
+		internal CObject AddObject(string name, int type, double x, double y, double w, double h,
+			string data, string format, string attrib)
 		{
-			if (n == "") n = DocUtil.GetAttribString2(a, "Name", DocUtil.OMGetUniqueName(m_omObjectList));
-			if (m_omObjectList.IsObjectPresent(n))
-				return GetObject(n);
+			if (name == "") name = DocUtil.GetAttribString2(attrib, "Name", DocUtil.OMGetUniqueName(m_omObjectList));
+			if (m_omObjectList.IsObjectPresent(name))
+				return GetObject(name);
 
-			CObject obj = NewObject(n, t, x, y, w, h, d, f, a);
+			CObject obj = NewObject(name, type, x, y, w, h, data, format, attrib);
 			if (CString.ToBoolean(obj.GetProperty("Excluded", false)))
 				return obj;
 			return AddObject(obj);
@@ -866,9 +865,9 @@ namespace SelvaNex.AceView
 			return m_omObjectList.GetObjectName(index);
 		}
 
-		public void SetObjectName(string name, string name2)
+		public void SetObjectName(string name, string newName)
 		{
-			m_omObjectList.SetObjectName(name, name2);
+			m_omObjectList.SetObjectName(name, newName);
 		}
 
 		public void RemoveObject(string name)

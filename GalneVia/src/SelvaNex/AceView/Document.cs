@@ -511,33 +511,33 @@ namespace SelvaNex.AceView
 		{
 			return m_clsDoc.BufferPage.AddObject(obj);
 		}
-		public CObject AddObject(string n,int t,double x,double y,double w,double h,string data,string format,string attrib)
+		public CObject AddObject(string name,int type,double x,double y,double w,double h,string data,string format,string attrib)
 		{
-			CObject obj = m_clsDoc.BufferPage.AddObject(n,t,x,y,w,h,data,format,attrib);
+			CObject obj = m_clsDoc.BufferPage.AddObject(name,type,x,y,w,h,data,format,attrib);
 			if(obj==null)
 				return null;
 			m_clsDoc.UpdateObject(obj,false);
 			return obj;
 		}
-		public CObject NewObject(string n,int t,double x,double y,double w,double h,string data,string format,string attrib)
+		public CObject NewObject(string name,int type,double x,double y,double w,double h,string data,string format,string attrib)
 		{
-			return m_clsDoc.BufferPage.NewObject(n,t,x,y,w,h,data,format,attrib);
+			return m_clsDoc.BufferPage.NewObject(name,type,x,y,w,h,data,format,attrib);
 		}
-		public CObject CalcObject(int t,double w,string data,string format,string attrib)
+		public CObject CalcObject(int type,double w,string data,string format,string attrib)
 		{
-			CObject obj = m_clsDoc.BufferPage.NewObject("",t,0,0,w,0,data,format,attrib);
+			CObject obj = m_clsDoc.BufferPage.NewObject("",type,0,0,w,0,data,format,attrib);
 			if(obj==null)
 				return null;
 			m_clsDoc.UpdateObject(obj,false);
 			return obj;
 		}
-		private CObject AddDrawObject(string n,int t,double x,double y,double w,double h,string data,string format,string attrib)
+		private CObject AddDrawObject(string name,int type,double x,double y,double w,double h,string data,string format,string attrib)
 		{
-			return AddObject(n,t,x,y,w,h,data,format,attrib);
+			return AddObject(name,type,x,y,w,h,data,format,attrib);
 		}
-		private CObject AddGraphicsDrawObject(Graphics g,string n,int t,double x,double y,double w,double h,string data,string format,string attrib)
+		private CObject AddGraphicsDrawObject(Graphics g,string name,int type,double x,double y,double w,double h,string data,string format,string attrib)
 		{
-			CObject obj = NewObject(n,t,x,y,w,h,data,format,attrib);
+			CObject obj = NewObject(name,type,x,y,w,h,data,format,attrib);
 			if(obj==null)
 				return null;
 			m_clsDoc.UpdateObject(obj,false);
@@ -690,9 +690,9 @@ namespace SelvaNex.AceView
 		{
 			return m_clsDoc.BufferPage.GetObjectName(index);
 		}
-		public void SetObjectName(string name,string name2)
+		public void SetObjectName(string name,string newName)
 		{
-			m_clsDoc.BufferPage.SetObjectName(name,name2);
+			m_clsDoc.BufferPage.SetObjectName(name,newName);
 		}
 		public string GetPageAttrib()
 		{
