@@ -780,11 +780,11 @@ namespace Generic.Util
             return (data.IndexOf(token) >= 0);
         }
 
-        public static string ReplaceString(string s, string s1, string s2)
+        public static string ReplaceString(string data, string oldValue, string newValue)
         {
-            System.Text.StringBuilder s3 = new System.Text.StringBuilder(s);
-            s3.Replace(s1, s2);
-            return s3.ToString();
+            System.Text.StringBuilder sb = new System.Text.StringBuilder(data);
+            sb.Replace(oldValue, newValue);
+            return sb.ToString();
         }
 
 
@@ -808,15 +808,15 @@ namespace Generic.Util
 
         public static string[] ParseString(string s, string token1, string token2)
         {
-            string s1, s2, s3, s4;
+            string afterToken1, between, rest;
             string[] parts;
 
             parts = ParseString1(s, token1);
-            s1 = parts[1];
-            parts = ParseString1(s1, token2);
-            s3 = parts[0];
-            s4 = parts[1];
-            return new string[] {s3, s4};
+            afterToken1 = parts[1];
+            parts = ParseString1(afterToken1, token2);
+            between = parts[0];
+            rest = parts[1];
+            return new string[] {between, rest};
 
         }
         public static string ParseString(string str, string token1, string token2, out string remain)
@@ -840,14 +840,14 @@ namespace Generic.Util
 
         public static Collection StringToStringCollection(string data, string token)
         {
-            string s1, s2, s3;
+            string remain, rest, item;
             Collection m = new Collection();
-            s1 = data + token;
+            remain = data + token;
             int index;
-            while( (index = s1.IndexOf(token)) >= 0) {
-                s3 = CString.ParseString1(s1, token, out s2);
-                s1 = s2;
-                m.Add(s3);
+            while( (index = remain.IndexOf(token)) >= 0) {
+                item = CString.ParseString1(remain, token, out rest);
+                remain = rest;
+                m.Add(item);
             }
             return m;
         }
@@ -859,15 +859,15 @@ namespace Generic.Util
 
         public static CCollection StringToKeyCollection(string data, string token)
         {
-            string s1, s2, s3;
+            string remain, rest, item;
             CCollection m = new CCollection();
-            s1 = data + token;
+            remain = data + token;
             int index;
-            while( (index = s1.IndexOf(token)) >= 0) {
-                s3 = CString.ParseString1(s1, token, out s2);
-                s1 = s2;
-                s3 = CString.Trim(s3);
-                m.Add(s3, s3);
+            while( (index = remain.IndexOf(token)) >= 0) {
+                item = CString.ParseString1(remain, token, out rest);
+                remain = rest;
+                item = CString.Trim(item);
+                m.Add(item, item);
             }
             return m;
         }
@@ -1118,19 +1118,19 @@ namespace Generic.Util
 
         public static CCollection StringToCCollection(string attrib, string token1, string token2)
         {
-            string s1;
+            string item;
             int i, nsize;
             Collection c;
-            string data1;
-            string data2;
+            string key;
+            string value;
             CCollection cc = new CCollection();
             c = CString.StringToStringCollection(attrib, token1);
             nsize = c.Count;
             for(i = 0; i < nsize; i++) {
-                s1 = CString.ToStr(c.Item(i));
-                data1 = CString.Trim(CString.ParseString1(s1, token2, out s1));
-                data2 = CString.Trim(s1);
-                cc.Add(data1, data2);
+                item = CString.ToStr(c.Item(i));
+                key = CString.Trim(CString.ParseString1(item, token2, out item));
+                value = CString.Trim(item);
+                cc.Add(key, value);
             }
             return cc;
         }
@@ -1312,15 +1312,15 @@ namespace Generic.Util
 
         static System.Collections.Specialized.StringCollection StringToList(string sIn, string token)
         {
-        string  s1, s2;
+        string  remain;
         string[] parts;
         System.Collections.Specialized.StringCollection sc = new System.Collections.Specialized.StringCollection();
 
-            s1 = sIn + token;
-            while(s1.IndexOf(token) >= 0) {
-                parts = CString.ParseString1(s1, token);
+            remain = sIn + token;
+            while(remain.IndexOf(token) >= 0) {
+                parts = CString.ParseString1(remain, token);
                 sc.Add(parts[0]);
-                s1 = parts[1];
+                remain = parts[1];
             }
             return sc;
         }
