@@ -41,7 +41,7 @@ namespace Generic.Util
 		}
 
 		// Convert base64 string data to memory stream.
-		public static MemoryStream Base64StringToSteram(string data)
+		public static MemoryStream Base64StringToStream(string data)
 		{
 			return new MemoryStream(Base64StringToBytes(data));
 		}

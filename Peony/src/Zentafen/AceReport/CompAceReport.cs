@@ -577,7 +577,7 @@ namespace Zentafen.AceReport
 
         public Generic.Util.CObject getImage(string data)
         {
-            System.IO.MemoryStream stream = Generic.Util.CBuffer.Base64StringToSteram(data);
+            System.IO.MemoryStream stream = Generic.Util.CBuffer.Base64StringToStream(data);
             System.Drawing.Image image = System.Drawing.Image.FromStream(stream);
 
             Generic.Util.CObject o = new Generic.Util.CObject();
@@ -598,7 +598,7 @@ namespace Zentafen.AceReport
 
         public void importBase64(string data)
         {
-            MemoryStream stream = Generic.Util.CBuffer.Base64StringToSteram(data);
+            MemoryStream stream = Generic.Util.CBuffer.Base64StringToStream(data);
             PdfDocument document = PdfReader.Open(stream, PdfDocumentOpenMode.Import);
             _import(document);
         }
