@@ -22,9 +22,7 @@ namespace SelvaNex.AceView
 			Up = 3, 
 			Wheel = 4, 
 			Click = 5, 
-			DoubleClick = 6,
-			e_click = Click,
-			e_doubleClick = DoubleClick
+			DoubleClick = 6
 		}
 
 		private const double ZOOM = 100.0;
@@ -57,7 +55,7 @@ namespace SelvaNex.AceView
 		{
 			m_zoom = ZOOM;
 			m_document = null;
-			m_screenResolution = 96;
+			m_screenResolution = CCA.SCREEN_RESOLUTION;
 
 			InitializeComponent();
 			HScroll = false;
@@ -573,13 +571,7 @@ namespace SelvaNex.AceView
 			File = 51,
 			Meta = 52,
 			Script = 53,
-			Custom = 100,
-			// form field kinds: a text field is a one-line string, a note a wrapped text
-			r_text = String,
-			r_note = Text,
-			IDS_LABELSTRINGA = String,
-			IDS_LABELTEXTA = Text,
-			Note = Text
+			Custom = 100
 		}
 
 		internal const int LINE = 1;
@@ -621,18 +613,18 @@ namespace SelvaNex.AceView
 		{
 		}
 
-		public CObject(string n, int t, double x, double y, double w, double h,
-			string d, string f, string a)
+		public CObject(string name, int type, double x, double y, double w, double h,
+			string data, string format, string attrib)
 		{
-			Name = n;
-			Type = t;
+			Name = name;
+			Type = type;
 			X = x;
 			Y = y;
 			W = w;
 			H = h;
-			Data = d;
-			Format = f;
-			Attrib = a;
+			Data = data;
+			Format = format;
+			Attrib = attrib;
 			NewAttribOM();
 			UpdateAttrib();
 		}
@@ -688,9 +680,8 @@ namespace SelvaNex.AceView
 
 		internal void UpdateAttrib()
 		{
-			string s = Attrib;
 			m_om.RemoveSection("namObject", "secProp");
-			DocUtil.OMAddKeywords(m_om, "namObject", "secProp", s, ";", "=");
+			DocUtil.OMAddKeywords(m_om, "namObject", "secProp", Attrib, ";", "=");
 		}
 
 		public bool PropertyExists(string key)
@@ -809,33 +800,32 @@ namespace SelvaNex.AceView
 			SetAttrib(attrib, false);
 		}
 
-		internal CObject NewObject(string n, int t, double x, double y, double w, double h,
-			string d, string f, string a)
+		internal CObject NewObject(string name, int type, double x, double y, double w, double h,
+			string data, string format, string attrib)
 		{
-			d = CCD.ReplaceTokens(d);
-			f = CCD.ReplaceTokens(f);
-			a = CCD.ReplaceTokens(a);
-			return new CObject(n, t, x, y, w, h, d, f, a);
+			data = CCD.ReplaceTokens(data);
+			format = CCD.ReplaceTokens(format);
+			attrib = CCD.ReplaceTokens(attrib);
+			return new CObject(name, type, x, y, w, h, data, format, attrib);
 		}
 
 		public CObject AddObject(CObject obj)
 		{
-			int t = obj.Type;
-			string n = obj.Name;
-			string type = t.ToString();
-			m_omObjectList.AddObject(n, type);
-			m_omObjectList.AddKeyword(n, "secData", "keyObject", obj);
+			string name = obj.Name;
+			string type = obj.Type.ToString();
+			m_omObjectList.AddObject(name, type);
+			m_omObjectList.AddKeyword(name, "secData", "keyObject", obj);
 			return obj;
 		}
 
-		internal CObject AddObject(string n, int t, double x, double y, double w, double h,
-			string d, string f, string a)
+		internal CObject AddObject(string name, int type, double x, double y, double w, double h,
+			string data, string format, string attrib)
 		{
-			if (n == "") n = DocUtil.GetAttribString2(a, "Name", DocUtil.OMGetUniqueName(m_omObjectList));
-			if (m_omObjectList.IsObjectPresent(n))
-				return GetObject(n);
+			if (name == "") name = DocUtil.GetAttribString2(attrib, "Name", DocUtil.OMGetUniqueName(m_omObjectList));
+			if (m_omObjectList.IsObjectPresent(name))
+				return GetObject(name);
 
-			CObject obj = NewObject(n, t, x, y, w, h, d, f, a);
+			CObject obj = NewObject(name, type, x, y, w, h, data, format, attrib);
 			if (CString.ToBoolean(obj.GetProperty("Excluded", false)))
 				return obj;
 			return AddObject(obj);
@@ -875,9 +865,9 @@ namespace SelvaNex.AceView
 			return m_omObjectList.GetObjectName(index);
 		}
 
-		public void SetObjectName(string name, string name2)
+		public void SetObjectName(string name, string newName)
 		{
-			m_omObjectList.SetObjectName(name, name2);
+			m_omObjectList.SetObjectName(name, newName);
 		}
 
 		public void RemoveObject(string name)

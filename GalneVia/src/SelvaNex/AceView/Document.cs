@@ -25,7 +25,7 @@ namespace SelvaNex.AceView
 		double m_lineSpace = 1;
 		Color m_textColor = Color.Black;
 		double m_unit = INCH;
-		double m_screenUnit = 96;
+		double m_screenUnit = CCA.SCREEN_RESOLUTION;
 		bool m_pixelMode;
 
 		string m_tag = "";
@@ -148,7 +148,7 @@ namespace SelvaNex.AceView
 					m_translationY = 0;
 					m_scaleX = 1;
 					m_scaleY = 1;
-					Unit = 96;
+					Unit = CCA.SCREEN_RESOLUTION;
 				}
 			}
 		}
@@ -500,8 +500,7 @@ namespace SelvaNex.AceView
 		// return object
 		public object GetObject(int index)
 		{
-			string name = GetObjectName(index);
-			return GetObject(name);
+			return GetObject(GetObjectName(index));
 		}
 		public void UpdateObject(CObject obj)
 		{
@@ -512,34 +511,33 @@ namespace SelvaNex.AceView
 		{
 			return m_clsDoc.BufferPage.AddObject(obj);
 		}
-		public CObject AddObject(string n,int t,double x,double y,double w,double h,string data,string format,string attrib)
+		public CObject AddObject(string name,int type,double x,double y,double w,double h,string data,string format,string attrib)
 		{
-			CObject obj = m_clsDoc.BufferPage.AddObject(n,t,x,y,w,h,data,format,attrib);
+			CObject obj = m_clsDoc.BufferPage.AddObject(name,type,x,y,w,h,data,format,attrib);
 			if(obj==null)
 				return null;
 			m_clsDoc.UpdateObject(obj,false);
 			return obj;
 		}
-		public CObject NewObject(string n,int t,double x,double y,double w,double h,string data,string format,string attrib)
+		public CObject NewObject(string name,int type,double x,double y,double w,double h,string data,string format,string attrib)
 		{
-			return m_clsDoc.BufferPage.NewObject(n,t,x,y,w,h,data,format,attrib);
+			return m_clsDoc.BufferPage.NewObject(name,type,x,y,w,h,data,format,attrib);
 		}
-		public CObject CalcObject(int t,double w,string data,string format,string attrib)
+		public CObject CalcObject(int type,double w,string data,string format,string attrib)
 		{
-			double h = 0;
-			CObject obj = m_clsDoc.BufferPage.NewObject("",t,0,0,w,h,data,format,attrib);
+			CObject obj = m_clsDoc.BufferPage.NewObject("",type,0,0,w,0,data,format,attrib);
 			if(obj==null)
 				return null;
 			m_clsDoc.UpdateObject(obj,false);
 			return obj;
 		}
-		private CObject AddDrawObject(string n,int t,double x,double y,double w,double h,string data,string format,string attrib)
+		private CObject AddDrawObject(string name,int type,double x,double y,double w,double h,string data,string format,string attrib)
 		{
-			return AddObject(n,t,x,y,w,h,data,format,attrib);
+			return AddObject(name,type,x,y,w,h,data,format,attrib);
 		}
-		private CObject AddGraphicsDrawObject(Graphics g,string n,int t,double x,double y,double w,double h,string data,string format,string attrib)
+		private CObject AddGraphicsDrawObject(Graphics g,string name,int type,double x,double y,double w,double h,string data,string format,string attrib)
 		{
-			CObject obj = NewObject(n,t,x,y,w,h,data,format,attrib);
+			CObject obj = NewObject(name,type,x,y,w,h,data,format,attrib);
 			if(obj==null)
 				return null;
 			m_clsDoc.UpdateObject(obj,false);
@@ -653,9 +651,7 @@ namespace SelvaNex.AceView
 		public SizeF CalcString(string str,string attrib)
 		{
 			CObject obj = CalcObject((int)CObject.Types.String,0,str,"",attrib);
-			double w = obj.W;
-			double h = obj.H;
-			return new SizeF((float)w,(float)h);
+			return new SizeF((float)obj.W,(float)obj.H);
 		}
 		public void SendToIndex(string name,int index)
 		{
@@ -694,9 +690,9 @@ namespace SelvaNex.AceView
 		{
 			return m_clsDoc.BufferPage.GetObjectName(index);
 		}
-		public void SetObjectName(string name,string name2)
+		public void SetObjectName(string name,string newName)
 		{
-			m_clsDoc.BufferPage.SetObjectName(name,name2);
+			m_clsDoc.BufferPage.SetObjectName(name,newName);
 		}
 		public string GetPageAttrib()
 		{
@@ -790,7 +786,7 @@ namespace SelvaNex.AceView
 		}
 		public void RenderObject(Graphics g,CObject obj)
 		{
-			m_clsDoc.clsDraw.RenderObject(g,obj,0);
+			m_clsDoc.clsDraw.RenderObject(g,obj,CCA.DEVICE_SCREEN);
 		}
 		public void PrintPage(object g,int pageIndex,bool customTransform,double offsetX,double offsetY)
 		{

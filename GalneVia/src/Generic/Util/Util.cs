@@ -20,8 +20,7 @@ namespace Generic.Util
         {
             get
             {
-                int nWidth = Screen.PrimaryScreen.Bounds.Width;
-                return nWidth;
+                return Screen.PrimaryScreen.Bounds.Width;
             }
         }
 
@@ -237,12 +236,12 @@ namespace Generic.Util
 
     public class CCollection
     {
-        private Hashtable m_vector;
-        private System.Collections.Specialized.StringCollection m_map;
+        private Hashtable m_values;
+        private System.Collections.Specialized.StringCollection m_keys;
         public CCollection()
         {
-            m_vector = new Hashtable();
-            m_map = new System.Collections.Specialized.StringCollection();
+            m_values = new Hashtable();
+            m_keys = new System.Collections.Specialized.StringCollection();
         }
         private object ToString(object obj)
         {
@@ -256,15 +255,15 @@ namespace Generic.Util
         }
         public void Clear()
         {
-            m_map.Clear();
-            this.m_vector.Clear();
+            m_keys.Clear();
+            this.m_values.Clear();
         }
         public void Remove(int index)
         {
             try {
-                string s1 = m_map[index];
-                this.m_map.RemoveAt(index);
-                this.m_vector.Remove(s1);
+                string key = m_keys[index];
+                this.m_keys.RemoveAt(index);
+                this.m_values.Remove(key);
             }
             catch { }
         }
@@ -272,8 +271,8 @@ namespace Generic.Util
         public void Remove(string key)
         {
             try {
-                m_map.Remove(key);
-                this.m_vector.Remove(key);
+                m_keys.Remove(key);
+                this.m_values.Remove(key);
             }
             catch { }
         }
@@ -281,21 +280,21 @@ namespace Generic.Util
         public void Add(string key, object objValue)
         {
             if(this.Exists(key)) return;
-            this.m_map.Add(key);
+            this.m_keys.Add(key);
             
-            m_vector.Add(key, objValue);
+            m_values.Add(key, objValue);
         }
         public void Push(object objValue)
         {
-            int i = this.m_map.Count;
+            int i = this.m_keys.Count;
             while(this.Exists("" + i)) i++;
             this.Add("" + i, objValue);
         }
         public void Insert(string key, object objValue, int index)
         {
             if(!this.Exists(index) || this.Exists(key)) return;
-            this.m_map.Insert(index, key);
-            m_vector.Add(key, objValue);
+            this.m_keys.Insert(index, key);
+            m_values.Add(key, objValue);
         }
 
 
@@ -303,14 +302,14 @@ namespace Generic.Util
         {
             get
             {
-                return this.m_map.Count;
+                return this.m_keys.Count;
             }
         }
         public object Item(string key)
         {
             if(key == null) return null;
             try {
-                return this.m_vector[key];
+                return this.m_values[key];
             }
             catch {
                 return null;
@@ -320,8 +319,8 @@ namespace Generic.Util
         {
             if(!Exists(index)) return null;
             try {
-                string s = m_map[index];
-                return this.m_vector[s];
+                string key = m_keys[index];
+                return this.m_values[key];
             }
             catch {
                 return null;
@@ -331,12 +330,12 @@ namespace Generic.Util
         public bool Exists(string key)
         {
             if(key == null) return false;
-            return this.m_vector.Contains(key);
+            return this.m_values.Contains(key);
         }
 
         public bool Exists(int index)
         {
-            if(index >= 0 && index < m_map.Count) return true;
+            if(index >= 0 && index < m_keys.Count) return true;
             return false;
         }
 
@@ -344,7 +343,7 @@ namespace Generic.Util
         {
             if(!Exists(index)) return "";
             try {
-                return this.m_map[index];
+                return this.m_keys[index];
             }
             catch {
                 return "";
@@ -353,13 +352,13 @@ namespace Generic.Util
 
         public void SetItem(string key, object objValue)
         {
-            if(this.Exists(key)) this.m_vector[key] = objValue;
+            if(this.Exists(key)) this.m_values[key] = objValue;
         }
         public void SetItem(int index, object objValue)
         {
             if(this.Exists(index)) {
-                string s = this.m_map[index];
-                this.m_vector[s] = objValue;
+                string key = this.m_keys[index];
+                this.m_values[key] = objValue;
             }
         }
 
@@ -642,8 +641,7 @@ namespace Generic.Util
         {
             try {
                 Assembly target = resourceObjectType.Assembly;
-                System.IO.Stream st = target.GetManifestResourceStream(resourcePath);
-                return st;
+                return target.GetManifestResourceStream(resourcePath);
             }
             catch (Exception e) {
                 string s = e.Message;
@@ -654,9 +652,8 @@ namespace Generic.Util
         {
             if(!FileExists(filename)) return null;
             try {
-                System.IO.FileStream st = new System.IO.FileStream(filename,
+                return new System.IO.FileStream(filename,
                     System.IO.FileMode.Open, System.IO.FileAccess.Read);
-                return st;
             }
             catch (Exception e) {
                 string s = e.Message;
@@ -758,8 +755,7 @@ namespace Generic.Util
             string tagB = "<" + tag + ">";
             string tagE = "</" + tag + ">";
             if(!CString.Contains(data, tagB)) {	// Not there.
-                data = data + tagB + v + tagE;
-                return data;
+                return data + tagB + v + tagE;
             }
             string part1 = CString.GetPartBefore(data, tagB);
             string part2 = CString.GetPartAfter(data, tagE);
@@ -784,11 +780,11 @@ namespace Generic.Util
             return (data.IndexOf(token) >= 0);
         }
 
-        public static string ReplaceString(string s, string s1, string s2)
+        public static string ReplaceString(string data, string oldValue, string newValue)
         {
-            System.Text.StringBuilder s3 = new System.Text.StringBuilder(s);
-            s3.Replace(s1, s2);
-            return s3.ToString();
+            System.Text.StringBuilder sb = new System.Text.StringBuilder(data);
+            sb.Replace(oldValue, newValue);
+            return sb.ToString();
         }
 
 
@@ -812,15 +808,15 @@ namespace Generic.Util
 
         public static string[] ParseString(string s, string token1, string token2)
         {
-            string s1, s2, s3, s4;
+            string afterToken1, between, rest;
             string[] parts;
 
             parts = ParseString1(s, token1);
-            s1 = parts[1];
-            parts = ParseString1(s1, token2);
-            s3 = parts[0];
-            s4 = parts[1];
-            return new string[] {s3, s4};
+            afterToken1 = parts[1];
+            parts = ParseString1(afterToken1, token2);
+            between = parts[0];
+            rest = parts[1];
+            return new string[] {between, rest};
 
         }
         public static string ParseString(string str, string token1, string token2, out string remain)
@@ -844,14 +840,14 @@ namespace Generic.Util
 
         public static Collection StringToStringCollection(string data, string token)
         {
-            string s1, s2, s3;
+            string remain, rest, item;
             Collection m = new Collection();
-            s1 = data + token;
+            remain = data + token;
             int index;
-            while( (index = s1.IndexOf(token)) >= 0) {
-                s3 = CString.ParseString1(s1, token, out s2);
-                s1 = s2;
-                m.Add(s3);
+            while( (index = remain.IndexOf(token)) >= 0) {
+                item = CString.ParseString1(remain, token, out rest);
+                remain = rest;
+                m.Add(item);
             }
             return m;
         }
@@ -863,15 +859,15 @@ namespace Generic.Util
 
         public static CCollection StringToKeyCollection(string data, string token)
         {
-            string s1, s2, s3;
+            string remain, rest, item;
             CCollection m = new CCollection();
-            s1 = data + token;
+            remain = data + token;
             int index;
-            while( (index = s1.IndexOf(token)) >= 0) {
-                s3 = CString.ParseString1(s1, token, out s2);
-                s1 = s2;
-                s3 = CString.Trim(s3);
-                m.Add(s3, s3);
+            while( (index = remain.IndexOf(token)) >= 0) {
+                item = CString.ParseString1(remain, token, out rest);
+                remain = rest;
+                item = CString.Trim(item);
+                m.Add(item, item);
             }
             return m;
         }
@@ -1122,19 +1118,19 @@ namespace Generic.Util
 
         public static CCollection StringToCCollection(string attrib, string token1, string token2)
         {
-            string s1;
+            string item;
             int i, nsize;
             Collection c;
-            string data1;
-            string data2;
+            string key;
+            string value;
             CCollection cc = new CCollection();
             c = CString.StringToStringCollection(attrib, token1);
             nsize = c.Count;
             for(i = 0; i < nsize; i++) {
-                s1 = CString.ToStr(c.Item(i));
-                data1 = CString.Trim(CString.ParseString1(s1, token2, out s1));
-                data2 = CString.Trim(s1);
-                cc.Add(data1, data2);
+                item = CString.ToStr(c.Item(i));
+                key = CString.Trim(CString.ParseString1(item, token2, out item));
+                value = CString.Trim(item);
+                cc.Add(key, value);
             }
             return cc;
         }
@@ -1158,7 +1154,7 @@ namespace Generic.Util
         public static string ToStr(object obj)
         {
             if(obj == null) return "";
-            return (string)obj.ToString();
+            return obj.ToString();
         }
         public static object ToConvert(object val)
         {
@@ -1200,8 +1196,7 @@ namespace Generic.Util
         }
         public static long ToLong(string strValue)
         {
-            long defaultVal = 0;
-            return ToLong(strValue, defaultVal);
+            return ToLong(strValue, 0);
         }
         public static long ToLong(string strValue, long defaultVal)
         {
@@ -1219,8 +1214,7 @@ namespace Generic.Util
         }
         public static int ToInteger(object val)
         {
-            int nDefaultVal = 0;
-            return ToInteger(val, nDefaultVal);
+            return ToInteger(val, 0);
         }
         public static int ToInteger(object objVal, int defaultVal)
         {
@@ -1295,8 +1289,7 @@ namespace Generic.Util
         public static int GetEnumValue(Type enumType, string strValueName)
         {
             try {
-                object o = Enum.Parse(enumType, strValueName);
-                return (int)o;
+                return (int)Enum.Parse(enumType, strValueName);
             }
             catch { return -1;}
         }
@@ -1319,15 +1312,15 @@ namespace Generic.Util
 
         static System.Collections.Specialized.StringCollection StringToList(string sIn, string token)
         {
-        string  s1, s2;
+        string  remain;
         string[] parts;
         System.Collections.Specialized.StringCollection sc = new System.Collections.Specialized.StringCollection();
 
-            s1 = sIn + token;
-            while(s1.IndexOf(token) >= 0) {
-                parts = CString.ParseString1(s1, token);
+            remain = sIn + token;
+            while(remain.IndexOf(token) >= 0) {
+                parts = CString.ParseString1(remain, token);
                 sc.Add(parts[0]);
-                s1 = parts[1];
+                remain = parts[1];
             }
             return sc;
         }
