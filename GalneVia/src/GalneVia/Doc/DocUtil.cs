@@ -78,28 +78,28 @@ namespace GalneVia.Doc
 			str=str.ToLower();
 			return Convert.ToBoolean(str);
 		}
-		public static string GetAttribString2(string attrib,string itemName,string defaultValue)
+		public static string GetAttribString(string attrib,string itemName,string defaultValue)
 		{
 			string str = GetAttribItem(attrib,itemName);
 			if(str=="")
 				return defaultValue;
 			return str;
 		}
-		public static int GetAttribInt2(string attrib,string itemName,int defaultValue)
+		public static int GetAttribInt(string attrib,string itemName,int defaultValue)
 		{
 			string str = GetAttribItem(attrib,itemName);
 			if(str=="")
 				return defaultValue;
 			return Generic.Util.CConv.StringToInteger(str,defaultValue);
 		}
-		public static double GetAttribDouble2(string attrib,string itemName,double defaultValue)
+		public static double GetAttribDouble(string attrib,string itemName,double defaultValue)
 		{
 			string str = GetAttribItem(attrib,itemName);
 			if(str=="")
 				return defaultValue;
 			return Generic.Util.CConv.StringToDouble(str,defaultValue);
 		}
-		public static bool GetAttribBoolean2(string attrib,string itemName,bool defaultValue)
+		public static bool GetAttribBoolean(string attrib,string itemName,bool defaultValue)
 		{
 			string str = GetAttribItem(attrib,itemName);
 			if(str=="")

@@ -74,7 +74,7 @@ namespace GalneVia.Draw
 
 			string mergedattribs=attrib;
 
-			if(GalneVia.Doc.DocUtil.GetAttribInt2(attrib,"TransformType",GalneVia.Doc.CC.TRANSFORM_TARGETRECT)==GalneVia.Doc.CC.TRANSFORM_TARGETRECT)
+			if(GalneVia.Doc.DocUtil.GetAttribInt(attrib,"TransformType",GalneVia.Doc.CC.TRANSFORM_TARGETRECT)==GalneVia.Doc.CC.TRANSFORM_TARGETRECT)
 			{
 				// set transformtype to transform
 				mergedattribs=GalneVia.Util.CStringUtil.MergeAttrib(mergedattribs,
@@ -96,7 +96,7 @@ namespace GalneVia.Draw
 				double scalex=w/boundrw;
 				double scaley=h/boundrh;
 
-				if(GalneVia.Doc.DocUtil.GetAttribBoolean2(attrib,"KeepAspectRatio",m_document.OP.KeepAspectRatio))
+				if(GalneVia.Doc.DocUtil.GetAttribBoolean(attrib,"KeepAspectRatio",m_document.OP.KeepAspectRatio))
 					scaley=scalex;
 
 				string transform="";
@@ -122,7 +122,7 @@ namespace GalneVia.Draw
 					mergedsubformat=GalneVia.Util.CStringUtil.MergeAttrib(mergedattribs,subformats[i]);
 				}
 
-				subObjectType=GalneVia.Doc.DocUtil.GetAttribInt2(mergedsubformat,"SubType",GalneVia.Doc.CC.SUBTYPE_POLYGON);
+				subObjectType=GalneVia.Doc.DocUtil.GetAttribInt(mergedsubformat,"SubType",GalneVia.Doc.CC.SUBTYPE_POLYGON);
 				if(subObjectType==GalneVia.Doc.CC.SUBTYPE_POLYGON) objecttype=CObject.POLYGON;
 				else if(subObjectType==GalneVia.Doc.CC.SUBTYPE_POLYLINE) objecttype=CObject.POLYLINE;
 

@@ -111,7 +111,7 @@ namespace GalneVia.Draw
 
         private Bitmap CreateBlankCanvas(String pageAttrib, double zoom)
         {
-            int orientation = DocUtil.GetAttribInt2(pageAttrib, "Orientation", m_document.Orientation);
+            int orientation = DocUtil.GetAttribInt(pageAttrib, "Orientation", m_document.Orientation);
 
             Size sz = m_clsDrawPageProp.GetViewSize(orientation, zoom);
             int w = sz.Width, h = sz.Height;
@@ -131,14 +131,14 @@ namespace GalneVia.Draw
                 scaleToDevice = m_clsDrawPageProp.GetLogicToScreenScaleFactor(pageAttrib, zoom);
             }
 
-            double scaleX = DocUtil.GetAttribDouble2(pageAttrib, "ScaleX", m_document.ScaleX);
-            double scaleY = DocUtil.GetAttribDouble2(pageAttrib, "ScaleY", m_document.ScaleY);
+            double scaleX = DocUtil.GetAttribDouble(pageAttrib, "ScaleX", m_document.ScaleX);
+            double scaleY = DocUtil.GetAttribDouble(pageAttrib, "ScaleY", m_document.ScaleY);
             g.ScaleTransform((float)(scaleX * scaleToDevice), (float)(scaleY * scaleToDevice));
 
-            double translationX = DocUtil.GetAttribDouble2(pageAttrib, "TranslationX", m_document.TranslationX);
-            double translationY = DocUtil.GetAttribDouble2(pageAttrib, "TranslationY", m_document.TranslationY);
-            double marginLeft = DocUtil.GetAttribDouble2(pageAttrib, "MarginLeft", m_document.MarginLeft);
-            double marginTop = DocUtil.GetAttribDouble2(pageAttrib, "MarginTop", m_document.MarginTop);
+            double translationX = DocUtil.GetAttribDouble(pageAttrib, "TranslationX", m_document.TranslationX);
+            double translationY = DocUtil.GetAttribDouble(pageAttrib, "TranslationY", m_document.TranslationY);
+            double marginLeft = DocUtil.GetAttribDouble(pageAttrib, "MarginLeft", m_document.MarginLeft);
+            double marginTop = DocUtil.GetAttribDouble(pageAttrib, "MarginTop", m_document.MarginTop);
             g.TranslateTransform((float)(translationX + marginLeft), (float)(translationY + marginTop));
         }
 

@@ -26,10 +26,10 @@ namespace GalneVia.Draw
             String pageAttrib = m_document.GetPageAttrib();
 
             // Adjust the page margin
-            float marginLeft = (float)DocUtil.GetAttribDouble2(pageAttrib, "MarginLeft", m_document.MarginLeft);
-            float marginRight = (float)DocUtil.GetAttribDouble2(pageAttrib, "MarginRight", m_document.MarginRight);
-            float marginTop = (float)DocUtil.GetAttribDouble2(pageAttrib, "MarginTop", m_document.MarginTop);
-            float marginBottom = (float)DocUtil.GetAttribDouble2(pageAttrib, "MarginBottom", m_document.MarginBottom);
+            float marginLeft = (float)DocUtil.GetAttribDouble(pageAttrib, "MarginLeft", m_document.MarginLeft);
+            float marginRight = (float)DocUtil.GetAttribDouble(pageAttrib, "MarginRight", m_document.MarginRight);
+            float marginTop = (float)DocUtil.GetAttribDouble(pageAttrib, "MarginTop", m_document.MarginTop);
+            float marginBottom = (float)DocUtil.GetAttribDouble(pageAttrib, "MarginBottom", m_document.MarginBottom);
             double pageWidth, pageHeight;
             m_clsDrawPageProp.GetPageSize(pageAttrib, out pageWidth, out pageHeight);
             float w = (float)pageWidth - marginLeft - marginRight;

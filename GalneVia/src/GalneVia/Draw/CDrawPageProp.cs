@@ -59,7 +59,7 @@ namespace GalneVia.Draw
 
         public double CalcZoom(int pageViewWidth, string pageAttrib)
         {
-            int orientation = DocUtil.GetAttribInt2(pageAttrib, DocUtil.Orientation,
+            int orientation = DocUtil.GetAttribInt(pageAttrib, DocUtil.Orientation,
                 m_document.Orientation);
 
             return CalcZoom(pageViewWidth, orientation);
@@ -85,7 +85,7 @@ namespace GalneVia.Draw
 
         public double GetLogicToScreenScaleFactor(string pageAttrib, double zoom)
         {
-            int orientation = DocUtil.GetAttribInt2(pageAttrib, DocUtil.Orientation,
+            int orientation = DocUtil.GetAttribInt(pageAttrib, DocUtil.Orientation,
                 m_document.Orientation);
 
             Size viewSize = GetViewSize(orientation, zoom);
@@ -110,8 +110,8 @@ namespace GalneVia.Draw
         {
             string pageAttrib = m_document.GetPageAttrib();
             double sf = GetLogicToScreenScaleFactor(pageAttrib, zoom);
-            double dx = DocUtil.GetAttribDouble2(pageAttrib, DocUtil.MarginLeft, m_document.MarginLeft);
-            double dy = DocUtil.GetAttribDouble2(pageAttrib, DocUtil.MarginTop, m_document.MarginTop);
+            double dx = DocUtil.GetAttribDouble(pageAttrib, DocUtil.MarginLeft, m_document.MarginLeft);
+            double dy = DocUtil.GetAttribDouble(pageAttrib, DocUtil.MarginTop, m_document.MarginTop);
             
             xp = (xc / sf) - dx;
             yp = (yc / sf) - dy;            
@@ -122,8 +122,8 @@ namespace GalneVia.Draw
         {
             string pageAttrib = m_document.GetPageAttrib();
             double sf = GetLogicToScreenScaleFactor(pageAttrib, zoom);
-            double dx = DocUtil.GetAttribDouble2(pageAttrib, DocUtil.MarginLeft, m_document.MarginLeft);
-            double dy = DocUtil.GetAttribDouble2(pageAttrib, DocUtil.MarginTop, m_document.MarginTop);
+            double dx = DocUtil.GetAttribDouble(pageAttrib, DocUtil.MarginLeft, m_document.MarginLeft);
+            double dy = DocUtil.GetAttribDouble(pageAttrib, DocUtil.MarginTop, m_document.MarginTop);
 
             xc = (xp + dx) * sf;
             yc = (yp + dy) * sf;            
@@ -134,7 +134,7 @@ namespace GalneVia.Draw
             double docWidth = m_document.PageWidth;
             double docHeight = m_document.PageHeight;
 
-            int orient = DocUtil.GetAttribInt2(pageAttrib, DocUtil.Orientation, m_document.Orientation);
+            int orient = DocUtil.GetAttribInt(pageAttrib, DocUtil.Orientation, m_document.Orientation);
             if (orient == CCDoc.PORTRAIT)
             {
                 width = docWidth;
@@ -149,10 +149,10 @@ namespace GalneVia.Draw
 
         public void GetEffectivePageSize(string pageAttrib, out double width, out double height)
         {
-            double ml = DocUtil.GetAttribDouble2(pageAttrib, DocUtil.MarginLeft, m_document.MarginLeft);
-            double mr = DocUtil.GetAttribDouble2(pageAttrib, DocUtil.MarginRight, m_document.MarginRight);
-            double mt = DocUtil.GetAttribDouble2(pageAttrib, DocUtil.MarginTop, m_document.MarginTop);
-            double mb = DocUtil.GetAttribDouble2(pageAttrib, DocUtil.MarginBottom, m_document.MarginBottom);
+            double ml = DocUtil.GetAttribDouble(pageAttrib, DocUtil.MarginLeft, m_document.MarginLeft);
+            double mr = DocUtil.GetAttribDouble(pageAttrib, DocUtil.MarginRight, m_document.MarginRight);
+            double mt = DocUtil.GetAttribDouble(pageAttrib, DocUtil.MarginTop, m_document.MarginTop);
+            double mb = DocUtil.GetAttribDouble(pageAttrib, DocUtil.MarginBottom, m_document.MarginBottom);
 
             double pageWidth;
             double pageHeight;

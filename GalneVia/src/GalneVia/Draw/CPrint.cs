@@ -54,7 +54,7 @@ namespace GalneVia.Draw
         // the page's settings are taken before its print-page event, so its orientation is set here
         private void pd_QueryPageSettings(object sender, QueryPageSettingsEventArgs e)
         {
-            e.PageSettings.Landscape = DocUtil.GetAttribInt2(m_clsDoc.GetPage(m_currentPageIndex).PageAttrib, DocUtil.Orientation, m_document.Orientation) == CCDoc.LANDSCAPE;
+            e.PageSettings.Landscape = DocUtil.GetAttribInt(m_clsDoc.GetPage(m_currentPageIndex).PageAttrib, DocUtil.Orientation, m_document.Orientation) == CCDoc.LANDSCAPE;
         }
 
         private void pd_PrintPage(object sender, PrintPageEventArgs e)
@@ -84,16 +84,16 @@ namespace GalneVia.Draw
         {
             string attrib = m_clsDoc.GetPage(pageIndex).PageAttrib;
 
-            int orient = DocUtil.GetAttribInt2(attrib, DocUtil.Orientation, m_document.Orientation);
+            int orient = DocUtil.GetAttribInt(attrib, DocUtil.Orientation, m_document.Orientation);
             double sf = GetLogicToPrinterScaleFactor();            
-            double sx = DocUtil.GetAttribDouble2(attrib, DocUtil.ScaleX, m_document.ScaleX)*sf;
-            double sy = DocUtil.GetAttribDouble2(attrib, DocUtil.ScaleY, m_document.ScaleY)*sf;			
+            double sx = DocUtil.GetAttribDouble(attrib, DocUtil.ScaleX, m_document.ScaleX)*sf;
+            double sy = DocUtil.GetAttribDouble(attrib, DocUtil.ScaleY, m_document.ScaleY)*sf;			
             g.ScaleTransform((float)sx, (float)sy);
 
-            double dx = DocUtil.GetAttribDouble2(attrib, DocUtil.TranslationX, m_document.TranslationX);
-            double dy = DocUtil.GetAttribDouble2(attrib, DocUtil.TranslationY, m_document.TranslationY);
-            double left = DocUtil.GetAttribDouble2(attrib, DocUtil.MarginLeft, m_document.MarginLeft);
-            double top = DocUtil.GetAttribDouble2(attrib, DocUtil.MarginTop, m_document.MarginTop);            
+            double dx = DocUtil.GetAttribDouble(attrib, DocUtil.TranslationX, m_document.TranslationX);
+            double dy = DocUtil.GetAttribDouble(attrib, DocUtil.TranslationY, m_document.TranslationY);
+            double left = DocUtil.GetAttribDouble(attrib, DocUtil.MarginLeft, m_document.MarginLeft);
+            double top = DocUtil.GetAttribDouble(attrib, DocUtil.MarginTop, m_document.MarginTop);            
             
             g.TranslateTransform((float)(dx + left - offsetx), (float)(dy + top - offsety));
         }

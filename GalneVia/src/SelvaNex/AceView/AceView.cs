@@ -821,7 +821,7 @@ namespace SelvaNex.AceView
 		internal CObject AddObject(string name, int type, double x, double y, double w, double h,
 			string data, string format, string attrib)
 		{
-			if (name == "") name = DocUtil.GetAttribString2(attrib, "Name", DocUtil.OMGetUniqueName(m_omObjectList));
+			if (name == "") name = DocUtil.GetAttribString(attrib, "Name", DocUtil.OMGetUniqueName(m_omObjectList));
 			if (m_omObjectList.IsObjectPresent(name))
 				return GetObject(name);
 
