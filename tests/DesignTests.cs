@@ -193,7 +193,7 @@ namespace Tests
 				app.Call("_done");
 				Assert.True(File.Exists(Path.Combine(AppHarness.DataFolder, "Form1.fff")));
 				Assert.True(File.Exists(Path.Combine(AppHarness.DataFolder, "Form1.pdf")));
-				Assert.False((bool)Mem.Get("DesigMode"));
+				Assert.False((bool)Mem.Get("DesignMode"));
 				Assert.False(app.Get<AceViewer>("viewer1").ObjectEdit);
 				Assert.Equal((int)CObject.Types.String, Obj(app, "Name").Type);
 				Assert.Equal((int)CObject.Types.Text, Obj(app, "Remarks").Type);
@@ -233,7 +233,7 @@ namespace Tests
 				Select(app, "Remarks");
 				Drag(app, 300 + w, 400 + h, 400 + w, 400 + h, 2);
 				app.Call("_done");
-				Assert.False((bool)Mem.Get("DesigMode"));
+				Assert.False((bool)Mem.Get("DesignMode"));
 				o = Obj(app, "Remarks");
 				Assert.Equal(new[] { 300.0, 400.0, 100.0 }, new[] { Math.Round(o.X / 10) * 10, Math.Round(o.Y / 10) * 10, Math.Round((o.W - w) / 10) * 10 });
 				Assert.Equal("Anything else", o.GetProperty("FieldHint"));

@@ -37,7 +37,7 @@ namespace Tests
 			using (AppHarness app = new AppHarness(false))
 			{
 				Assert.Equal("F", App.Storage.Mem.Get("FillerName"));
-				Assert.Equal(false, App.Storage.Mem.Get("DesigMode"));
+				Assert.Equal(false, App.Storage.Mem.Get("DesignMode"));
 				Assert.True(Cell(app, 0).Visible);
 				app.Answer(f =>
 				{

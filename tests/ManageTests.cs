@@ -36,11 +36,11 @@ namespace Tests
 			{
 				app.Answer(Press("Edit"), AppHarness.Reply("FieldName", "City", "FieldType", "text", "FieldHint", ""));
 				app.Call("_formManagerOpen");
-				Assert.True((bool)Mem.Get("DesigMode"));
+				Assert.True((bool)Mem.Get("DesignMode"));
 				app.Call("viewer1_DragDropMouseUp", true, 300.0, 500.0, 0.0, 0.0);
 				app.Call("_done");
 				Assert.Contains("<csv>Name,Remarks,City</csv>", File.ReadAllText(Path.Combine(AppHarness.DataFolder, "Sample.fff")));
-				Assert.False((bool)Mem.Get("DesigMode"));
+				Assert.False((bool)Mem.Get("DesignMode"));
 				Assert.Equal(3, app.Get<SelvaNex.AceView.Document>("document1").GetObjectCount());
 			}
 		}

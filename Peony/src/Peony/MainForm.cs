@@ -26,7 +26,7 @@ namespace Peony
 			_Init();
 			Grid.SetContainer(gridContainer);
 			Mem.Set("PageIndex", -1);
-			Mem.Set("DesigMode", true);
+			Mem.Set("DesignMode", true);
 			Control_UpdateToolbar();
 			App.Message.CMessage msg = new App.Message.CMessage();
 			Mem.Set("message", msg);
@@ -222,7 +222,7 @@ namespace Peony
 		}
 		void Control_UpdateToolbar()
 		{
-			bool designMode = (bool)App.Storage.Mem.Get("DesigMode");
+			bool designMode = (bool)App.Storage.Mem.Get("DesignMode");
 			bool opened = App.Storage.Mem.Exists("PageImages");
 			bool designing = opened && designMode;
 			bool filling = opened && !designMode;
@@ -311,7 +311,7 @@ namespace Peony
 			CCollection fieldsdef = _GetPageItems();
 			Grid.LoadFields(fieldsdef);
 			// backfill field values
-			if (!(bool)Mem.Get("DesigMode"))
+			if (!(bool)Mem.Get("DesignMode"))
 			{
 				Grid.Import(document1.PageIndex);
 			}
@@ -395,10 +395,10 @@ namespace Peony
 			switch ((SelvaNex.AceView.AceViewer.MouseEvents)mouseEventType)
 			{
 				case SelvaNex.AceView.AceViewer.MouseEvents.DoubleClick:
-					if ((bool)App.Storage.Mem.Get("DesigMode")) _EditField();
+					if ((bool)App.Storage.Mem.Get("DesignMode")) _EditField();
 					return;
 			}
-			bool designMode = (bool)App.Storage.Mem.Get("DesigMode");
+			bool designMode = (bool)App.Storage.Mem.Get("DesignMode");
 			switch ((SelvaNex.AceView.AceViewer.MouseEvents)mouseEventType)
 			{
 				case SelvaNex.AceView.AceViewer.MouseEvents.Click:
@@ -572,7 +572,7 @@ namespace Peony
 					data = imagesDialog.Data;
 					if (data == null) return;
 					CArray formImages = (CArray)data.Item("FormImages");
-					App.Storage.Mem.Set("DesigMode", true);
+					App.Storage.Mem.Set("DesignMode", true);
 					bool ok = _loadNewPreprinted(formName, formWidth, formPageCount, formImages);
 					if (ok)
 					{
@@ -595,7 +595,7 @@ namespace Peony
 				MessageBox.Show(t);
 				return;
 			}
-			App.Storage.Mem.Set("DesigMode", true);
+			App.Storage.Mem.Set("DesignMode", true);
 			bool ok = _loadNewPdf(filePath);
 			if (ok)
 			{
@@ -836,7 +836,7 @@ namespace Peony
 		}
 		void _nextPage()
 		{
-			if (!(bool)Mem.Get("DesigMode")) Grid.Export(document1.PageIndex);
+			if (!(bool)Mem.Get("DesignMode")) Grid.Export(document1.PageIndex);
 			int pageIndex = (int)Mem.Get("PageIndex");
 			int pageCount = (int)Mem.Get("PageCount");
 			int i = pageIndex + 1;
@@ -845,7 +845,7 @@ namespace Peony
 		}
 		void _prevPage()
 		{
-			if (!(bool)Mem.Get("DesigMode")) Grid.Export(document1.PageIndex);
+			if (!(bool)Mem.Get("DesignMode")) Grid.Export(document1.PageIndex);
 			int pageIndex = (int)Mem.Get("PageIndex");
 			int pageCount = (int)Mem.Get("PageCount");
 			int i = pageIndex - 1;
@@ -1123,7 +1123,7 @@ namespace Peony
 		{
 			this.Focus();
 			// save
-			if (!(bool)Mem.Get("DesigMode")) Grid.Export(document1.PageIndex);
+			if (!(bool)Mem.Get("DesignMode")) Grid.Export(document1.PageIndex);
 			// goto
 			this.Control_GotoPage(pages.SelectedIndex);
 		}
@@ -1138,7 +1138,7 @@ namespace Peony
 				string hint = (o.PropertyExists("FieldHint")) ? ((string)(o.GetProperty("FieldHint"))) : "";
 				statusLabel.Text = hint;
 			}
-			if (!((bool)(App.Storage.Mem.Get("DesigMode"))))
+			if (!((bool)(App.Storage.Mem.Get("DesignMode"))))
 			{
 				GridAgent.SetVisible(true, sender);
 			}
@@ -1150,14 +1150,14 @@ namespace Peony
 			{
 				statusLabel.Text = "";
 			}
-			if (!(bool)(App.Storage.Mem.Get("DesigMode")))
+			if (!(bool)(App.Storage.Mem.Get("DesignMode")))
 			{
 				GridAgent.ChildLeave(sender);
 			}
 		}
 		private void Grid_CellClick(object sender, EventArgs e, int fieldIndex)
 		{
-			if (!((bool)(App.Storage.Mem.Get("DesigMode"))))
+			if (!((bool)(App.Storage.Mem.Get("DesignMode"))))
 			{
 				GridAgent.SetVisible(true, sender);
 			}
@@ -1165,7 +1165,7 @@ namespace Peony
 		private void Grid_CellTextChanged(object sender, EventArgs e, int fieldIndex)
 		{
 			// update grid image
-			if (!((bool)(App.Storage.Mem.Get("DesigMode"))))
+			if (!((bool)(App.Storage.Mem.Get("DesignMode"))))
 			{
 				GridAgent.ChildTextChanged(sender);
 			}

@@ -16,7 +16,7 @@ namespace App.Action
 			
 			Mem.Set("FillerName", name);
 			Mem.Set("FillerId", id);
-			Mem.Set("DesigMode", edit);
+			Mem.Set("DesignMode", edit);
 			
 			if (!edit && !bDefault)
 			{

@@ -140,7 +140,7 @@ namespace App.UI {
 
 			int index = _GetTextBoxIndex(txt);
 
-			if (!(bool)App.Storage.Mem.Get("DesigMode")) {
+			if (!(bool)App.Storage.Mem.Get("DesignMode")) {
 				// Normal Mode - Fill mode
 				txt.BackColor = System.Drawing.Color.Yellow;
 			}

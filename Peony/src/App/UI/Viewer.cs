@@ -59,7 +59,7 @@ namespace App.UI {
 
 			viewer.Zoom = zoom;
 
-			viewer.ObjectEdit = (bool)App.Storage.Mem.Get("DesigMode");
+			viewer.ObjectEdit = (bool)App.Storage.Mem.Get("DesignMode");
 
 			viewer.Preview();
 			return true;
